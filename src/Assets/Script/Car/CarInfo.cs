@@ -1,0 +1,13 @@
+using UnityEngine;
+public class CarInfo : MonoBehaviour
+{
+	public string carName;
+	public int carNum;
+	public int hp;
+	public int maxPeople;
+	public int hitRate;
+	public string stunt;
+	public int money;
+	public float cash;
+	
+}

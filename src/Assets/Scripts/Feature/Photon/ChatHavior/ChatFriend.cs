@@ -1,0 +1,7 @@
+public class ChatFriend
+{
+    public string Id;
+    public string Name;
+    public int Status;
+    public string StatusMessage;
+}

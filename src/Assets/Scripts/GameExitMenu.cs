@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GameExitMenu : MonoBehaviour {
+
+	public void OpenMenu()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void CloseMenu()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GlobalGameObjectsCheck : MonoBehaviour {
+
+	public void CheckDistance(GameObjectCheck gameObjectCheck)
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BroadcastMessage : MonoBehaviour
+{
+    public void DestroyMessage()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class TestList : MonoBehaviour
+{
+   
+	// Update is called once per frame
+	void Update () 
+    {
+        if (send)
+        {
+            send = false;
+            Send();
+        }
+	}
+
+    public bool send;
+    public string message;
+
+    void Send()
+    {
+        GetComponent<UITextList>().Add(message);
+    }
+}

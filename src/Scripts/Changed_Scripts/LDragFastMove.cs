@@ -1,0 +1,6 @@
+using UnityEngine;
+public class LDragFastMove : MonoBehaviour
+{
+    public int fastMoveIndex;
+
+}
