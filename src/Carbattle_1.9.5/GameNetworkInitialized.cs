@@ -32,7 +32,7 @@ public class GameNetworkInitialized : Photon.PunBehaviour {
 	[SerializeField]
 	private GameObject connectToServerMessage;
 	[SerializeField]
-	private NetworkProgressBarUI networkProgressBarUI;
+	private ProgressBarUI networkProgressBarUI;
 	[SerializeField]
 	private GameObject noticeGO;
 	[SerializeField]

@@ -17,7 +17,7 @@ public class GameStartCountdown : PunBehaviour {
     
     [SerializeField] UILabel time_UILabel;
     [SerializeField] GameObject loadingGO;
-    [SerializeField] NetworkProgressBarUI networkProgressBarUI;
+    [SerializeField] ProgressBarUI networkProgressBarUI;
 
     GameSyncTimer gameSyncTimer;
 

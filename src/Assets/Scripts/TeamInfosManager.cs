@@ -1,6 +1,4 @@
 using UnityEngine;
-using ChatHelper;
-using RTMsgPack;
 
 
 

@@ -6,7 +6,7 @@ public class InstantiateScene_BigWorld : Photon.PunBehaviour
     public GameObject bornPointRoot;
     public CreateManager createManager;
 
-    public NetworkProgressBarUI networkProgressBarUI;
+    public ProgressBarUI networkProgressBarUI;
     public GameObject loading;
 
     [SerializeField]

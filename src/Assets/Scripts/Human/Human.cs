@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using ExitGames.Client.Photon;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -108,7 +108,7 @@ public class Backpack : Photon.PunBehaviour
 
                 humanProperty.AddProperty(base_hp, base_weaponAtkPercent, base_weaponReloadSpeedPercent, base_weaponAccuracyPercent, base_crit, base_critDamage, base_defensePercent, max_base_moveSpeedPercent, base_viewPercent, base_hitRatePercent);
 
-                if (equipments[i].skillProprety.skillType != SkillProprety.SkillType.None)
+                if (equipments[i].skillProprety.skillType != SkillType.None)
                 {
                     equipments[i].skillProprety.index = i;
                     humanProperty.AddSkill(equipments[i].skillProprety);
@@ -190,7 +190,7 @@ public class Backpack : Photon.PunBehaviour
 
         humanProperty.AddProperty(base_hp, base_weaponAtkPercent, base_weaponReloadSpeedPercent, base_weaponAccuracyPercent, base_crit, base_critDamage, base_defensePercent, max_base_moveSpeedPercent, base_viewPercent, base_hitRatePercent);
 
-        if (equipments[index].skillProprety.skillType != SkillProprety.SkillType.None)
+        if (equipments[index].skillProprety.skillType != SkillType.None)
         {
             equipments[index].skillProprety.index = index;
             humanProperty.AddSkill(equipments[index].skillProprety);
@@ -592,7 +592,7 @@ public class Backpack : Photon.PunBehaviour
             int base_viewPercent = equipments[equipmentBackpackIndex].base_viewPercent;
             int base_hitRatePercent = equipments[equipmentBackpackIndex].base_hitRatePercent;
 
-            if (equipments[equipmentBackpackIndex].skillProprety.skillType != SkillProprety.SkillType.None)
+            if (equipments[equipmentBackpackIndex].skillProprety.skillType != SkillType.None)
             {
                 humanProperty.RemoveSkill(equipments[equipmentBackpackIndex].skillProprety);
             }
@@ -633,7 +633,7 @@ public class Backpack : Photon.PunBehaviour
         int base_viewPercent = equipments[equipmentBackpackIndex].base_viewPercent;
         int base_hitRatePercent = equipments[equipmentBackpackIndex].base_hitRatePercent;
 
-        if (equipments[equipmentBackpackIndex].skillProprety.skillType != SkillProprety.SkillType.None)
+        if (equipments[equipmentBackpackIndex].skillProprety.skillType != SkillType.None)
         {
             humanProperty.RemoveSkill(equipments[equipmentBackpackIndex].skillProprety);
         }

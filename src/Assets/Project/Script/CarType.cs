@@ -1,0 +1,7 @@
+//车的类型
+public enum CarType
+{
+    Small4x4,
+    Troop,
+    Hovercraft
+}

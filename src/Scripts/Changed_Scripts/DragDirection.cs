@@ -1,0 +1,6 @@
+//LDrag 的拖动方向
+public enum DragDirection
+{
+    Horizontal,
+    Vertical
+}

@@ -1,0 +1,57 @@
+// Placeholder scene "BigWorld" (stand-in for the scene file, not written here): the battle's scripts, what they look up, the gas steps and the plane.
+using UnityEngine;
+
+public static partial class PlaceholderScenes
+{
+    static void BigWorld(Blanks b)
+    {
+        World(b, false);
+        b.Make<TeammateManager>();
+        MiniMapSystem map = b.Make<MiniMapSystem>();
+        Blanks.Set(map, "miniMap_Sign_Player_Prefab", Prefab("MiniMapSign"));
+        Blanks.Set(map, "miniMap_Sign_Teammate_Prefab", Prefab("MiniMapSign"));
+        b.Make<BackgroundManager>();
+        b.Make<FlagUIManager>();
+        b.Make<SafePoint>();
+
+        PoisonGas gas = b.Make<PoisonGas>();
+        Blanks.Set(gas, "centerPosition", new Vector3(2000, 0, 2000));
+        Blanks.Set(gas, "moveRangeX", new Vector2(1000, 1000));
+        gas.toMinimumSizeUsedTime_Minute = 10;
+        Blanks.Set(gas, "startTime", 120);
+        Blanks.Set(gas, "textureScale", 25f);
+        gas.sizeOfStep = new[] { 20f, 15f, 10f, 6f, 3f, 1f };
+        Blanks.Set(gas, "damagePercentOfStep", new[] { 1f, 2f, 3f, 5f, 8f, 10f });
+        gas.pauseTimeOfStep = new[] { 60f, 60f, 45f, 45f, 30f, 30f };
+        b.Layout(gas, "-poisonGas_SafeTexture", "poisonGasTextures_Poison", "poisonGasTextures_Safe", "-poisonGasTimeRemainingMessageUI_CN",
+            "-poisonGasTimeRemainingMessageUI_EN", "wuRenderer", "wu2Renderer");
+        Blanks.Set(Blanks.Get(gas, "poisonGasTimeRemainingMessageUI_CN"), "isCN", true);
+
+        AirDropSystem drops = b.Make<AirDropSystem>();
+        Blanks.Set(drops, "mapCenterPoint", new Vector3(2000, 0, 2000));
+        drops.airDropZones = new[] { new AirDropZone { rangeX = new Vector2(0, 4000), rangeZ = new Vector2(0, 4000) } };
+        Blanks.Set(drops, "airDrop_Prefab", Prefab("AirDrop").GetComponent<AirDrop>());
+        Blanks.Set(b.Make<BombingSystem>(), "bombing_Prefab", Prefab("Bombing").GetComponent<Bombing>());
+
+        Menu(b.Make<GameOverMenu>(), b, "survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
+            "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize");
+        GameWinMenu win = b.Make<GameWinMenu>();
+        Menu(win, b, "-particleCamera", "buttons", "-win:TweenAlpha:TweenScale", "-win/win_cn_UILabel", "-win/win_en_UILabel",
+            "playerMoney_UILabel:TweenScale", "add_playerMoney_UILabel:TweenScale");
+        b.Make<WinLabel>().transform.parent = win.transform;
+        Menu(b.Make<GameObserverMenu>(), b);
+        Menu(b.Make<Helicopter>(), b);
+        b.Make<ShareSystem>();
+        b.Make<FreeGiftTimer>();
+        b.Make<CloseRoom>();
+
+        Airplane plane = b.Make<Airplane>();
+        plane.mapCenterPoint = new Vector3(2000, 300, 2000);
+        plane.moveSpeed = 80;
+        Blanks.Set(plane, "chatBubble_Prefab", Prefab("ChatBubble").GetComponent<ChatBubble>());
+        b.Layout(plane, "-parachutingButton", "chatBubbleRoot");
+        b.Make<ProgressBarUI>();
+        b.Make<InstantiateScene_BigWorld>();
+        b.Make<GameManager>();
+    }
+}

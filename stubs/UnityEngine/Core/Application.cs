@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine's Application (engine not available here): platform and language, settings kept, OpenURL printed.
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static bool runInBackground { get; set; }
+
+        public static void OpenURL(string url) { Engine.Write("OpenURL: " + url); }
+
+        // Nothing is rendered here: no file is written.
+        public static void CaptureScreenshot(string filename) { Engine.Write("CaptureScreenshot: " + filename + " (nothing rendered)"); }
+
+        public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
+
+        internal static void Reset()
+        {
+            targetFrameRate = -1;
+            runInBackground = false;
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese = 6,
+        English = 10
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine's Component and Behaviour (engine not available here): the owning object, lookups, enabled.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+
+        public Transform transform { get { return m_GameObject is null ? null : m_GameObject.transform; } }
+
+        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+
+        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        // Scripts get OnEnable / OnDisable when this changes on an active object.
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                MonoBehaviour mb = this as MonoBehaviour;
+                if (mb != null) Engine.EnabledChanged(mb);
+            }
+        }
+    }
+}

@@ -1,0 +1,128 @@
+// Stand-in for UnityEngine's Input (engine not available here): keys, mouse and touches that the host or a test sets for the next frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_PreviousKeys = new HashSet<KeyCode>();
+        private static Touch[] s_PendingTouches;
+        private static Touch[] s_Touches = new Touch[0];
+        private static Vector3 s_PendingMouse, s_Mouse;
+        private static bool s_PendingButton, s_Button, s_PreviousButton;
+
+        // ---- set by the host / tests; seen from the next frame ----
+
+        // Held until set up again.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down) s_PendingKeys.Add(key);
+            else s_PendingKeys.Remove(key);
+        }
+
+        // The touches of the next frame. Afterwards Began/Moved ones stay as Stationary, Ended/Canceled ones go.
+        public static void SetTouches(params Touch[] touches) { s_PendingTouches = touches ?? new Touch[0]; }
+
+        // Position and left button, held until set again.
+        public static void SetMouse(Vector3 position, bool button0)
+        {
+            s_PendingMouse = position;
+            s_PendingButton = button0;
+        }
+
+        internal static void NextFrame()
+        {
+            s_PreviousKeys = s_Keys;
+            s_Keys = new HashSet<KeyCode>(s_PendingKeys);
+            if (s_PendingTouches != null)
+            {
+                s_Touches = s_PendingTouches;
+                s_PendingTouches = null;
+            }
+            else
+            {
+                List<Touch> left = new List<Touch>();
+                foreach (Touch t in s_Touches)
+                {
+                    if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
+                    Touch s = t;
+                    s.phase = TouchPhase.Stationary;
+                    left.Add(s);
+                }
+                s_Touches = left.ToArray();
+            }
+            s_PreviousButton = s_Button;
+            s_Button = s_PendingButton;
+            s_Mouse = s_PendingMouse;
+        }
+
+        internal static void Reset()
+        {
+            s_PendingKeys.Clear();
+            s_Keys = new HashSet<KeyCode>();
+            s_PreviousKeys = new HashSet<KeyCode>();
+            s_PendingTouches = null;
+            s_Touches = new Touch[0];
+            s_PendingMouse = s_Mouse = Vector3.zero;
+            s_PendingButton = s_Button = s_PreviousButton = false;
+        }
+
+        // ---- read by the scripts ----
+
+        public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key) && !s_PreviousKeys.Contains(key); }
+
+        public static bool GetKeyUp(KeyCode key) { return !s_Keys.Contains(key) && s_PreviousKeys.Contains(key); }
+
+        public static bool GetMouseButton(int button) { return button == 0 && s_Button; }
+
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Button && !s_PreviousButton; }
+
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !s_Button && s_PreviousButton; }
+
+        public static Vector3 mousePosition { get { return s_Mouse; } }
+
+        public static int touchCount { get { return s_Touches.Length; } }
+
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    // The keys the scripts read (engine values).
+    public enum KeyCode
+    {
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        A = 97,
+        D = 100,
+        F = 102,
+        H = 104,
+        P = 112,
+        Q = 113,
+        S = 115,
+        W = 119
+    }
+}
