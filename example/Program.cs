@@ -56,8 +56,8 @@ static class Program
     {
         int dot = target.LastIndexOf('.');
         Type type = game.GetType(target.Substring(0, dot), true);
-        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type);
-        if (obj == null) { Console.WriteLine("! no active " + type.Name); return; }
+        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type, true);
+        if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
         MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
         if (ps.Length == 0 && text != null)

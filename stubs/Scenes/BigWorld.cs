@@ -19,8 +19,9 @@ public static partial class PlaceholderScenes
         Blanks.Set(gas, "moveRangeX", new Vector2(1000, 1000));
         gas.toMinimumSizeUsedTime_Minute = 10;
         Blanks.Set(gas, "startTime", 120);
-        Blanks.Set(gas, "textureScale", 25f);
-        gas.sizeOfStep = new[] { 20f, 15f, 10f, 6f, 3f, 1f };
+        Blanks.Set(gas, "textureScale", 40f);
+        Blanks.Set(gas, "maxSize", 40f);
+        gas.sizeOfStep = new[] { 24f, 16f, 10f, 6f, 3f, 1f };
         Blanks.Set(gas, "damagePercentOfStep", new[] { 1f, 2f, 3f, 5f, 8f, 10f });
         gas.pauseTimeOfStep = new[] { 60f, 60f, 45f, 45f, 30f, 30f };
         b.Layout(gas, "-poisonGas_SafeTexture", "poisonGasTextures_Poison", "poisonGasTextures_Safe", "-poisonGasTimeRemainingMessageUI_CN",

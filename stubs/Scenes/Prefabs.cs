@@ -88,9 +88,9 @@ public static partial class PlaceholderScenes
         {
             GameObject go = p.Root;
             // Human's [RequireComponent] put a HumanAudio here; the prefab has it on the body model only (its Awake
-            // reaches two parents up), and it is gone at the end of the next frame (the scenes build this prefab early).
+            // reaches two parents up).
             HumanAudio extra = go.GetComponent<HumanAudio>();
-            if (extra != null) UnityEngine.Object.Destroy(extra);
+            if (extra != null) UnityEngine.Object.DestroyImmediate(extra);
             go.GetComponent<Rigidbody>().isKinematic = true;
             Human human = go.GetComponent<Human>();
             p.Layout(human, "bodys/hand", "-parachute", "coreTrigger:SphereCollider", "myBodyTrigger");

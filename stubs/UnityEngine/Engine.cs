@@ -164,12 +164,12 @@ namespace UnityEngine
 
         internal static bool IsLive(GameObject go) { return go is not null && !go.m_Destroyed && !go.m_IsAsset; }
 
-        internal static List<Object> FindAll(Type type, bool first)
+        internal static List<Object> FindAll(Type type, bool first, bool includeInactive = false)
         {
             List<Object> list = new List<Object>();
             foreach (GameObject go in objects)
             {
-                if (!IsLive(go) || !go.activeInHierarchy) continue;
+                if (!IsLive(go) || !(includeInactive || go.activeInHierarchy)) continue;
                 if (type.IsInstanceOfType(go)) { list.Add(go); if (first) return list; }
                 foreach (Component c in go.components)
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) { list.Add(c); if (first) return list; }
@@ -493,7 +493,7 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyNow(Object o)
+        internal static void DestroyNow(Object o)
         {
             if (o.m_Destroyed) return;
             GameObject go = o as GameObject;

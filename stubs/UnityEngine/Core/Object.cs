@@ -210,6 +210,11 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, t);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsNull(obj)) Engine.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -233,6 +238,12 @@ namespace UnityEngine
         {
             foreach (Object o in Engine.FindAll(type, true)) return o;
             return null;
+        }
+
+        public static Object FindObjectOfType(Type type, bool includeInactive)
+        {
+            List<Object> found = Engine.FindAll(type, true, includeInactive);
+            return found.Count > 0 ? found[0] : null;
         }
 
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
