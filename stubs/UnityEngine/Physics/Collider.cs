@@ -6,6 +6,11 @@ namespace UnityEngine
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private bool m_IsTrigger;
 
+        // Every collider made, for Physics to look through (fewer than all objects).
+        internal static readonly System.Collections.Generic.List<Collider> made = new System.Collections.Generic.List<Collider>();
+
+        public Collider() { made.Add(this); }
+
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 

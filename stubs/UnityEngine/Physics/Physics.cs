@@ -76,8 +76,15 @@ namespace UnityEngine
         private static List<Collider> Colliders()
         {
             List<Collider> list = new List<Collider>();
-            foreach (Collider c in Object.FindObjectsOfType<Collider>())
-                if (c.enabled && c.IsShape) list.Add(c);
+            int kept = 0;
+            for (int i = 0; i < Collider.made.Count; i++)
+            {
+                Collider c = Collider.made[i];
+                if (c.m_Destroyed || (c.gameObject is not null && c.gameObject.m_Destroyed)) continue;
+                Collider.made[kept++] = c;
+                if (c.enabled && c.IsShape && Engine.IsLive(c.gameObject) && c.gameObject.activeInHierarchy) list.Add(c);
+            }
+            Collider.made.RemoveRange(kept, Collider.made.Count - kept);
             return list;
         }
 
