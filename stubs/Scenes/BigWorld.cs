@@ -34,6 +34,15 @@ public static partial class PlaceholderScenes
         Blanks.Set(drops, "airDrop_Prefab", Prefab("AirDrop").GetComponent<AirDrop>());
         Blanks.Set(b.Make<BombingSystem>(), "bombing_Prefab", Prefab("Bombing").GetComponent<Bombing>());
 
+        // The cars' places on the ground, every 1000 m across the map (each gets a car or none, as RandomCarsCreatePoint draws).
+        RandomCarsCreatePoint[] carPoints = new RandomCarsCreatePoint[16];
+        for (int i = 0; i < carPoints.Length; i++)
+        {
+            carPoints[i] = b.Other("RandomCarsCreatePoint", typeof(RandomCarsCreatePoint)).GetComponent<RandomCarsCreatePoint>();
+            carPoints[i].transform.position = new Vector3(500 + 1000 * (i % 4), 0, 500 + 1000 * (i / 4));
+        }
+        b.Make<CreateManager>().randomCarsCreatePoints = carPoints;
+
         Menu(b.Make<GameOverMenu>(), b, "survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
             "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize");
         GameWinMenu win = b.Make<GameWinMenu>();

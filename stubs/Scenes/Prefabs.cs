@@ -199,24 +199,32 @@ public static partial class PlaceholderScenes
         }, typeof(BoxCollider), typeof(ItemDescription), typeof(GameItem));
     }
 
-    // A car (CarsManager.carInfo, by its number "Car2"): body tagged CarBody on a Rigidbody, the core aimed at (tag Car,
-    // two levels down), two seats (driver, turret), two axles of wheels, turbo.
+    // A car (CarsManager.carInfo, by its number "Car2"): a Rigidbody resting until driven, its body collider on a child
+    // tagged CarBody (what triggers, bullets and crashes look for), the core aimed at (tag Car, two levels down), two
+    // seats (driver, turret), two axles of wheels touching the ground, turbo; the hovercraft (24) has spoilers.
     static Func<GameObject> CarBuilder(string name)
     {
         int num;
         if (!int.TryParse(name.Substring(3), out num)) return null;
         GameObject ui = Prefab("ItemDescriptionUI");
+        bool hovercraft = num == 24;
         return () => Build(name, p =>
         {
             GameObject go = p.Root;
-            go.tag = "CarBody";
-            go.GetComponent<BoxCollider>().size = new Vector3(3, 2, 5);
+            Rigidbody rb = go.GetComponent<Rigidbody>();
+            rb.isKinematic = true;
+            rb.mass = 1000;
+            GameObject body = Blanks.Child(go, "body");
+            body.tag = "CarBody";
+            body.transform.localPosition = new Vector3(0, 1.5f, 0);
+            body.AddComponent<BoxCollider>().size = new Vector3(3, 2, 5);
             CarInfo info = go.GetComponent<CarInfo>();
             info.carNum = num; info.carName = name; info.hp = 300; info.maxPeople = 2; info.stunt = string.Empty;
             Blanks.Set(go.GetComponent<ItemDescription>(), "itemDescriptionUI", ui.GetComponent<ItemDescriptionUI>());
             Car car = go.GetComponent<Car>();
-            Blanks.Set(car, "carType", num == 24 ? CarType.Hovercraft : num == 18 ? CarType.Troop : CarType.Small4x4);
+            Blanks.Set(car, "carType", hovercraft ? CarType.Hovercraft : num == 18 ? CarType.Troop : CarType.Small4x4);
             car.carCore = Blanks.Child(Blanks.Child(go, "core"), "carCore").transform;
+            car.carCore.localPosition = new Vector3(0, 1.5f, 0);
             car.carCore.tag = "Car";
             car.carCore.gameObject.layer = 23;
             Trigger(car.carCore.gameObject.AddComponent<SphereCollider>());
@@ -224,30 +232,39 @@ public static partial class PlaceholderScenes
             for (int i = 0; i < seats.Length; i++)
             {
                 GameObject seat = Blanks.Child(go, "seat" + i);
+                seat.transform.localPosition = new Vector3(0, 2, i == 0 ? 0.5f : -1.5f);
                 seats[i] = new CarSeatAndTurret { index = i, seat = seat.transform, turret = Blanks.Child(seat, "turret").transform,
                     getOffPoint = Blanks.Child(seat, "getOffPoint").transform };
-                seats[i].getOffPoint.localPosition = new Vector3(i == 0 ? -3 : 3, 0, 0);
+                seats[i].getOffPoint.localPosition = new Vector3(i == 0 ? -3 : 3, -2, 0);
             }
             Blanks.Set(car, "carSeatAndTurrets", seats);
 
             SimpleCarController drive = go.GetComponent<SimpleCarController>();
             AxleInfo[] axles = new AxleInfo[2];
             for (int i = 0; i < axles.Length; i++)
-                axles[i] = new AxleInfo { leftWheel = Wheel(p, go, "wheel" + i + "L"), rightWheel = Wheel(p, go, "wheel" + i + "R"), motor = true, steering = i == 0 };
+                axles[i] = new AxleInfo { leftWheel = Wheel(p, go, "wheel" + i + "L", new Vector3(-1.6f, 0.5f, i == 0 ? 1.8f : -1.8f), hovercraft),
+                    rightWheel = Wheel(p, go, "wheel" + i + "R", new Vector3(1.6f, 0.5f, i == 0 ? 1.8f : -1.8f), hovercraft), motor = true, steering = i == 0 };
             Blanks.Set(drive, "axleInfos", axles);
             Blanks.Set(drive, "maxMotorTorque", 1500f);
             Blanks.Set(drive, "maxBrakeTorque", 3000f);
+            Blanks.Set(drive, "isHovercraft", hovercraft);
             p.Layout(drive, "turboEffect");
+            p.Layout((TurboEffect)Blanks.Get(drive, "turboEffect"), "turboParticles[1]");
+            if (hovercraft) p.Layout(go.AddComponent<HovercraftSpoilers>(), "spoilers[2]");
+            p.Layout(go.GetComponent<CarPhysicsSimulationAnimation>(), "carBodyModel");
 
-        }, typeof(Rigidbody), typeof(BoxCollider), typeof(PhotonView), typeof(NetworkCar), typeof(SimpleCarController),
-            typeof(CarRigidbodyIsKinematicControl), typeof(CarUIs), typeof(CarAudio), typeof(CarInfo), typeof(ItemDescription), typeof(Car));
+        }, typeof(Rigidbody), typeof(PhotonView), typeof(NetworkCar), typeof(SimpleCarController), typeof(CarRigidbodyIsKinematicControl),
+            typeof(CarUIs), typeof(CarAudio), typeof(CarInfo), typeof(ItemDescription), typeof(CarPhysicsSimulationAnimation),
+            typeof(CrashAudioTrigger), typeof(Car));
     }
 
-    static Wheel Wheel(Blanks p, GameObject car, string name)
+    static Wheel Wheel(Blanks p, GameObject car, string name, Vector3 position, bool hovercraft)
     {
         GameObject go = Blanks.Child(car, name);
+        go.transform.localPosition = position;
         go.AddComponent<WheelCollider>();
         Wheel wheel = go.AddComponent<Wheel>();
+        Blanks.Set(wheel, "isHovercraft", hovercraft);
         p.Layout(wheel, "=wheelCollider", "wheelModel");
         return wheel;
     }

@@ -73,6 +73,7 @@ public static partial class PlaceholderScenes
         b.Layout(buttons, "humanJoystickController", "humanItemButtons", "-carController", "-carWeaponButton", "-getOnCarButton",
             "-getOffCarButton", "-carWasFullButton", "-pickItemButton", "-rescueButton", "-trash_Button", "-reload_Button");
         GameObject sticks = (GameObject)Blanks.Get(buttons, "humanJoystickController"), row = (GameObject)Blanks.Get(buttons, "humanItemButtons");
+        Blanks.Child((GameObject)Blanks.Get(buttons, "carController"), "TurboButton").AddComponent<TurboButton>();
         MobileController mobile = b.Make<MobileController>();
         b.Layout(mobile, "joystick");
         Joystick stick = (Joystick)Blanks.Get(mobile, "joystick");
