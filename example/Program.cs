@@ -25,6 +25,7 @@ static class Program
             if (w.Length == 0 || w[0].StartsWith("#")) continue;
             try { Run(w, line.Trim()); }
             catch (Exception e) { Console.WriteLine("! " + e.GetBaseException().Message); }
+            foreach (ChatClient c in chats.Values) c.Service();
         }
         WebApiServer.Stop();
     }
@@ -42,7 +43,7 @@ static class Program
         switch (w[0])
         {
             case "wait": Engine.RunSeconds(F(w[1])); break;
-            case "tap": Tap(w[1], Rest(line, 2)); break;
+            case "tap": Tap(w[1], Rest(line, 2) == "\"\"" ? "" : Rest(line, 2)); break;
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length < 3 || w[2] != "up"); Engine.RunFrames(1); break;
             case "touch": Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(F(w[1]), F(w[2])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3]) }); Engine.RunFrames(1); break;
             case "show": Show(); break;
@@ -60,10 +61,12 @@ static class Program
         if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
         MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
-        if (ps.Length == 0 && text != null)
+        if (text != null)
         {
-            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(f => f.FieldType == typeof(UIInput));
-            ((UIInput)input.GetValue(obj)).value = text;
+            // The input field holds the text typed, whether the method reads it or is handed it.
+            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == typeof(UIInput));
+            if (input != null) ((UIInput)input.GetValue(obj)).value = text;
+            else if (ps.Length == 0) throw new ArgumentException(type.Name + " has no input field");
         }
         m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text, ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);
@@ -81,7 +84,7 @@ static class Program
     static void Player(string[] w, string line)
     {
         PhotonPlayer p;
-        if (!players.TryGetValue(w[2], out p) && w[1] != "chat" && w[1] != "tell") players[w[2]] = p = PhotonServer.AddPlayer(w[2]);
+        if (!players.TryGetValue(w[2], out p) && w[1] != "chat" && w[1] != "tell" && w[1] != "status") players[w[2]] = p = PhotonServer.AddPlayer(w[2]);
         switch (w[1])
         {
             case "add": break;
@@ -90,9 +93,10 @@ static class Program
             case "leave": PhotonServer.LeaveRoom(p); break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
             case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
-            case "chat": Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
+            case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
-            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell NAME ..."); break;
+            case "status": Chat(w[2]).SetOnlineStatus(int.Parse(w[3])); break;
+            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell|status NAME ..."); break;
         }
         Engine.RunFrames(1);
     }
@@ -100,6 +104,7 @@ static class Program
     static object Arg(string s)
     {
         int i; float f;
+        if (s.Length > 1 && s.StartsWith("\"") && s.EndsWith("\"")) return s.Trim('"');
         if (int.TryParse(s, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
         return s == "true" || s == "false" ? (object)(s == "true") : s;
@@ -111,7 +116,7 @@ static class Program
         ChatClient c;
         if (!chats.TryGetValue(user, out c))
         {
-            chats[user] = c = new ChatClient(new Listener());
+            chats[user] = c = new ChatClient(new Listener { user = user });
             c.Connect("app", "1", new AuthenticationValues(user));
             c.Service();
         }
@@ -121,14 +126,19 @@ static class Program
     static readonly Dictionary<string, ChatClient> chats = new Dictionary<string, ChatClient>();
     static readonly Dictionary<string, PhotonPlayer> players = new Dictionary<string, PhotonPlayer>();
 
+    // Prints what the other user gets from the others.
     class Listener : IChatClientListener
     {
+        public string user;
         public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
         public void OnChatStateChange(ChatState state) { }
         public void OnConnected() { }
         public void OnDisconnected() { }
-        public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
-        public void OnPrivateMessage(string sender, object message, string channelName) { }
+        public void OnGetMessages(string channelName, string[] senders, object[] messages)
+        {
+            for (int i = 0; i < senders.Length; i++) if (senders[i] != user) Console.WriteLine("> " + user + " got on " + channelName + " from " + senders[i] + ": " + messages[i]);
+        }
+        public void OnPrivateMessage(string sender, object message, string channelName) { if (sender != user) Console.WriteLine("> " + user + " got from " + sender + ": " + message); }
         public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
         public void OnSubscribed(string[] channels, bool[] results) { }
         public void OnUnsubscribed(string[] channels) { }

@@ -37,7 +37,7 @@ public static partial class PlaceholderScenes
             "fastMatch_Team2_Button", "roomButtons_Button", "-players[4]", "-teammateInfoUIs[4]");
         ((GameObject[])Blanks.Get(party, "players"))[0].SetActive(true);
         ((TeammateInfoUI[])Blanks.Get(party, "teammateInfoUIs"))[0] = me;
-        Blanks.Set(b.Make<CharactersManager>(), "characterPrefabs", new[] { Prefab("Character") });
+        Blanks.Set(b.Make<CharactersManager>(), "characterPrefabs", new[] { Prefab("Character"), Prefab("Character1"), Prefab("Character2") });
         b.Layout(b.Make<RequestsWindowsManager>(), "-requestsWindow", "requestsWindow/content_UILabel");
 
         Menu(b.Make<GameOptionsMenu>(), b, "shadow_UIButtonEffect", "bgm_UIButtonEffect", "frameRate_UIButtonEffect");

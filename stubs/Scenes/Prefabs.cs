@@ -26,7 +26,7 @@ public static partial class PlaceholderScenes
                 typeof(MeshRenderer), typeof(HumanAudio), typeof(HumanAnimation));
             case "HumanPhotonVoice": return () => Build(name, p => p.Layout(p.Root.GetComponent<HumanPhotonVoice>(),
                 "=audioSource", "=photonVoiceRecorder", "=photonVoiceSpeaker"), typeof(PhotonView), typeof(HumanPhotonVoice));
-            case "Character": return () => Build(name, null, typeof(MeshRenderer));
+            case "Character": case "Character1": case "Character2": return () => Build(name, null, typeof(MeshRenderer));
             case "FriendInfoUI": return () => Build(name, null, typeof(FriendInfoUI));
             case "LastTeammateInfoUI": return () => Build(name, null, typeof(LastTeammateInfoUI));
             case "ChiJiPerWeekPlayerInfoUI": return () => Build(name, null, typeof(ChiJiPerWeekPlayerInfoUI));

@@ -87,7 +87,9 @@ public class TeamInfosManager
         {
             if (teammateID == myTeamInfo.teammateInfoList[i].playerId)
             {
-                myTeamInfo.teammateInfoList[i].SetReady(isReady);
+                TeammateInfo teammateInfo = myTeamInfo.teammateInfoList[i];
+                teammateInfo.SetReady(isReady);
+                myTeamInfo.teammateInfoList[i] = teammateInfo;
             }
         }
     }
@@ -98,7 +100,9 @@ public class TeamInfosManager
         {
             if (teammateID == myTeamInfo.teammateInfoList[i].playerId)
             {
-                myTeamInfo.teammateInfoList[i].SetCharacterNum(characterNum);
+                TeammateInfo teammateInfo = myTeamInfo.teammateInfoList[i];
+                teammateInfo.SetCharacterNum(characterNum);
+                myTeamInfo.teammateInfoList[i] = teammateInfo;
             }
         }
     }
