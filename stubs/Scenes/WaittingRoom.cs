@@ -59,6 +59,13 @@ public static partial class PlaceholderScenes
         Depot(b.Make<WeaponsAndItemsDepot>());
         b.Make<CarsManager>().carInfo = new[] { Prefab("Car2").GetComponent<CarInfo>(), Prefab("Car18").GetComponent<CarInfo>(),
             Prefab("Car24").GetComponent<CarInfo>() };
+        // The car buttons and the car controls the driver mode shows (turbo among them), with their texts (scene text).
+        GameItemButtonCenter carButtons = b.Make<GameItemButtonCenter>();
+        b.Layout(carButtons, "carController/TurboButton:TurboButton:UILabel", "-getOnCarButton:UILabel", "-getOffCarButton:UILabel", "-carWasFullButton:UILabel");
+        Blanks.Find(carButtons.transform, "TurboButton").GetComponent<UILabel>().text = "加速";
+        carButtons.getOnCarButton.GetComponent<UILabel>().text = "上车";
+        carButtons.getOffCarButton.GetComponent<UILabel>().text = "下车";
+        carButtons.carWasFullButton.GetComponent<UILabel>().text = "车已满";
         Blanks.Set(b.Make<PlayerCreater>(), "layer", (LayerMask)1);
         b.Make<MapsManager>();
         b.Make<PlantAndStoneCreater>();
@@ -73,7 +80,6 @@ public static partial class PlaceholderScenes
         b.Layout(buttons, "humanJoystickController", "humanItemButtons", "-carController", "-carWeaponButton", "-getOnCarButton",
             "-getOffCarButton", "-carWasFullButton", "-pickItemButton", "-rescueButton", "-trash_Button", "-reload_Button");
         GameObject sticks = (GameObject)Blanks.Get(buttons, "humanJoystickController"), row = (GameObject)Blanks.Get(buttons, "humanItemButtons");
-        Blanks.Child((GameObject)Blanks.Get(buttons, "carController"), "TurboButton").AddComponent<TurboButton>();
         MobileController mobile = b.Make<MobileController>();
         b.Layout(mobile, "joystick");
         Joystick stick = (Joystick)Blanks.Get(mobile, "joystick");
