@@ -6,6 +6,26 @@ public static partial class PlaceholderScenes
     static void BigWorld(Blanks b)
     {
         World(b, false);
+        Blanks.Set(b.Make<CloudSystem>(), "maxCount", 10);
+        b.Make<Cloud>().gameObject.SetActive(false);
+        // The map: 4x4 tiles of 1000 (map2DArray[x].maps[z]); what a tile instantiates when the camera comes near: a
+        // barrel (hidden when far) and a lake.
+        MapsManager maps = b.Make<MapsManager>();
+        GameObject barrel = Prefab("Barrel"), lake = Prefab("hu");
+        maps.map2DArray = new Map2DArray[4];
+        for (int x = 0; x < 4; x++)
+        {
+            maps.map2DArray[x] = new Map2DArray { maps = new Map[4] };
+            for (int z = 0; z < 4; z++)
+            {
+                Map tile = maps.map2DArray[x].maps[z] = Blanks.Child(maps.gameObject, "Map" + x + z).AddComponent<Map>();
+                tile.transform.position = new Vector3(x * 1000 + 500, 0, z * 1000 + 500);
+                tile.prefabInstantiaInfos = new[] {
+                    new PrefabInstantiaInfo { prefab = barrel, parent = tile.gameObject, localPosition = new Vector3(100, 0, 100), localSize = Vector3.one },
+                    new PrefabInstantiaInfo { prefab = lake, parent = tile.gameObject, localPosition = new Vector3(200, 0, 200), localSize = Vector3.one } };
+            }
+        }
+        b.Make<MapCreater>().map2DArray = maps.map2DArray;
         b.Make<TeammateManager>();
         MiniMapSystem map = b.Make<MiniMapSystem>();
         Blanks.Set(map, "miniMap_Sign_Player_Prefab", Prefab("MiniMapSign"));

@@ -41,7 +41,8 @@ public static partial class PlaceholderScenes
             case "BroadcastMessage": return () => Build(name, null, typeof(UILabel), typeof(BroadcastMessage));
             case "ItemDescriptionUI": return () => Build(name, null, typeof(ItemDescriptionUI));
             case "Cloud": return () => Build(name, null, typeof(SpriteRenderer), typeof(Cloud));
-            case "MiniMapSign": return () => Build(name, null, typeof(SpriteRenderer), typeof(MiniMap_Sign));
+            case "MiniMapSign": return () => Build(name, p => Blanks.Set(p.Root.GetComponent<MiniMap_Sign>(), "spriteRenderers",
+                new[] { p.Root.GetComponent<SpriteRenderer>() }), typeof(SpriteRenderer), typeof(MiniMap_Sign));
             case "Bullet": return () => Build(name, p => Trigger(p.Root.AddComponent<SphereCollider>()), typeof(Rigidbody), typeof(Bullet));
             case "AreaDamage": return () => Build(name, p => Trigger(p.Root.AddComponent<SphereCollider>()).radius = 10, typeof(Rigidbody), typeof(AreaDamage));
             case "Rocket": { GameObject area = Prefab("AreaDamage"); return () => Build(name, p => {
@@ -55,6 +56,8 @@ public static partial class PlaceholderScenes
                 Blanks.Set(p.Root.GetComponent<Bombing>(), "bombExplosionArea_Prefab", blast); }, typeof(Bombing)); }
             case "BombExplosionArea": return () => Build(name, null);
             case "AirDrop": return () => Build(name, null, typeof(AirDrop));
+            case "Barrel": return () => Build(name, null, typeof(Rigidbody), typeof(GameObjectRight));
+            case "hu": return () => Build(name, p => { p.Root.layer = 4; Trigger(p.Root.AddComponent<BoxCollider>()).size = new Vector3(40, 2, 40); }, typeof(Water));
         }
         int pool;
         if (name.StartsWith("Particle") && int.TryParse(name.Substring(8), out pool)) return () => Build(name, p => Blanks.Set(p.Root.GetComponent<ParticleControl>(), "poolIndex", pool),
