@@ -90,7 +90,7 @@ public class MoveAndLookTests : LandedInBigWorldTest
         Stick(Vector3.right);
         Wait(2);
         Assert.True(me.dead);
-        Assert.Contains(PlayerInformation.MyName + " 溺水了", Screen());
+        Assert.Contains(Screen().Split('\n'), l => l.Contains(PlayerInformation.MyName) && l.EndsWith(" 溺水了"));
     }
 
     [Fact]
@@ -101,6 +101,6 @@ public class MoveAndLookTests : LandedInBigWorldTest
         me.transform.position = new Vector3(me.transform.position.x, -501, me.transform.position.z);
         Wait(2);
         Assert.True(me.dead);
-        Assert.Contains(PlayerInformation.MyName + " 溺水了", Screen());
+        Assert.Contains(Screen().Split('\n'), l => l.Contains(PlayerInformation.MyName) && l.EndsWith(" 溺水了"));
     }
 }
