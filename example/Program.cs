@@ -90,9 +90,10 @@ static class Program
             case "leave": PhotonServer.LeaveRoom(p); break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
             case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
+            case "received": foreach (PhotonMessage m in PhotonServer.Received(p).Skip(seen.ContainsKey(p) ? seen[p] : 0)) Console.WriteLine("  " + m + " " + m.viewID + " " + string.Join(" ", m.args ?? new object[0])); seen[p] = PhotonServer.Received(p).Count; break;
             case "chat": Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
-            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell NAME ..."); break;
+            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|received|chat|tell NAME ..."); break;
         }
         Engine.RunFrames(1);
     }
@@ -100,6 +101,9 @@ static class Program
     static object Arg(string s)
     {
         int i; float f;
+        if (s.StartsWith("\"")) return s.Trim('"');
+        string[] v = s.Split(',');
+        if (v.Length == 3) return new Vector3(F(v[0]), F(v[1]), F(v[2]));
         if (int.TryParse(s, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
         return s == "true" || s == "false" ? (object)(s == "true") : s;
@@ -120,6 +124,7 @@ static class Program
 
     static readonly Dictionary<string, ChatClient> chats = new Dictionary<string, ChatClient>();
     static readonly Dictionary<string, PhotonPlayer> players = new Dictionary<string, PhotonPlayer>();
+    static readonly Dictionary<PhotonPlayer, int> seen = new Dictionary<PhotonPlayer, int>();
 
     class Listener : IChatClientListener
     {

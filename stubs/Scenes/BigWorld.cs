@@ -14,6 +14,15 @@ public static partial class PlaceholderScenes
         b.Make<FlagUIManager>();
         b.Make<SafePoint>();
 
+        // The item points scattered over the map (CreateManager puts a random item on each at start): one every 400 m.
+        CreateManager items = b.Make<CreateManager>();
+        items.randomItemsCreatePoints = new RandomItemsCreatePoint[10 * 10];
+        for (int i = 0; i < items.randomItemsCreatePoints.Length; i++)
+        {
+            items.randomItemsCreatePoints[i] = b.Other("RandomItemsCreatePoint", typeof(RandomItemsCreatePoint)).GetComponent<RandomItemsCreatePoint>();
+            items.randomItemsCreatePoints[i].transform.position = new Vector3(200 + 400 * (i % 10), 1, 200 + 400 * (i / 10));
+        }
+
         PoisonGas gas = b.Make<PoisonGas>();
         Blanks.Set(gas, "centerPosition", new Vector3(2000, 0, 2000));
         Blanks.Set(gas, "moveRangeX", new Vector2(1000, 1000));

@@ -11,6 +11,10 @@ public static partial class PlaceholderScenes
     {
         SceneManager.sceneBuilder = Build;
         Resources.prefabProvider = Prefab;
+        // The project's layer collision matrix: the fire control's enemy sphere (layer 12) meets only human (11) and car (23) cores.
+        for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(12, layer, layer != 11 && layer != 23);
+        // Shots (9) fly through the cores, the enemy spheres and the action triggers (2): they stop only at what they hit.
+        foreach (int layer in new[] { 2, 11, 12, 23 }) Physics.IgnoreLayerCollision(9, layer);
     }
 
     static void Build(string scene)

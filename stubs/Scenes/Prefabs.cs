@@ -42,13 +42,13 @@ public static partial class PlaceholderScenes
             case "ItemDescriptionUI": return () => Build(name, null, typeof(ItemDescriptionUI));
             case "Cloud": return () => Build(name, null, typeof(SpriteRenderer), typeof(Cloud));
             case "MiniMapSign": return () => Build(name, null, typeof(SpriteRenderer), typeof(MiniMap_Sign));
-            case "Bullet": return () => Build(name, p => Trigger(p.Root.AddComponent<SphereCollider>()), typeof(Rigidbody), typeof(Bullet));
+            case "Bullet": return () => Build(name, p => Shot(p.Root, "Bullet"), typeof(Rigidbody), typeof(Bullet));
             case "AreaDamage": return () => Build(name, p => Trigger(p.Root.AddComponent<SphereCollider>()).radius = 10, typeof(Rigidbody), typeof(AreaDamage));
             case "Rocket": { GameObject area = Prefab("AreaDamage"); return () => Build(name, p => {
-                Trigger(p.Root.AddComponent<SphereCollider>());
+                Shot(p.Root, "Rocket");
                 Blanks.Set(p.Root.GetComponent<Rocket>(), "areaDamage", area); }, typeof(Rigidbody), typeof(Rocket)); }
             case "GrenadeBomb": { GameObject area = Prefab("AreaDamage"); return () => Build("Grenade", p => {
-                Trigger(p.Root.AddComponent<SphereCollider>());
+                Shot(p.Root, "Grenade");
                 Blanks.Set(p.Root.GetComponent<Grenade>(), "areaDamage", area); }, typeof(Rigidbody), typeof(MeshRenderer), typeof(Grenade)); }
             case "Bombing": { GameObject area = Prefab("AreaDamage"), blast = Prefab("BombExplosionArea"); return () => Build(name, p => {
                 Blanks.Set(p.Root.GetComponent<Bombing>(), "areaDamage_Prefab", area);
@@ -79,6 +79,15 @@ public static partial class PlaceholderScenes
 
     static T Trigger<T>(T collider) where T : Collider { collider.isTrigger = true; return collider; }
 
+    // A shot's trigger, tagged as the others shots skip it, on the shots' layer (9), which passes the cores and the
+    // humans' own triggers (PlaceholderScenes.Install).
+    static void Shot(GameObject go, string tag)
+    {
+        Trigger(go.AddComponent<SphereCollider>());
+        go.tag = tag;
+        go.layer = 9;
+    }
+
     // The player's human (PhotonNetwork.Instantiate("Human")): its parts as Human, its fire control and action trigger find them.
     // The cores aimed at are on layers 11 (human) and 23 (car), which the aim ray sees; the fire control's enemy
     // sphere is on layer 12, which only meets those two (HumanFireControlSystem takes whatever enters it as a target).
@@ -99,7 +108,7 @@ public static partial class PlaceholderScenes
             Trigger(human.coreTrigger.GetComponent<SphereCollider>());
             BoxCollider body = (BoxCollider)Blanks.Get(human, "myBodyTrigger");
             body.tag = "HumanBody";
-            Trigger(body).size = new Vector3(1, 2, 1);
+            Trigger(body).size = new Vector3(2.5f, 2, 2.5f);
             Blanks.Set(go.GetComponent<HumanControl>(), "body", human.bodys.transform);
             Blanks.Set(go.GetComponent<HumanCharactor>(), "characterPrefabs", new[] { character });
 
@@ -113,8 +122,15 @@ public static partial class PlaceholderScenes
 
             HumanActionTrigger action = Blanks.Child(go, "HumanActionTrigger").AddComponent<HumanActionTrigger>();
             Trigger(action.gameObject.AddComponent<SphereCollider>()).radius = 3;
+            action.gameObject.layer = 2;
             p.None(action, "nearestCar", "nearestItem", "nearestTeammate");
             human.humanActionTrigger = action;
+
+            // The heal slots hold their kinds from the start (Backpack counts them by slot: medkit, bandage, energy drink).
+            Backpack pack = go.GetComponent<Backpack>();
+            pack.gameBackpackItemInfos_Heal[0].gameItemName = GameItemName.Medkit;
+            pack.gameBackpackItemInfos_Heal[1].gameItemName = GameItemName.Bandage;
+            pack.gameBackpackItemInfos_Heal[2].gameItemName = GameItemName.EnergyDrink;
         }, typeof(PhotonView), typeof(CharacterController), typeof(Rigidbody), typeof(HumanProperty), typeof(HumanStatus),
             typeof(HumanControl), typeof(Backpack), typeof(HumanUIs), typeof(NetworkHuman), typeof(HumanCharactor), typeof(Human));
     }
@@ -191,6 +207,9 @@ public static partial class PlaceholderScenes
                 if (s.EndsWith("Cap") || s.EndsWith("Clothing")) e.base_hp = 10 * level;
                 else if (s.EndsWith("Shoes")) e.base_moveSpeedPercent = 5 * level;
                 else if (s.EndsWith("Bullets")) e.base_weaponAtkPercent = 10;
+                // Mercury bullets poison, electric shock bullets slow (the equipment's passive skill).
+                if (item == GameItemName.MercuryBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Poison, damage = 3 };
+                if (item == GameItemName.ElectricShockBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Ice, slowDonwPercent = 30 };
                 else if (item == GameItemName.Telescope) e.base_viewPercent = 20;
                 else if (item == GameItemName.GunSight) e.base_hitRatePercent = 10;
                 else if (item == GameItemName.GunGrip) e.base_weaponAccuracyPercent = 10;

@@ -64,12 +64,20 @@ public static partial class PlaceholderScenes
         b.Make<PlantAndStoneCreater>();
         b.Layout(b.Make<AmbientSystem>(), "ambientlLights[4]");
 
-        b.Layout(b.Make<GamePlayingMenu>(), "-tips_Reloading_TweenAlpha", "-tips_GetItem_TweenAlpha/tips_GetItem_UILabel",
+        GamePlayingMenu playing = b.Make<GamePlayingMenu>();
+        b.Layout(playing, "-tips_Reloading_TweenAlpha", "-tips_GetItem_TweenAlpha/tips_GetItem_UILabel",
             "-tips_BackpackWasFull_TweenAlpha", "-tips_WeaponWasFull_TweenAlpha", "-money_TweenAlpha/money_UILabel", "-money_TweenScale",
             "-warning_LeaveThePoisonGas_TweenAlpha/warning_LeaveThePoisonGas_UILabelOutLineColor", "-gameTarget",
             "-healing_ProgressBarUI", "-rescuing_ProgressBarUI");
+        // The full-backpack tips' texts (scene text).
+        b.Layout(playing, "tips_BackpackWasFull_TweenAlpha/tips_BackpackWasFull:UILabel", "tips_WeaponWasFull_TweenAlpha/tips_WeaponWasFull:UILabel");
+        Blanks.Find(playing.transform, "tips_BackpackWasFull").GetComponent<UILabel>().text = "背包已满";
+        Blanks.Find(playing.transform, "tips_WeaponWasFull").GetComponent<UILabel>().text = "武器栏已满";
         GameItemButtonCenter buttons = b.Make<GameItemButtonCenter>();
-        Menu(b.Make<EquipmentBackpackMenu>(), b, "-equipmentBackpackUIs[6]");
+        EquipmentBackpackMenu equipment = b.Make<EquipmentBackpackMenu>();
+        Menu(equipment, b, "equipmentBackpackUIs[6]");
+        foreach (EquipmentBackpackUI slot in (EquipmentBackpackUI[])Blanks.Get(equipment, "equipmentBackpackUIs"))
+            b.Layout(slot, "-root", "root/equipmentTexture_UISprite", "root/equipmentName_UILabel", "root/equipmentProperty_UILabel");
         b.Layout(buttons, "humanJoystickController", "humanItemButtons", "-carController", "-carWeaponButton", "-getOnCarButton",
             "-getOffCarButton", "-carWasFullButton", "-pickItemButton", "-rescueButton", "-trash_Button", "-reload_Button");
         GameObject sticks = (GameObject)Blanks.Get(buttons, "humanJoystickController"), row = (GameObject)Blanks.Get(buttons, "humanItemButtons");
@@ -89,8 +97,15 @@ public static partial class PlaceholderScenes
             button.gameObject.layer = 8;
             b.Layout(button, "=boxCollider", "item_UISprite", "itemCount_UILabel");
             if (i < 4) b.Layout(button, "-joystick"); else b.None(button, "joystick");
+            // The heal buttons show only while their kind is held.
+            if (i >= 4) Blanks.Set(button, "isNothingCloseButton", true);
+            if (i >= 4) button.gameObject.SetActive(false);
             buttons.gameItemButtons[i] = button;
+            HudButton(button.gameObject, new Vector3(1.5f + i, -4, 1));
         }
+        // Dragging a held item button onto these drops or reloads it (the touch's ray finds them by name).
+        HudButton((GameObject)Blanks.Get(buttons, "trash_Button"), new Vector3(4, 2.5f, 1)).name = "GameItemButton_Trash";
+        HudButton((GameObject)Blanks.Get(buttons, "reload_Button"), new Vector3(6, 2.5f, 1)).name = "GameItemButton_Reload";
         foreach (Component c in new Component[] { mobile, buttons, stick })
             Blanks.Set(c, "nguiCamera", ngui);
 
@@ -99,6 +114,18 @@ public static partial class PlaceholderScenes
         b.Make<ChatWindow>();
         b.Make<GameBGM>();
         Menu(b.Make<RateWindow>(), b);
+    }
+
+    // A HUD button the NGUI camera's touch rays hit (layer 8, tag Button): a unit box in front of the camera, bottom-right
+    // row for the item buttons (screen x 748 + 72 i, y 72 at 1280x720), trash and reload above them (928 / 1072, 540).
+    static GameObject HudButton(GameObject go, Vector3 position)
+    {
+        go.tag = "Button";
+        go.layer = 8;
+        go.transform.position = position;
+        BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+        box.size = new Vector3(0.9f, 0.9f, 0.1f);
+        return go;
     }
 
     // The weapons and items the depot hands out: virtualGameItems in GameItemName order (medical, weapons, equipment).

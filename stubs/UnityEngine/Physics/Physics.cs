@@ -24,6 +24,17 @@ namespace UnityEngine
             return Cast(origin, direction, radius, maxDistance, layerMask, null, out hitInfo);
         }
 
+        // The layer collision matrix (project settings): pairs of layers whose colliders never meet (triggers neither).
+        private static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1, layer2] = ignore;
+            ignoredLayers[layer2, layer1] = ignore;
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
+
         // Every collider along the ray, in no particular order (as the engine).
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -140,6 +151,7 @@ namespace UnityEngine
                 {
                     if (i == j || ReferenceEquals(body[i], body[j])) continue;
                     Collider d = all[i], c = all[j];
+                    if (ignoredLayers[d.gameObject.layer, c.gameObject.layer]) continue;
                     Pair p = new Pair { a = d, b = c, trigger = d.isTrigger || c.isTrigger };
                     if (!p.trigger && !moving[i] && !moving[j]) continue;
                     if (!box[i].Intersects(box[j]) || seen.Contains(p) || !Collider.Overlaps(d, c)) continue;
