@@ -67,7 +67,7 @@ public abstract class BigWorldTest : GameTest
         Touch(start + drag, TouchPhase.Ended);
     }
 
-    static void Touch(Vector2 position, TouchPhase phase)
+    protected static void Touch(Vector2 position, TouchPhase phase)
     {
         Input.SetTouches(new Touch { fingerId = 0, position = position, phase = phase });
         Engine.RunFrames(1);

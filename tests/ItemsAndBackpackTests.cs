@@ -66,4 +66,45 @@ public class ItemsAndBackpackTests : BigWorldTest
         Assert.True(clothing.gameObject.activeSelf);
         Assert.DoesNotContain("生命值+20", Screen());
     }
+
+    [Fact]
+    public void AFullWeaponRowOrEquipmentBackpackRefusesTheItemWithItsTip()
+    {
+        Human me = EnterBigWorld("Bob");
+        Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(30, 0, 0));
+        GameItemButtonCenter buttons = Find<GameItemButtonCenter>();
+        foreach (GameItemName weapon in new[] { GameItemName.Shotgun, GameItemName.AK47, GameItemName.RPG, GameItemName.AK47, GameItemName.GatlingGun })
+            Pick(bob, weapon, 10);
+        Assert.Equal(new[] { GameItemName.Pistol, GameItemName.Shotgun, GameItemName.AK47, GameItemName.RPG },
+            me.backpack.gameBackpackItemInfos_Weapon.Select(i => i.gameItemName));
+        Assert.Equal(20, (int)me.backpack.gameBackpackItemInfos_Weapon[2].itemCountOrAmmo);
+        Assert.Contains("武器栏已满", Screen());
+        Assert.True(NearestItem().gameItemName == GameItemName.GatlingGun);
+        for (int i = 0; i < 7; i++) Pick(bob, GameItemName.Lv1_Shoes, 1);
+        Assert.Equal(6, me.backpack.equipments.Count(e => e != null));
+        Assert.Contains("背包已满", Screen());
+    }
+
+    [Fact]
+    public void DraggingAWeaponButtonOntoTheTrashThrowsAClipOfItDown()
+    {
+        Human me = EnterBigWorld("Bob");
+        Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(30, 0, 0));
+        Pick(bob, GameItemName.AK47, 30);
+        Touch(new Vector2(820, 72), TouchPhase.Began);
+        Touch(new Vector2(928, 540), TouchPhase.Ended);
+        Wait(0.2f);
+        Assert.Equal(18, (int)me.backpack.gameBackpackItemInfos_Weapon[1].itemCountOrAmmo);
+        GameItem thrown = NearestItem();
+        Assert.Equal(GameItemName.AK47, thrown.gameItemName);
+        Assert.Equal(12, (int)thrown.gameBackpackItemInfo.itemCountOrAmmo);
+    }
+
+    // Another player throws the item at my feet and I pick it up.
+    static void Pick(Human other, GameItemName item, int count)
+    {
+        Drop(other, item, count, Me.transform.position + new Vector3(1, 0, 0));
+        Find<GameItemButtonCenter>().PickItem();
+        Wait(0.2f);
+    }
 }
