@@ -207,13 +207,13 @@ public static partial class PlaceholderScenes
                 if (s.EndsWith("Cap") || s.EndsWith("Clothing")) e.base_hp = 10 * level;
                 else if (s.EndsWith("Shoes")) e.base_moveSpeedPercent = 5 * level;
                 else if (s.EndsWith("Bullets")) e.base_weaponAtkPercent = 10;
-                // Mercury bullets poison, electric shock bullets slow (the equipment's passive skill).
-                if (item == GameItemName.MercuryBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Poison, damage = 3 };
-                if (item == GameItemName.ElectricShockBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Ice, slowDonwPercent = 30 };
                 else if (item == GameItemName.Telescope) e.base_viewPercent = 20;
                 else if (item == GameItemName.GunSight) e.base_hitRatePercent = 10;
                 else if (item == GameItemName.GunGrip) e.base_weaponAccuracyPercent = 10;
                 else e.base_weaponReloadSpeedPercent = 10;
+                // Mercury bullets poison, electric shock bullets slow (the equipment's passive skill).
+                if (item == GameItemName.MercuryBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Poison, damage = 3 };
+                if (item == GameItemName.ElectricShockBullets) e.skillProprety = new SkillProprety { skillType = SkillType.Ice, slowDonwPercent = 30 };
             }
         }, typeof(BoxCollider), typeof(ItemDescription), typeof(GameItem));
     }
