@@ -26,6 +26,8 @@ static class Program
             try { Run(w, line.Trim()); }
             catch (Exception e) { Console.WriteLine("! " + e.GetBaseException().Message); }
         }
+        Engine.Broadcast("OnApplicationQuit"); // the player quits: saved data is written as the engine does
+        PlayerPrefs.Save();
         WebApiServer.Stop();
     }
 
@@ -56,16 +58,17 @@ static class Program
     {
         int dot = target.LastIndexOf('.');
         Type type = game.GetType(target.Substring(0, dot), true);
-        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type, true);
+        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type) ?? UnityEngine.Object.FindObjectOfType(type, true); // the shown one first
         if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
-        MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
+        MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0))
+            ?? type.GetMethods().First(x => x.Name == target.Substring(dot + 1)); // an input field left empty gives ""
         ParameterInfo[] ps = m.GetParameters();
         if (ps.Length == 0 && text != null)
         {
             FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(f => f.FieldType == typeof(UIInput));
             ((UIInput)input.GetValue(obj)).value = text;
         }
-        m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+        m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text ?? "", ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);
     }
 

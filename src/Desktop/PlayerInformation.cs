@@ -99,7 +99,7 @@ public class PlayerInformation : MonoBehaviour
     public static void BuyCar(int carIndex)
     {
         ownCars = FormatConvetor.ReplaceIndex(ownCars, carIndex, "1");
-        PlayerPrefs.SetString("OwnCars", ownCars);
+        OwnCars = ownCars;
         PlayerPrefs.Save();
     }
     
@@ -116,6 +116,14 @@ public class PlayerInformation : MonoBehaviour
         {
             wasLoadedDatas = true;
             wasTutorialFinished = PlayerPrefs.GetInt("TutorialFinished", 0) == 0 ? false : true;
+            ownCars = OwnCars;
+            usingCarIndex = PlayerPrefs.GetInt("UsingCarIndex", 0);
+            usingCarColor = (CarColor)PlayerPrefs.GetInt("UsingCarColor", 0);
+            theBestSurviveScore = PlayerPrefs.GetInt("TheBestSurviveScore", 0);
+            surviveQuantity = PlayerPrefs.GetInt("SurviveQuantity", 0);
+            weekSurviveQuantity = PlayerPrefs.GetInt("WeekSurviveQuantity", 0);
+            totalKillsQuantity = PlayerPrefs.GetInt("TotalKillsQuantity", 0);
+            theLastGotFreeGiftDateTime = PlayerPrefs.GetString("TheLastGotFreeGiftDateTime", string.Empty);
         }
     }
 

@@ -8,7 +8,7 @@ public static class Localization
 {
     private const string DefaultLanguage = "English";
 
-    private static string mLanguage = DefaultLanguage;
+    private static string mLanguage;
     private static string[] mLanguages;
     private static Dictionary<string, string[]> mTable;
 
@@ -16,20 +16,25 @@ public static class Localization
     {
         Engine.onReset += () =>
         {
-            mLanguage = DefaultLanguage;
+            mLanguage = null;
             mLanguages = null;
             mTable = null;
         };
     }
 
-    // "English" 或 "简体中文"；改变时通知所有 UILocalize
+    // "English" 或 "简体中文"；同 NGUI：存进 PlayerPrefs "Language"，首次读取时从那里取；改变时通知所有 UILocalize
     public static string language
     {
-        get { return mLanguage; }
+        get
+        {
+            if (string.IsNullOrEmpty(mLanguage)) mLanguage = PlayerPrefs.GetString("Language", DefaultLanguage);
+            return mLanguage;
+        }
         set
         {
-            if (mLanguage == value) return;
+            if (language == value) return;
             mLanguage = value;
+            PlayerPrefs.SetString("Language", value);
             Engine.Broadcast("OnLocalize");
         }
     }
@@ -44,7 +49,7 @@ public static class Localization
     {
         if (key == null) return null;
         Load();
-        int column = System.Array.IndexOf(mLanguages, mLanguage);
+        int column = System.Array.IndexOf(mLanguages, language);
         string[] values;
         if (column >= 0 && mTable.TryGetValue(key, out values) && column < values.Length) return values[column];
         return key;

@@ -36,6 +36,8 @@ public static partial class PlaceholderScenes
 
         Menu(b.Make<GameOverMenu>(), b, "survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
             "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize");
+        b.Layout(b.Make<GameOverMenu>(), "getNextFreeGiftLeftTime_WaitForTime/getNextFreeGiftLeftTime_UILabel", "getNextFreeGiftLeftTime_GetGift:UILabel");
+        ((GameObject)Blanks.Get(b.Make<GameOverMenu>(), "getNextFreeGiftLeftTime_GetGift")).GetComponent<UILabel>().text = "Get gift";
         GameWinMenu win = b.Make<GameWinMenu>();
         Menu(win, b, "-particleCamera", "buttons", "-win:TweenAlpha:TweenScale", "-win/win_cn_UILabel", "-win/win_en_UILabel",
             "playerMoney_UILabel:TweenScale", "add_playerMoney_UILabel:TweenScale");

@@ -41,7 +41,13 @@ public static partial class PlaceholderScenes
         b.Layout(b.Make<RequestsWindowsManager>(), "-requestsWindow", "requestsWindow/content_UILabel");
 
         Menu(b.Make<GameOptionsMenu>(), b, "shadow_UIButtonEffect", "bgm_UIButtonEffect", "frameRate_UIButtonEffect");
-        b.Make<GameBGM>();
+        foreach (string[] state in new[] { new[] { "shadow", "Shadows on", "Shadows off" }, new[] { "bgm", "BGM on", "BGM off" }, new[] { "frameRate", "30 FPS", "60 FPS" } })
+        {
+            UIButtonEffect effect = (UIButtonEffect)Blanks.Get(b.Make<GameOptionsMenu>(), state[0] + "_UIButtonEffect");
+            Blanks.Set(effect, "uiLabel_On_String", state[1]);
+            Blanks.Set(effect, "uiLabel_Off_String", state[2]);
+        }
+        ((AudioSource)Blanks.Get(b.Make<GameBGM>(), "myAudioSource")).clip = new AudioClip(); // the menu music on its source
         b.Make<GameFrameSetting>();
         b.Make<GameResolutionSetting>();
         Menu(b.Make<CreateRoomMenu>(), b, "roomName_UIInput");
@@ -61,7 +67,7 @@ public static partial class PlaceholderScenes
             Leaderboard board = b.Other("Leaderboard" + i, typeof(Leaderboard)).GetComponent<Leaderboard>();
             Blanks.Set(board, "leaderboardNum", i);
             Blanks.Set(board, "leaderboardPlayerInfo_Prefab", Prefab("LeaderboardPlayerInfo"));
-            Menu(board, b, "instantiatePoint", "myLeaderboardPlayerInfo", "bgs", "connecting_UILabel:UILocalize");
+            Menu(board, b, "instantiatePoint", "myLeaderboardPlayerInfo", "bgs/connecting_UILabel:UILocalize");
         }
         GameTips tips = b.Make<GameTips>();
         tips.tips = new[] { "Tip 1", "Tip 2", "Tip 3" };
@@ -73,6 +79,8 @@ public static partial class PlaceholderScenes
         GameMainMenu main = b.Make<GameMainMenu>();
         b.Layout(main, "node/playerName_UILabel", "node/playerName_UIInput", "node/playerCount_UILabel", "node/buttons",
             "-messages", "-waitingMenu", "-warnningMenu");
+        UIInput nameInput = (UIInput)Blanks.Get(main, "playerName_UIInput");
+        nameInput.label = nameInput.gameObject.AddComponent<UILabel>();
         Blanks.Set(party, "buttons", main.buttons);
         b.Make<MainMenuSceneInitialied>();
         b.Make<GameInitialize>();
@@ -94,7 +102,9 @@ public static partial class PlaceholderScenes
     {
         CarsStoreMenu store = b.Make<CarsStoreMenu>();
         Menu(store, b, "carName_UILabel:UILocalize", "carStunt_UILabel:UILocalize", "playerMoney_UILabel:TweenScale",
-            "moneyPrice/carNeedMoney_Money_UILabel", "cashPrice/carNeedMoney_Cash_UILabel", "-hps[6]", "carInfos[3]");
+            "moneyPrice/carNeedMoney_Money_UILabel", "cashPrice/carNeedMoney_Cash_UILabel", "-hps[6]", "carInfos[3]", "buyCarButton:UILabel", "chooseCarButton:UILabel");
+        ((GameObject)Blanks.Get(store, "buyCarButton")).GetComponent<UILabel>().text = "Buy";
+        ((GameObject)Blanks.Get(store, "chooseCarButton")).GetComponent<UILabel>().text = "Choose";
         int[] nums = { 2, 18, 24 }, money = { 0, 500, 1000 }, hp = { 3, 4, 6 };
         for (int i = 0; i < store.carInfos.Length; i++)
         {

@@ -9,7 +9,13 @@ public static partial class PlaceholderScenes
         b.Make<GameTeamMatchSystem>();
         b.Make<IDManager>();
         b.Make<PublicRoomButtons>();
-        b.Layout(b.Make<GameTutorial>(), "-tutorials_cn[1]", "-tutorials_en[1]");
+        GameTutorial tutorial = b.Make<GameTutorial>();
+        b.Layout(tutorial, "-tutorials_cn[2]", "-tutorials_en[2]");
+        for (int i = 0; i < 2; i++)
+        {
+            tutorial.tutorials_cn[i].gameObject.AddComponent<UILabel>().text = "教程 " + (i + 1);
+            tutorial.tutorials_en[i].gameObject.AddComponent<UILabel>().text = "Tutorial " + (i + 1);
+        }
         b.Layout(b.Make<GameStartCountdown>(), "time_UILabel", "-loadingGO");
         b.Make<InstantiateScene_WaittingRoom>();
         b.Make<GameManager>();

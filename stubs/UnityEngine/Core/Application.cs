@@ -5,7 +5,8 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        // The device's language: a Chinese phone unless a test sets another.
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Chinese;
 
         public static int targetFrameRate { get; set; } = -1;
 
@@ -22,6 +23,7 @@ namespace UnityEngine
         {
             targetFrameRate = -1;
             runInBackground = false;
+            systemLanguage = SystemLanguage.Chinese;
         }
     }
 

@@ -4,7 +4,7 @@ public class ChooseSystemLanguage : MonoBehaviour
 {
     private void Awake()
     {
-        Localization.language = "简体中文";
+        SetLanguage();
     }
 
     private void SetLanguage()
