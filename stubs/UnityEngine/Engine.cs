@@ -87,6 +87,8 @@ namespace UnityEngine
                 RunInvokes();
                 RunCoroutines(false);
                 CallRunning("LateUpdate");
+                GUILayout.BeginPass();
+                CallRunning("OnGUI");
                 RunCoroutines(true);
                 RunDestroys();
             }
