@@ -46,8 +46,10 @@ static class Program
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length < 3 || w[2] != "up"); Engine.RunFrames(1); break;
             case "touch": Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(F(w[1]), F(w[2])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3]) }); Engine.RunFrames(1); break;
             case "show": Show(); break;
+            case "find": Console.WriteLine("  " + w[1] + (UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == w[1]) ? ": active" : ": not active")); break;
             case "player": Player(w, line); break;
-            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | player ..."); break;
+            case "web": Web(w); break;
+            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | find NAME | player ... | web ..."); break;
         }
     }
 
@@ -85,16 +87,40 @@ static class Program
         switch (w[1])
         {
             case "add": break;
-            case "create": PhotonServer.CreateRoom(p, w[3], new RoomOptions { maxPlayers = 4 }); break;
-            case "join": PhotonServer.JoinRoom(p, w[3]); break;
+            case "create": PhotonServer.CreateRoom(p, w[3], Options(w.Skip(4))); break;
+            case "join": PhotonServer.JoinRoom(p, w.Length > 3 ? w[3] : PhotonNetwork.room.Name); break;
             case "leave": PhotonServer.LeaveRoom(p); break;
+            case "open": case "close": PhotonServer.FindRoom(w[3]).IsOpen = w[1] == "open"; break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
             case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
-            case "chat": Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
+            case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
-            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell NAME ..."); break;
+            default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|chat|tell NAME ..."); break;
         }
         Engine.RunFrames(1);
+    }
+
+    // A room's options from words max=N and Key=value (custom properties, listed in the lobby).
+    static RoomOptions Options(IEnumerable<string> words)
+    {
+        RoomOptions o = new RoomOptions { maxPlayers = 4, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() };
+        foreach (string[] kv in words.Select(x => x.Split('=')))
+            if (kv[0] == "max") o.maxPlayers = byte.Parse(kv[1]); else o.CustomRoomProperties[kv[0]] = Arg(kv[1]);
+        o.CustomRoomPropertiesForLobby = o.CustomRoomProperties.Keys.Select(k => (string)k).ToArray();
+        return o;
+    }
+
+    // The web API stand-in: stop|start it, the highest ID it allows, the one game version it lists (with its room version).
+    static void Web(string[] w)
+    {
+        switch (w[1])
+        {
+            case "stop": WebApiServer.Stop(); break;
+            case "start": WebApiServer.Start(); break;
+            case "limit": WebApiServer.IDLimit = int.Parse(w[2]); break;
+            case "version": WebApiServer.GameVersions = new Dictionary<string, string> { { w[2], w[3] } }; break;
+            default: Console.WriteLine("? web stop|start|limit ID|version GAME ROOM"); break;
+        }
     }
 
     static object Arg(string s)

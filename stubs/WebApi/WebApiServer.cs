@@ -37,6 +37,7 @@ public static class WebApiServer
     private static readonly object sync = new object();
     private static HttpListener listener;
     private static string url;
+    private static string lastUrl;
     private static int issuedIDs;
     private static readonly Dictionary<string, List<Entry>> boards = new Dictionary<string, List<Entry>>();
     private static readonly List<Dictionary<string, string>> received = new List<Dictionary<string, string>>();
@@ -57,7 +58,8 @@ public static class WebApiServer
         }
     }
 
-    // Listens on http://127.0.0.1:<free port>/ and returns that address (the running one if already started).
+    // Listens on http://127.0.0.1:<free port>/ and returns that address (the running one if already started;
+    // after a Stop, the same one again when it is still free).
     public static string Start()
     {
         lock (sync)
@@ -66,7 +68,7 @@ public static class WebApiServer
                 return url;
             for (int attempt = 0; ; attempt++)
             {
-                string address = "http://127.0.0.1:" + FreePort() + "/";
+                string address = attempt == 0 && lastUrl != null ? lastUrl : "http://127.0.0.1:" + FreePort() + "/";
                 HttpListener l = new HttpListener();
                 l.Prefixes.Add(address);
                 try
@@ -81,7 +83,7 @@ public static class WebApiServer
                     continue;
                 }
                 listener = l;
-                url = address;
+                url = lastUrl = address;
                 Task.Run(() => Serve(l));
                 return url;
             }
