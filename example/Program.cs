@@ -92,12 +92,19 @@ static class Program
             case "leave": PhotonServer.LeaveRoom(p); break;
             case "open": case "close": PhotonServer.FindRoom(w[3]).IsOpen = w[1] == "open"; break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
-            case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
+            case "rpc": PhotonServer.RPC(p, View(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
             case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
             default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|chat|tell NAME ..."); break;
         }
         Engine.RunFrames(1);
+    }
+
+    // A view ID, or the view of the scene's object of that type.
+    static int View(string s)
+    {
+        int id;
+        return int.TryParse(s, out id) ? id : ((Component)UnityEngine.Object.FindObjectOfType(game.GetType(s, true), true)).GetComponent<PhotonView>().viewID;
     }
 
     // A room's options from words max=N and Key=value (custom properties, listed in the lobby).
