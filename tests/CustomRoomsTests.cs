@@ -6,12 +6,6 @@ using Xunit;
 // J4 Custom rooms: the create-room menu (3 friends, name checked), a custom room made or joined by name, its public/private switch.
 public class CustomRoomsTests : GameTest
 {
-    public CustomRoomsTests()
-    {
-        PlayerInformation.SetPlayerNetworkID(string.Empty);
-        PlayerInformation.RoomVersion = null;
-    }
-
     void Start(string friends)
     {
         PlayerPrefs.SetString("FriendList", friends);

@@ -8,8 +8,6 @@ public class FastMatchTests : GameTest
 {
     public FastMatchTests()
     {
-        PlayerInformation.SetPlayerNetworkID(string.Empty);
-        PlayerInformation.RoomVersion = null;
         Load("MainMenu");
         Wait(6);
     }

@@ -7,13 +7,6 @@ using Xunit;
 // J1 Start and connect: ID, version check, PUN lobby "2v2", chat, progress bar and buttons; and the start's error paths.
 public class StartAndConnectTests : GameTest
 {
-    public StartAndConnectTests()
-    {
-        // the game's statics live as long as the process: start as a fresh install would
-        PlayerInformation.SetPlayerNetworkID(string.Empty);
-        PlayerInformation.RoomVersion = null;
-    }
-
     static GameObject Named(string name) { return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name); }
 
     [Fact]

@@ -8,8 +8,6 @@ public class WaitingRoomTests : GameTest
 {
     public WaitingRoomTests()
     {
-        PlayerInformation.SetPlayerNetworkID(string.Empty);
-        PlayerInformation.RoomVersion = null;
         Load("MainMenu");
         Wait(6);
         Localization.language = "English";
