@@ -25,6 +25,7 @@ static class Program
             if (w.Length == 0 || w[0].StartsWith("#")) continue;
             try { Run(w, line.Trim()); }
             catch (Exception e) { Console.WriteLine("! " + e.GetBaseException().Message); }
+            foreach (ChatClient c in chats.Values) c.Service();
         }
         Engine.Broadcast("OnApplicationQuit"); // the player quits: saved data is written as the engine does
         PlayerPrefs.Save();
@@ -44,12 +45,14 @@ static class Program
         switch (w[0])
         {
             case "wait": Engine.RunSeconds(F(w[1])); break;
-            case "tap": Tap(w[1], Rest(line, 2)); break;
+            case "tap": Tap(w[1], Rest(line, 2) == "\"\"" ? "" : Rest(line, 2)); break;
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length < 3 || w[2] != "up"); Engine.RunFrames(1); break;
             case "touch": Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(F(w[1]), F(w[2])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3]) }); Engine.RunFrames(1); break;
             case "show": Show(); break;
+            case "find": Console.WriteLine("  " + w[1] + (UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == w[1]) ? ": active" : ": not active")); break;
             case "player": Player(w, line); break;
-            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | player ..."); break;
+            case "web": Web(w); break;
+            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | find NAME | player ... | web ..."); break;
         }
     }
 
@@ -63,10 +66,12 @@ static class Program
         MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0))
             ?? type.GetMethods().First(x => x.Name == target.Substring(dot + 1)); // an input field left empty gives ""
         ParameterInfo[] ps = m.GetParameters();
-        if (ps.Length == 0 && text != null)
+        if (text != null)
         {
-            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(f => f.FieldType == typeof(UIInput));
-            ((UIInput)input.GetValue(obj)).value = text;
+            // The input field holds the text typed, whether the method reads it or is handed it.
+            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == typeof(UIInput));
+            if (input != null) ((UIInput)input.GetValue(obj)).value = text;
+            else if (ps.Length == 0) throw new ArgumentException(type.Name + " has no input field");
         }
         m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text ?? "", ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);
@@ -84,25 +89,58 @@ static class Program
     static void Player(string[] w, string line)
     {
         PhotonPlayer p;
-        if (!players.TryGetValue(w[2], out p) && w[1] != "chat" && w[1] != "tell") players[w[2]] = p = PhotonServer.AddPlayer(w[2]);
+        if (!players.TryGetValue(w[2], out p) && w[1] != "chat" && w[1] != "tell" && w[1] != "status") players[w[2]] = p = PhotonServer.AddPlayer(w[2]);
         switch (w[1])
         {
             case "add": break;
-            case "create": PhotonServer.CreateRoom(p, w[3], new RoomOptions { maxPlayers = 4 }); break;
-            case "join": PhotonServer.JoinRoom(p, w[3]); break;
+            case "create": PhotonServer.CreateRoom(p, w[3], Options(w.Skip(4))); break;
+            case "join": PhotonServer.JoinRoom(p, w.Length > 3 ? w[3] : PhotonNetwork.room.Name); break;
             case "leave": PhotonServer.LeaveRoom(p); break;
+            case "open": case "close": PhotonServer.FindRoom(w[3]).IsOpen = w[1] == "open"; break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
-            case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
-            case "chat": Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
+            case "rpc": PhotonServer.RPC(p, View(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
+            case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
-            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell NAME ..."); break;
+            case "status": Chat(w[2]).SetOnlineStatus(int.Parse(w[3])); break;
+            default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|chat|tell|status NAME ..."); break;
         }
         Engine.RunFrames(1);
+    }
+
+    // A view ID, or the view of the scene's object of that type.
+    static int View(string s)
+    {
+        int id;
+        return int.TryParse(s, out id) ? id : ((Component)UnityEngine.Object.FindObjectOfType(game.GetType(s, true), true)).GetComponent<PhotonView>().viewID;
+    }
+
+    // A room's options from words max=N and Key=value (custom properties, listed in the lobby).
+    static RoomOptions Options(IEnumerable<string> words)
+    {
+        RoomOptions o = new RoomOptions { maxPlayers = 4, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() };
+        foreach (string[] kv in words.Select(x => x.Split('=')))
+            if (kv[0] == "max") o.maxPlayers = byte.Parse(kv[1]); else o.CustomRoomProperties[kv[0]] = Arg(kv[1]);
+        o.CustomRoomPropertiesForLobby = o.CustomRoomProperties.Keys.Select(k => (string)k).ToArray();
+        return o;
+    }
+
+    // The web API stand-in: stop|start it, the highest ID it allows, the one game version it lists (with its room version).
+    static void Web(string[] w)
+    {
+        switch (w[1])
+        {
+            case "stop": WebApiServer.Stop(); break;
+            case "start": WebApiServer.Start(); break;
+            case "limit": WebApiServer.IDLimit = int.Parse(w[2]); break;
+            case "version": WebApiServer.GameVersions = new Dictionary<string, string> { { w[2], w[3] } }; break;
+            default: Console.WriteLine("? web stop|start|limit ID|version GAME ROOM"); break;
+        }
     }
 
     static object Arg(string s)
     {
         int i; float f;
+        if (s.Length > 1 && s.StartsWith("\"") && s.EndsWith("\"")) return s.Trim('"');
         if (int.TryParse(s, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
         return s == "true" || s == "false" ? (object)(s == "true") : s;
@@ -114,7 +152,7 @@ static class Program
         ChatClient c;
         if (!chats.TryGetValue(user, out c))
         {
-            chats[user] = c = new ChatClient(new Listener());
+            chats[user] = c = new ChatClient(new Listener { user = user });
             c.Connect("app", "1", new AuthenticationValues(user));
             c.Service();
         }
@@ -124,14 +162,19 @@ static class Program
     static readonly Dictionary<string, ChatClient> chats = new Dictionary<string, ChatClient>();
     static readonly Dictionary<string, PhotonPlayer> players = new Dictionary<string, PhotonPlayer>();
 
+    // Prints what the other user gets from the others.
     class Listener : IChatClientListener
     {
+        public string user;
         public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
         public void OnChatStateChange(ChatState state) { }
         public void OnConnected() { }
         public void OnDisconnected() { }
-        public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
-        public void OnPrivateMessage(string sender, object message, string channelName) { }
+        public void OnGetMessages(string channelName, string[] senders, object[] messages)
+        {
+            for (int i = 0; i < senders.Length; i++) if (senders[i] != user) Console.WriteLine("> " + user + " got on " + channelName + " from " + senders[i] + ": " + messages[i]);
+        }
+        public void OnPrivateMessage(string sender, object message, string channelName) { if (sender != user) Console.WriteLine("> " + user + " got from " + sender + ": " + message); }
         public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
         public void OnSubscribed(string[] channels, bool[] results) { }
         public void OnUnsubscribed(string[] channels) { }
