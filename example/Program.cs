@@ -63,8 +63,7 @@ static class Program
         Type type = game.GetType(target.Substring(0, dot), true);
         UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type) ?? UnityEngine.Object.FindObjectOfType(type, true); // the shown one first
         if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
-        MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0))
-            ?? type.GetMethods().First(x => x.Name == target.Substring(dot + 1)); // an input field left empty gives ""
+        MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
         if (text != null)
         {
@@ -73,7 +72,7 @@ static class Program
             if (input != null) ((UIInput)input.GetValue(obj)).value = text;
             else if (ps.Length == 0) throw new ArgumentException(type.Name + " has no input field");
         }
-        m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text ?? "", ps[0].ParameterType, CultureInfo.InvariantCulture) });
+        m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text, ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);
     }
 
