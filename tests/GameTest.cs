@@ -47,7 +47,7 @@ public abstract class GameTest : IDisposable
         return copy;
     }
 
-    static void ResetGameStatics()
+    protected static void ResetGameStatics()
     {
         foreach (KeyValuePair<FieldInfo, object> f in initialStatics) f.Key.SetValue(null, Copy(f.Value));
     }

@@ -2,7 +2,6 @@
 // and what the game printed.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 public abstract class MenuTest : GameTest, IDisposable
@@ -24,7 +23,7 @@ public abstract class MenuTest : GameTest, IDisposable
     {
         PlayerPrefs.Save();
         Engine.Reset();
-        typeof(GameTest).GetMethod("ResetGameStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        ResetGameStatics();
         StartMenu();
     }
 
