@@ -6,6 +6,7 @@ public static partial class PlaceholderScenes
     static void BigWorld(Blanks b)
     {
         World(b, false);
+        // Up to 10 clouds around the camera; the camera's own cloud shows only while the player parachutes through it.
         Blanks.Set(b.Make<CloudSystem>(), "maxCount", 10);
         b.Make<Cloud>().gameObject.SetActive(false);
         // The map: 4x4 tiles of 1000 (map2DArray[x].maps[z]); what a tile instantiates when the camera comes near: a
