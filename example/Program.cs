@@ -27,6 +27,8 @@ static class Program
             catch (Exception e) { Console.WriteLine("! " + e.GetBaseException().Message); }
             foreach (ChatClient c in chats.Values) c.Service();
         }
+        Engine.Broadcast("OnApplicationQuit"); // the player quits: saved data is written as the engine does
+        PlayerPrefs.Save();
         WebApiServer.Stop();
     }
 
@@ -47,8 +49,10 @@ static class Program
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length < 3 || w[2] != "up"); Engine.RunFrames(1); break;
             case "touch": Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(F(w[1]), F(w[2])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3]) }); Engine.RunFrames(1); break;
             case "show": Show(); break;
+            case "find": Console.WriteLine("  " + w[1] + (UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == w[1]) ? ": active" : ": not active")); break;
             case "player": Player(w, line); break;
-            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | player ..."); break;
+            case "web": Web(w); break;
+            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | find NAME | player ... | web ..."); break;
         }
     }
 
@@ -57,7 +61,7 @@ static class Program
     {
         int dot = target.LastIndexOf('.');
         Type type = game.GetType(target.Substring(0, dot), true);
-        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type, true);
+        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type) ?? UnityEngine.Object.FindObjectOfType(type, true); // the shown one first
         if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
         MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
@@ -88,23 +92,57 @@ static class Program
         switch (w[1])
         {
             case "add": break;
-            case "create": PhotonServer.CreateRoom(p, w[3], new RoomOptions { maxPlayers = 4 }); break;
-            case "join": PhotonServer.JoinRoom(p, w[3]); break;
+            case "create": PhotonServer.CreateRoom(p, w[3], Options(w.Skip(4))); break;
+            case "join": PhotonServer.JoinRoom(p, w.Length > 3 ? w[3] : PhotonNetwork.room.Name); break;
             case "leave": PhotonServer.LeaveRoom(p); break;
+            case "open": case "close": PhotonServer.FindRoom(w[3]).IsOpen = w[1] == "open"; break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
-            case "rpc": PhotonServer.RPC(p, int.Parse(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
+            case "rpc": PhotonServer.RPC(p, View(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
+            case "received": foreach (PhotonMessage m in PhotonServer.Received(p).Skip(seen.ContainsKey(p) ? seen[p] : 0)) Console.WriteLine("  " + m + " " + m.viewID + " " + string.Join(" ", m.args ?? new object[0])); seen[p] = PhotonServer.Received(p).Count; break;
             case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
             case "status": Chat(w[2]).SetOnlineStatus(int.Parse(w[3])); break;
-            default: Console.WriteLine("? player add|create|join|leave|instantiate|rpc|chat|tell|status NAME ..."); break;
+            default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|received|chat|tell|status NAME ..."); break;
         }
         Engine.RunFrames(1);
+    }
+
+    // A view ID, or the view of the scene's object of that type.
+    static int View(string s)
+    {
+        int id;
+        return int.TryParse(s, out id) ? id : ((Component)UnityEngine.Object.FindObjectOfType(game.GetType(s, true), true)).GetComponent<PhotonView>().viewID;
+    }
+
+    // A room's options from words max=N and Key=value (custom properties, listed in the lobby).
+    static RoomOptions Options(IEnumerable<string> words)
+    {
+        RoomOptions o = new RoomOptions { maxPlayers = 4, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() };
+        foreach (string[] kv in words.Select(x => x.Split('=')))
+            if (kv[0] == "max") o.maxPlayers = byte.Parse(kv[1]); else o.CustomRoomProperties[kv[0]] = Arg(kv[1]);
+        o.CustomRoomPropertiesForLobby = o.CustomRoomProperties.Keys.Select(k => (string)k).ToArray();
+        return o;
+    }
+
+    // The web API stand-in: stop|start it, the highest ID it allows, the one game version it lists (with its room version).
+    static void Web(string[] w)
+    {
+        switch (w[1])
+        {
+            case "stop": WebApiServer.Stop(); break;
+            case "start": WebApiServer.Start(); break;
+            case "limit": WebApiServer.IDLimit = int.Parse(w[2]); break;
+            case "version": WebApiServer.GameVersions = new Dictionary<string, string> { { w[2], w[3] } }; break;
+            default: Console.WriteLine("? web stop|start|limit ID|version GAME ROOM"); break;
+        }
     }
 
     static object Arg(string s)
     {
         int i; float f;
         if (s.Length > 1 && s.StartsWith("\"") && s.EndsWith("\"")) return s.Trim('"');
+        string[] v = s.Split(',');
+        if (v.Length == 3) return new Vector3(F(v[0]), F(v[1]), F(v[2]));
         if (int.TryParse(s, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
         return s == "true" || s == "false" ? (object)(s == "true") : s;
@@ -125,6 +163,7 @@ static class Program
 
     static readonly Dictionary<string, ChatClient> chats = new Dictionary<string, ChatClient>();
     static readonly Dictionary<string, PhotonPlayer> players = new Dictionary<string, PhotonPlayer>();
+    static readonly Dictionary<PhotonPlayer, int> seen = new Dictionary<PhotonPlayer, int>();
 
     // Prints what the other user gets from the others.
     class Listener : IChatClientListener

@@ -6,6 +6,27 @@ public static partial class PlaceholderScenes
     static void BigWorld(Blanks b)
     {
         World(b, false);
+        // Up to 10 clouds around the camera; the camera's own cloud shows only while the player parachutes through it.
+        Blanks.Set(b.Make<CloudSystem>(), "maxCount", 10);
+        b.Make<Cloud>().gameObject.SetActive(false);
+        // The map: 4x4 tiles of 1000 (map2DArray[x].maps[z]); what a tile instantiates when the camera comes near: a
+        // barrel (hidden when far) and a lake.
+        MapsManager maps = b.Make<MapsManager>();
+        GameObject barrel = Prefab("Barrel"), lake = Prefab("hu");
+        maps.map2DArray = new Map2DArray[4];
+        for (int x = 0; x < 4; x++)
+        {
+            maps.map2DArray[x] = new Map2DArray { maps = new Map[4] };
+            for (int z = 0; z < 4; z++)
+            {
+                Map tile = maps.map2DArray[x].maps[z] = Blanks.Child(maps.gameObject, "Map" + x + z).AddComponent<Map>();
+                tile.transform.position = new Vector3(x * 1000 + 500, 0, z * 1000 + 500);
+                tile.prefabInstantiaInfos = new[] {
+                    new PrefabInstantiaInfo { prefab = barrel, parent = tile.gameObject, localPosition = new Vector3(100, 0, 100), localSize = Vector3.one },
+                    new PrefabInstantiaInfo { prefab = lake, parent = tile.gameObject, localPosition = new Vector3(200, 0, 200), localSize = Vector3.one } };
+            }
+        }
+        b.Make<MapCreater>().map2DArray = maps.map2DArray;
         b.Make<TeammateManager>();
         MiniMapSystem map = b.Make<MiniMapSystem>();
         Blanks.Set(map, "miniMap_Sign_Player_Prefab", Prefab("MiniMapSign"));
@@ -13,6 +34,15 @@ public static partial class PlaceholderScenes
         b.Make<BackgroundManager>();
         b.Make<FlagUIManager>();
         b.Make<SafePoint>();
+
+        // The item points scattered over the map (CreateManager puts a random item on each at start): one every 400 m.
+        CreateManager items = b.Make<CreateManager>();
+        items.randomItemsCreatePoints = new RandomItemsCreatePoint[10 * 10];
+        for (int i = 0; i < items.randomItemsCreatePoints.Length; i++)
+        {
+            items.randomItemsCreatePoints[i] = b.Other("RandomItemsCreatePoint", typeof(RandomItemsCreatePoint)).GetComponent<RandomItemsCreatePoint>();
+            items.randomItemsCreatePoints[i].transform.position = new Vector3(200 + 400 * (i % 10), 1, 200 + 400 * (i / 10));
+        }
 
         PoisonGas gas = b.Make<PoisonGas>();
         Blanks.Set(gas, "centerPosition", new Vector3(2000, 0, 2000));
@@ -45,6 +75,8 @@ public static partial class PlaceholderScenes
 
         Menu(b.Make<GameOverMenu>(), b, "survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
             "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize");
+        b.Layout(b.Make<GameOverMenu>(), "getNextFreeGiftLeftTime_WaitForTime/getNextFreeGiftLeftTime_UILabel", "getNextFreeGiftLeftTime_GetGift:UILabel");
+        ((GameObject)Blanks.Get(b.Make<GameOverMenu>(), "getNextFreeGiftLeftTime_GetGift")).GetComponent<UILabel>().text = "Get gift";
         GameWinMenu win = b.Make<GameWinMenu>();
         Menu(win, b, "-particleCamera", "buttons", "-win:TweenAlpha:TweenScale", "-win/win_cn_UILabel", "-win/win_en_UILabel",
             "playerMoney_UILabel:TweenScale", "add_playerMoney_UILabel:TweenScale");
