@@ -541,6 +541,13 @@ public static class PhotonNetwork
             case PhotonMessage.Event:
                 if (OnEventCall != null) OnEventCall(m.eventCode, m.content, m.sender.ID);
                 break;
+            case PhotonMessage.Ownership:
+                PhotonView owned = PhotonView.Find(m.viewID);
+                if (owned == null) break;
+                PhotonPlayer oldOwner = owned.owner;
+                owned.ownerId = m.newOwnerId;
+                Broadcast("OnOwnershipTransfered", new object[] { new object[] { owned, FindPlayer(m.newOwnerId), oldOwner } });
+                break;
             case PhotonMessage.Instantiate:
                 GameObject prefab = Resources.Load<GameObject>(m.prefabName);
                 if (prefab == null) Debug.LogError("PhotonNetwork error: Could not Instantiate the prefab [" + m.prefabName + "]. Please verify you have this gameobject in a Resources folder.");

@@ -123,6 +123,13 @@ public static class PhotonServer
         Route(new PhotonMessage(PhotonMessage.Event, player) { eventCode = eventCode, content = content }, Others(player), false);
     }
 
+    // That player hands a view to a new owner (PhotonView.TransferOwnership): the local client sees it next frame.
+    public static void TransferOwnership(PhotonPlayer player, int viewID, PhotonPlayer newOwner)
+    {
+        RoomOf(player);
+        Route(new PhotonMessage(PhotonMessage.Ownership, player) { viewID = viewID, newOwnerId = newOwner == null ? 0 : newOwner.ID }, Others(player), false);
+    }
+
     // What reached that (added) player, buffered messages replayed on joining included.
     public static List<PhotonMessage> Received(PhotonPlayer player)
     {
