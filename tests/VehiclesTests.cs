@@ -47,6 +47,82 @@ public class VehiclesTests : BigWorldTest
         Assert.True(car.GetComponent<Rigidbody>().isKinematic);
     }
 
+    [Fact]
+    public void BesideADriverThePlayerFiresFromTheTurretAndAllGetOffWhenTheCarIsDestroyed()
+    {
+        Human me = EnterBigWorld("Bob");
+        Car car = NearestCar(me.transform.position);
+        Human bob = Other("Bob", "BobTeam", car.transform.position + new Vector3(-4, 0, 0));
+        PhotonServer.RPC(Player("Bob"), car.photonView.viewID, "GetOnCar_RequestToMasterClient", bob.photonView.viewID);
+        Walk(car.transform.position + new Vector3(3.5f, 0, 0));
+        Find<GameItemButtonCenter>().GetOnCar();
+        Wait(0.5f);
+        Assert.Same(car, bob.nowCar);
+        Assert.Same(car, me.nowCar);
+        Transform turret = car.GetCarSeatAndTurret(1).turret;
+        Assert.Same(turret, me.humanFireControlSystem.weapon.transform.parent);
+
+        GameItemButtonCenter buttons = Find<GameItemButtonCenter>();
+        buttons.PressButton(0);
+        buttons.ReleaseButton(0);
+        Wait(0.1f);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Bullet>());
+        PhotonMessage shot = PhotonServer.Received(Player("Bob")).Last(m => m.methodName == "RPCOpenFire");
+        Assert.Equal(turret.forward, (Vector3)shot.args[1]);
+
+        // Bob's client judges his hits on the car and tells the others.
+        for (int i = 0; i < 3; i++) PhotonServer.RPC(Player("Bob"), car.photonView.viewID, "RPCBeHit", 100, false);
+        PhotonServer.RPC(Player("Bob"), car.photonView.viewID, "Explode");
+        Vector3 myPoint = car.GetCarSeatAndTurret(1).getOffPoint.position, bobsPoint = car.GetCarSeatAndTurret(0).getOffPoint.position;
+        Wait(0.5f);
+        Assert.True(car.beDestroy);
+        Assert.Null(me.nowCar);
+        Assert.Null(bob.nowCar);
+        Assert.Equal(new Vector2(myPoint.x, myPoint.z), new Vector2(me.transform.position.x, me.transform.position.z));
+        Assert.Equal(bobsPoint, bob.transform.position);
+        Wait(5);
+        Assert.True(car == null);
+    }
+
+    [Fact]
+    public void AFullCarShowsItIsFullAndSeatsNoOneMore()
+    {
+        Human me = EnterBigWorld("Bob", "Carl");
+        Car car = NearestCar(me.transform.position);
+        foreach (string name in new[] { "Bob", "Carl" })
+        {
+            Human other = Other(name, name + "Team", car.transform.position + new Vector3(-4, 0, 0));
+            PhotonServer.RPC(Player(name), car.photonView.viewID, "GetOnCar_RequestToMasterClient", other.photonView.viewID);
+        }
+        Walk(car.transform.position + new Vector3(3.5f, 0, 0));
+        Assert.Contains("车已满", Screen());
+        Assert.DoesNotContain("上车", Screen());
+        me.GetOnCar_Request();
+        Wait(0.5f);
+        Assert.Null(me.nowCar);
+    }
+
+    [Fact]
+    public void ThePlayersHitOnACarIsJudgedHereAndToldToTheOthers()
+    {
+        Human me = EnterBigWorld("Bob");
+        Car car = NearestCar(me.transform.position);
+        Other("Bob", "BobTeam", car.transform.position + new Vector3(0, 0, 30));
+        Walk(car.transform.position + new Vector3(0, 0, -12));
+        // The fire button dragged toward the car (the control turns the drag by -45 degrees).
+        me.humanPlayerControl.SearchEnemy(new Vector3(-0.7071f, 0, 0.7071f));
+        Wait(0.1f);
+        GameItemButtonCenter buttons = Find<GameItemButtonCenter>();
+        buttons.PressButton(0);
+        buttons.ReleaseButton(0);
+        me.humanPlayerControl.StopSearchEnemy();
+        Wait(0.5f);
+        PhotonMessage hit = PhotonServer.Received(Player("Bob")).Last(m => m.methodName == "RPCBeHit");
+        Assert.Equal(car.photonView.viewID, hit.viewID);
+        Assert.Equal(10, hit.args[0]);
+        Assert.False(car.beDestroy);
+    }
+
     static Car NearestCar(Vector3 position)
     {
         return UnityEngine.Object.FindObjectsOfType<Car>().OrderBy(c => (c.transform.position - position).sqrMagnitude).First();

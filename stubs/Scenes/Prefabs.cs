@@ -254,9 +254,9 @@ public static partial class PlaceholderScenes
             for (int i = 0; i < seats.Length; i++)
             {
                 GameObject seat = Blanks.Child(go, "seat" + i);
-                seat.transform.localPosition = new Vector3(0, 2, i == 0 ? 0.5f : -1.5f);
                 seats[i] = new CarSeatAndTurret { index = i, seat = seat.transform, turret = Blanks.Child(seat, "turret").transform,
                     getOffPoint = Blanks.Child(seat, "getOffPoint").transform };
+                seat.transform.localPosition = new Vector3(0, 2, i == 0 ? 0.5f : -1.5f);
                 seats[i].getOffPoint.localPosition = new Vector3(i == 0 ? -3 : 3, -2, 0);
             }
             Blanks.Set(car, "carSeatAndTurrets", seats);
