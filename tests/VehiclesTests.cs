@@ -87,13 +87,16 @@ public class VehiclesTests : BigWorldTest
     [Fact]
     public void AFullCarShowsItIsFullAndSeatsNoOneMore()
     {
-        Human me = EnterBigWorld("Bob", "Carl");
+        string[] others = { "Bob", "Carl", "Dan", "Eve" };
+        Human me = EnterBigWorld(others);
         Car car = NearestCar(me.transform.position);
-        foreach (string name in new[] { "Bob", "Carl" })
+        foreach (string name in others.Take(car.GetComponent<CarInfo>().maxPeople))
         {
             Human other = Other(name, name + "Team", car.transform.position + new Vector3(-4, 0, 0));
             PhotonServer.RPC(Player(name), car.photonView.viewID, "GetOnCar_RequestToMasterClient", other.photonView.viewID);
         }
+        Wait(0.2f);
+        Assert.Equal(-1, car.HasEnptySeat());
         Walk(car.transform.position + new Vector3(3.5f, 0, 0));
         Assert.Contains("车已满", Screen());
         Assert.DoesNotContain("上车", Screen());
@@ -121,6 +124,31 @@ public class VehiclesTests : BigWorldTest
         Assert.Equal(car.photonView.viewID, hit.viewID);
         Assert.Equal(10, hit.args[0]);
         Assert.False(car.beDestroy);
+    }
+
+    [Fact]
+    public void ACarDrivenIntoTheLakeDrownsWithItsDriver()
+    {
+        Human me = EnterBigWorld("Bob");
+        Other("Bob", "BobTeam", me.transform.position + new Vector3(300, 0, 0));
+        Car car = UnityEngine.Object.FindObjectsOfType<Car>().Where(c => c.GetComponent<CarInfo>().carNum != 24)
+            .OrderBy(c => (c.transform.position - me.transform.position).sqrMagnitude).First();
+        Walk(car.transform.position + new Vector3(3.5f, 0, 0));
+        Find<GameItemButtonCenter>().GetOnCar();
+        // The tile's lake lies 200 m east and 200 m north of the car's place: steer for it.
+        Vector3 lake = car.transform.position + new Vector3(200, 0, 200);
+        MobileController pedals = Find<MobileController>();
+        pedals.ButtonDown_Up();
+        for (int i = 0; i < 600 && !car.beDestroy; i++)
+        {
+            Vector3 to = lake - car.transform.position;
+            float turn = Vector3.Cross(car.transform.forward, to.normalized).y;
+            if (turn > 0.05f) pedals.ButtonDown_Right(); else pedals.ButtonUp_Right();
+            if (turn < -0.05f) pedals.ButtonDown_Left(); else pedals.ButtonUp_Left();
+            Wait(0.05f);
+        }
+        Assert.True(car.beDestroy);
+        Assert.True(me.dead);
     }
 
     static Car NearestCar(Vector3 position)

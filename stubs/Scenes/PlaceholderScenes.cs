@@ -15,6 +15,8 @@ public static partial class PlaceholderScenes
         for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(12, layer, layer != 11 && layer != 23);
         // Shots (9) fly through the cores, the enemy spheres and the action triggers (2): they stop only at what they hit.
         foreach (int layer in new[] { 2, 11, 12, 23 }) Physics.IgnoreLayerCollision(9, layer);
+        // The cars' water triggers (24) meet only water (4).
+        for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(24, layer, layer != 4);
     }
 
     static void Build(string scene)

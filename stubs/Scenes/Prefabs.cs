@@ -222,14 +222,17 @@ public static partial class PlaceholderScenes
     }
 
     // A car (CarsManager.carInfo, by its number "Car2"): a Rigidbody resting until driven, its body collider on a child
-    // tagged CarBody (what triggers, bullets and crashes look for), the core aimed at (tag Car, two levels down), two
-    // seats (driver, turret), two axles of wheels touching the ground, turbo; the hovercraft (24) has spoilers.
+    // tagged CarBody (what triggers, bullets and crashes look for), the core aimed at (tag Car, two levels down), the
+    // seats (driver, turrets), two axles of wheels touching the ground, turbo, a water trigger; hp and seats as the game
+    // describes the type (the 4x4 (2) 100 hp and 2 seats, the troop carrier (18) and the hovercraft (24, with spoilers)
+    // 150 hp and 4 seats).
     static Func<GameObject> CarBuilder(string name)
     {
         int num;
         if (!int.TryParse(name.Substring(3), out num)) return null;
         GameObject ui = Prefab("ItemDescriptionUI");
         bool hovercraft = num == 24;
+        CarType type = hovercraft ? CarType.Hovercraft : num == 18 ? CarType.Troop : CarType.Small4x4;
         return () => Build(name, p =>
         {
             GameObject go = p.Root;
@@ -241,25 +244,34 @@ public static partial class PlaceholderScenes
             body.transform.localPosition = new Vector3(0, 1.5f, 0);
             body.AddComponent<BoxCollider>().size = new Vector3(3, 2, 5);
             CarInfo info = go.GetComponent<CarInfo>();
-            info.carNum = num; info.carName = name; info.hp = 300; info.maxPeople = 2; info.stunt = string.Empty;
+            info.carNum = num; info.carName = name; info.stunt = string.Empty;
+            info.hp = type == CarType.Small4x4 ? 100 : 150;
+            info.maxPeople = type == CarType.Small4x4 ? 2 : 4;
             Blanks.Set(go.GetComponent<ItemDescription>(), "itemDescriptionUI", ui.GetComponent<ItemDescriptionUI>());
             Car car = go.GetComponent<Car>();
-            Blanks.Set(car, "carType", hovercraft ? CarType.Hovercraft : num == 18 ? CarType.Troop : CarType.Small4x4);
+            Blanks.Set(car, "carType", type);
             car.carCore = Blanks.Child(Blanks.Child(go, "core"), "carCore").transform;
-            car.carCore.localPosition = new Vector3(0, 1.5f, 0);
+            car.carCore.localPosition = new Vector3(0, 1, 0);
             car.carCore.tag = "Car";
             car.carCore.gameObject.layer = 23;
             Trigger(car.carCore.gameObject.AddComponent<SphereCollider>());
-            CarSeatAndTurret[] seats = new CarSeatAndTurret[2];
+            CarSeatAndTurret[] seats = new CarSeatAndTurret[info.maxPeople];
             for (int i = 0; i < seats.Length; i++)
             {
                 GameObject seat = Blanks.Child(go, "seat" + i);
                 seats[i] = new CarSeatAndTurret { index = i, seat = seat.transform, turret = Blanks.Child(seat, "turret").transform,
                     getOffPoint = Blanks.Child(seat, "getOffPoint").transform };
-                seat.transform.localPosition = new Vector3(0, 2, i == 0 ? 0.5f : -1.5f);
-                seats[i].getOffPoint.localPosition = new Vector3(i == 0 ? -3 : 3, -2, 0);
+                seat.transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 2, i < 2 ? 0.5f : -1.5f);
+                seats[i].getOffPoint.localPosition = new Vector3(i % 2 == 0 ? -2.5f : 2.5f, -2, 0);
             }
             Blanks.Set(car, "carSeatAndTurrets", seats);
+            // The water trigger meets only water (layer 4; PlaceholderScenes.Install).
+            GameObject water = Blanks.Child(go, "sprayOfWaterTrigger");
+            water.layer = 24;
+            Trigger(water.AddComponent<BoxCollider>()).size = new Vector3(3, 1, 5);
+            CarSprayOfWaterTrigger spray = water.AddComponent<CarSprayOfWaterTrigger>();
+            Blanks.Set(spray, "myRig", rb);
+            Blanks.Set(spray, "dontSlowDownWater", hovercraft);
 
             SimpleCarController drive = go.GetComponent<SimpleCarController>();
             AxleInfo[] axles = new AxleInfo[2];
