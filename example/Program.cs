@@ -98,13 +98,25 @@ static class Program
             case "open": case "close": PhotonServer.FindRoom(w[3]).IsOpen = w[1] == "open"; break;
             case "instantiate": Console.WriteLine("viewID " + PhotonServer.Instantiate(p, w[3], new Vector3(F(w[4]), F(w[5]), F(w[6])), Quaternion.identity)); break;
             case "rpc": PhotonServer.RPC(p, View(w[3]), w[4], w.Skip(5).Select(Arg).ToArray()); break;
-            case "received": foreach (PhotonMessage m in PhotonServer.Received(p).Skip(seen.ContainsKey(p) ? seen[p] : 0)) Console.WriteLine("  " + m + " " + m.viewID + " " + string.Join(" ", m.args ?? new object[0])); seen[p] = PhotonServer.Received(p).Count; break;
+            case "event": PhotonServer.RaiseEvent(p, byte.Parse(w[3]), Sync(w)); break;
+            case "own": PhotonServer.TransferOwnership(p, View(w[3]), p); break;
+            case "received": foreach (PhotonMessage m in PhotonServer.Received(p).Skip(seen.ContainsKey(p) ? seen[p] : 0)) Console.WriteLine("  " + m + " " + m.viewID + " " + string.Join(" ", m.args ?? (m.content is ExitGames.Client.Photon.Hashtable ? ((ExitGames.Client.Photon.Hashtable)m.content).Select(kv => kv.Key + "=" + kv.Value).ToArray() : new object[0]))); seen[p] = PhotonServer.Received(p).Count; break;
             case "chat": Chat(w[2]).Subscribe(new[] { w[3] }); Chat(w[2]).PublishMessage(w[3], Rest(line, 4)); break;
             case "tell": Chat(w[2]).SendPrivateMessage(w[3], Rest(line, 4)); break;
             case "status": Chat(w[2]).SetOnlineStatus(int.Parse(w[3])); break;
-            default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|received|chat|tell|status NAME ..."); break;
+            default: Console.WriteLine("? player add|create|join|leave|open|close|instantiate|rpc|event|own|received|chat|tell|status NAME ..."); break;
         }
         Engine.RunFrames(1);
+    }
+
+    // SycManager's event (0 human, 1 car): view ID and position, then (near) a human's look and move directions or a car's
+    // rotation (Euler angles) and velocity.
+    static ExitGames.Client.Photon.Hashtable Sync(string[] w)
+    {
+        ExitGames.Client.Photon.Hashtable h = new ExitGames.Client.Photon.Hashtable { { "viewID", View(w[4]) }, { "position", Arg(w[5]) } };
+        if (w.Length > 7 && w[3] == "0") { h["lookDirection"] = Arg(w[6]); h["moveDirection"] = Arg(w[7]); }
+        if (w.Length > 7 && w[3] == "1") { h["rotation"] = Quaternion.Euler((Vector3)Arg(w[6])); h["velocity"] = Arg(w[7]); }
+        return h;
     }
 
     // A view ID, or the view of the scene's object of that type.

@@ -13,9 +13,10 @@ public class OtherPlayersAndSyncTests : BigWorldTest
         Human me = EnterBigWorld("Bob", "Carl");
         Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(20, 0, 0));
         Other("Carl", "CarlTeam", me.transform.position + new Vector3(300, 0, 0));
+        int bobView = bob.photonView.viewID;
         Assert.Contains("Bob", Screen());
         Vector3 to = me.transform.position + new Vector3(30, 0, 5);
-        PhotonServer.RaiseEvent(Player("Bob"), 0, new Hashtable { { "viewID", bob.photonView.viewID }, { "position", to },
+        PhotonServer.RaiseEvent(Player("Bob"), 0, new Hashtable { { "viewID", bobView }, { "position", to },
             { "lookDirection", -Vector3.right }, { "moveDirection", Vector3.zero } });
         Wait(1);
         Assert.True((bob.transform.position - to).magnitude < 0.1f, "at " + bob.transform.position);
@@ -26,12 +27,20 @@ public class OtherPlayersAndSyncTests : BigWorldTest
         Hashtable sent = (Hashtable)PhotonServer.Received(Player("Bob")).Last(m => m.kind == PhotonMessage.Event && m.eventCode == 0).content;
         Assert.Equal(me.photonView.viewID, sent["viewID"]);
         Assert.Equal(me.transform.position, (Vector3)sent["position"]);
+        // Carl, 300 m away, hears of it too, less often and only where.
+        Walk(me.transform.position + new Vector3(0, 0, 8));
+        Wait(7);
+        Hashtable far = (Hashtable)PhotonServer.Received(Player("Carl")).Last(m => m.kind == PhotonMessage.Event && m.eventCode == 0).content;
+        Assert.Equal(new[] { "position", "viewID" }, far.Keys.Cast<string>().OrderBy(k => k));
         Assert.Equal((byte)PlayerInformation.MyTeamID.GetHashCode(), PhotonVoiceNetwork.Client.GlobalAudioGroup);
 
         PhotonServer.LeaveRoom(Player("Bob"));
         Wait(4);
         Assert.True(bob == null);
         Assert.DoesNotContain("Bob", Screen());
+        // A late event for the human gone is let go.
+        PhotonServer.RaiseEvent(Player("Carl"), 0, new Hashtable { { "viewID", bobView }, { "position", to } });
+        Wait(0.1f);
     }
 
     [Fact]
