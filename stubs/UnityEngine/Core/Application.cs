@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application (engine not available here): platform and language, settings kept, OpenURL printed.
+// Stand-in for UnityEngine's Application (engine not available here): platform and language, settings kept, OpenURL printed, CaptureScreenshot writes a blank image.
 namespace UnityEngine
 {
     public static class Application
@@ -13,8 +13,13 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Engine.Write("OpenURL: " + url); }
 
-        // Nothing is rendered here: no file is written.
-        public static void CaptureScreenshot(string filename) { Engine.Write("CaptureScreenshot: " + filename + " (nothing rendered)"); }
+        // Nothing is rendered here: the file written is a blank placeholder image (a 1x1 white PNG).
+        public static void CaptureScreenshot(string filename)
+        {
+            System.IO.File.WriteAllBytes(filename, System.Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGP4DwABAQEAsTj2FAAAAABJRU5ErkJggg=="));
+            Engine.Write("CaptureScreenshot: " + filename + " (blank placeholder image)");
+        }
 
         public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
 
