@@ -1,6 +1,6 @@
+//分享服务的简单替身（stand-in）：这里没有分享服务（微信分享 SDK），只检查截图文件是否存在，记下并打印要分享的内容
 using UnityEngine;
 
-//分享：把战绩截图交给分享服务（这里没有微信分享 SDK，只记下并打印要分享的内容）
 public class ShareSystem : MonoBehaviour
 {
 	//GameOverMenu 截屏保存的文件
