@@ -54,7 +54,8 @@ public static partial class PlaceholderScenes
                 Blanks.Set(p.Root.GetComponent<Bombing>(), "areaDamage_Prefab", area);
                 Blanks.Set(p.Root.GetComponent<Bombing>(), "bombExplosionArea_Prefab", blast); }, typeof(Bombing)); }
             case "BombExplosionArea": return () => Build(name, null);
-            case "AirDrop": return () => Build(name, null, typeof(AirDrop));
+            case "AirDrop": return () => Build(name, p => p.Layout(p.Root.GetComponent<AirDrop>(), "-airDropObj", "airDropObj/parachute",
+                "airDropObj/parachuteBox_Close", "-airDropObj/parachuteBox_Open", "airDropObj/signelSmokeParticle", "-airDropSign"), typeof(AirDrop));
         }
         int pool;
         if (name.StartsWith("Particle") && int.TryParse(name.Substring(8), out pool)) return () => Build(name, p => Blanks.Set(p.Root.GetComponent<ParticleControl>(), "poolIndex", pool),
@@ -93,6 +94,8 @@ public static partial class PlaceholderScenes
             if (extra != null) UnityEngine.Object.DestroyImmediate(extra);
             go.GetComponent<Rigidbody>().isKinematic = true;
             Human human = go.GetComponent<Human>();
+            // Each owner judges the damage to its own human (BackgroundManager turns this off only while paused).
+            human.selfJudgmentDamage = true;
             p.Layout(human, "bodys/hand", "-parachute", "coreTrigger:SphereCollider", "myBodyTrigger");
             human.coreTrigger.tag = "Human";
             human.coreTrigger.gameObject.layer = 11;
