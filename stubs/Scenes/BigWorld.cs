@@ -22,11 +22,18 @@ public static partial class PlaceholderScenes
         Blanks.Set(gas, "textureScale", 40f);
         Blanks.Set(gas, "maxSize", 40f);
         gas.sizeOfStep = new[] { 24f, 16f, 10f, 6f, 3f, 1f };
-        Blanks.Set(gas, "damagePercentOfStep", new[] { 1f, 2f, 3f, 5f, 8f, 10f });
+        Blanks.Set(gas, "damagePercentOfStep", new[] { 0.01f, 0.02f, 0.03f, 0.05f, 0.08f, 0.1f });
         gas.pauseTimeOfStep = new[] { 60f, 60f, 45f, 45f, 30f, 30f };
         b.Layout(gas, "-poisonGas_SafeTexture", "poisonGasTextures_Poison", "poisonGasTextures_Safe", "-poisonGasTimeRemainingMessageUI_CN",
             "-poisonGasTimeRemainingMessageUI_EN", "wuRenderer", "wu2Renderer");
         Blanks.Set(Blanks.Get(gas, "poisonGasTimeRemainingMessageUI_CN"), "isCN", true);
+        // The leave-the-gas warning: hidden until the player is in the gas, its label's text as the scene has it.
+        GamePlayingMenu playing = b.Make<GamePlayingMenu>();
+        UILabelOutLineColor warning = (UILabelOutLineColor)Blanks.Get(playing, "warning_LeaveThePoisonGas_UILabelOutLineColor");
+        b.Layout(warning, ":UILabel");
+        warning.GetComponent<UILabel>().text = "你在毒雾中，请尽快离开";
+        warning.gameObject.SetActive(true);
+        ((Component)Blanks.Get(playing, "warning_LeaveThePoisonGas_TweenAlpha")).gameObject.SetActive(false);
 
         AirDropSystem drops = b.Make<AirDropSystem>();
         Blanks.Set(drops, "mapCenterPoint", new Vector3(2000, 0, 2000));
@@ -34,11 +41,18 @@ public static partial class PlaceholderScenes
         Blanks.Set(drops, "airDrop_Prefab", Prefab("AirDrop").GetComponent<AirDrop>());
         Blanks.Set(b.Make<BombingSystem>(), "bombing_Prefab", Prefab("Bombing").GetComponent<Bombing>());
 
-        Menu(b.Make<GameOverMenu>(), b, "survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
-            "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize");
+        // The result menu: the rank inside "survivor", which a win or a lost connection swaps for its own line.
+        GameOverMenu over = b.Make<GameOverMenu>();
+        Menu(over, b, "survivor/survivor_UILabel:TweenScale", "kill_UILabel:TweenScale", "getMoney_UILabel:TweenScale",
+            "playerMoney_UILabel:TweenScale", "newScore:TweenScale:TweenAlpha:TweenRotation", "getNextFreeGiftLeftTime_UILabel:UILocalize",
+            "-win:UILabel", "-disconnect:UILabel", "-openWhenScreenshot");
+        ((GameObject)Blanks.Get(over, "win")).GetComponent<UILabel>().text = "幸存成功";
+        ((GameObject)Blanks.Get(over, "disconnect")).GetComponent<UILabel>().text = "网络已断开";
         GameWinMenu win = b.Make<GameWinMenu>();
-        Menu(win, b, "-particleCamera", "buttons", "-win:TweenAlpha:TweenScale", "-win/win_cn_UILabel", "-win/win_en_UILabel",
+        Menu(win, b, "-particleCamera", "buttons", "-win:TweenAlpha:TweenScale", "-win/win_cn_UILabel:UILabel", "-win/win_en_UILabel:UILabel",
             "playerMoney_UILabel:TweenScale", "add_playerMoney_UILabel:TweenScale");
+        ((GameObject)Blanks.Get(win, "win_cn_UILabel")).GetComponent<UILabel>().text = "幸存成功";
+        ((GameObject)Blanks.Get(win, "win_en_UILabel")).GetComponent<UILabel>().text = "WIN";
         b.Make<WinLabel>().transform.parent = win.transform;
         Menu(b.Make<GameObserverMenu>(), b);
         Menu(b.Make<Helicopter>(), b);
