@@ -1104,11 +1104,11 @@ public class Human : Photon.PunBehaviour
                 }
             }
             
-            gameManager.SurvivorDie(isMine, this);
             if (attackerID == PlayerInformation.GetPlayerNetworkID())
             {
                 gameManager.PlayerKill();
             }
+            gameManager.SurvivorDie(isMine, this);
 
             backpack.UnloadAll();
 
