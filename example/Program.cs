@@ -100,6 +100,7 @@ static class Program
     static object Arg(string s)
     {
         int i; float f;
+        if (s.Length > 1 && s[0] == '"' && s[s.Length - 1] == '"') return s.Substring(1, s.Length - 2);
         if (int.TryParse(s, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
         return s == "true" || s == "false" ? (object)(s == "true") : s;
