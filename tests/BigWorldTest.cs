@@ -46,6 +46,8 @@ public abstract class BigWorldTest : GameTest
         PhotonServer.RPC(p, view, "FindMyTeam", teamID);
         PhotonServer.RPC(p, view, "RPCParachuting", id, position);
         PhotonServer.RPC(p, view, "Ground");
+        // Its owner's app is in the background (BackgroundManager): the shooter, not its owner, judges the damage to it.
+        PhotonServer.RPC(p, view, "SetSelfJudgmentDamage", false);
         Wait(0.2f);
         return PhotonView.Find(view).GetComponent<Human>();
     }
