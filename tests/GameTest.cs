@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(prefsDir);
         Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsDir);
         File.Delete(Path.Combine(prefsDir, "PlayerPrefs.json"));
+        UnityEngine.Random.pinnedSeed = 1;
         Engine.Reset();
         ResetGameStatics();
         PhotonServer.Reset();

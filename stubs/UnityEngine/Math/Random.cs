@@ -8,8 +8,12 @@ namespace UnityEngine
 
         static Random() { InitState(DefaultSeed); }
 
+        // Set by tests: the game seeds from room names, whose string hash .NET randomises per process.
+        public static int? pinnedSeed;
+
         public static void InitState(int seed)
         {
+            if (pinnedSeed.HasValue) seed = pinnedSeed.Value;
             // splitmix32 spreads the seed over the xorshift128 state.
             uint z = (uint)seed;
             s0 = Mix(ref z); s1 = Mix(ref z); s2 = Mix(ref z); s3 = Mix(ref z);
