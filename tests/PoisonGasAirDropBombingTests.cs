@@ -42,6 +42,8 @@ public class PoisonGasAirDropBombingTests : GameTest
         Assert.Equal(1, gas.GetnowStep());
         Assert.InRange(gas.GetNowSize(), 36f, 39.9f);
         Assert.True(Flat(gas.transform.position, next) < Flat(start, next));
+        Vector3 safe = Find<SafePoint>().transform.position; // the safe point follows the gas's centre
+        Assert.True(Flat(safe, gas.transform.position) < 0.01f && safe.y == 1.5f);
         Assert.Contains("毒雾开始转移，请移动到地图白圈安全区域内", Screen());
 
         WaitUntil(gas.safeAreaStartTimeOfStep[1] + 5);

@@ -355,6 +355,7 @@ public class PoisonGas : Photon.PunBehaviour
 
             //移动
             Move();
+            SafePointFollowPoisonGas();
             //调整材质
             MaterialScale();
             //当不是最小值的时候开始移动材质
