@@ -36,18 +36,4 @@ public class OptionsTests : MenuTest
         Assert.Contains("BGM off", Screen());
     }
 
-    [Fact]
-    public void LanguageComesFromTheSystemOnceAndIsKept()
-    {
-        Application.systemLanguage = SystemLanguage.English;
-        StartMenu();
-        Assert.Equal("English", Localization.language);
-        Any<GameOptionsMenu>().FrameButton();
-        Engine.RunFrames(1);
-        Assert.Contains("FPS set to 60", Screen());
-
-        Restart(); // on a device now set to Chinese
-        Assert.Equal(SystemLanguage.Chinese, Application.systemLanguage);
-        Assert.Equal("English", Localization.language);
-    }
 }

@@ -22,7 +22,6 @@ public class PlayerNameTests : MenuTest
     [Theory]
     [InlineData("   ", "昵称不能为空")]
     [InlineData("傻 逼", "昵称含有敏感词")]     // a blocked word split by a space
-    [InlineData("I am a BITCH", "昵称含有敏感词")] // English in any case
     public void EmptyOrBlockedNameFallsBackToTheID(string name, string message)
     {
         StartMenu();

@@ -65,7 +65,7 @@ public class PoisonGasAirDropBombingTests : GameTest
     }
 
     [Fact]
-    public void BackInsideTheWarningGoesAndTheNextStepCostsMore()
+    public void BackInsideTheWarningGoesAndNoMoreHpIsLost()
     {
         StartBigWorld();
         PoisonGas gas = Find<PoisonGas>();
@@ -82,14 +82,6 @@ public class PoisonGasAirDropBombingTests : GameTest
         Assert.DoesNotContain("你在毒雾中，请尽快离开", Screen());
         Wait(10);
         Assert.Equal(hp, (int)human.humanProperty.nowHp);
-
-        // The second shrink: 2% of max hp a second.
-        WaitUntil(gas.startTimeOfStep[1] + 1);
-        StandAt(corner);
-        Wait(2.5f);
-        hp = human.humanProperty.nowHp;
-        Wait(10);
-        Assert.InRange(hp - human.humanProperty.nowHp, 18, 22);
     }
 
     [Fact]

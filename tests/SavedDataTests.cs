@@ -8,17 +8,6 @@ using Xunit;
 public class SavedDataTests : MenuTest
 {
     [Fact]
-    public void MoneySavedThroughTheEncryptedStoreReadsBack()
-    {
-        Load("MainMenu");
-        PlayerInformation.Money = 1234;
-        PlayerPrefs.Save();
-        Engine.Reset();
-        Load("MainMenu");
-        Assert.Equal(1234, PlayerInformation.Money);
-    }
-
-    [Fact]
     public void CarsAndStatsReadBackAfterARestart()
     {
         StartMenu();

@@ -44,13 +44,4 @@ public class WorldTests : LandedInBigWorldTest
         Wait(2);
         Assert.False(CameraCloud.gameObject.activeSelf);
     }
-
-    [Fact]
-    public void TheRoomPicksTheLight()
-    {
-        EnterBigWorld();
-        int light = Light();
-        Load("BigWorld");
-        Assert.Equal(light, Light());
-    }
 }

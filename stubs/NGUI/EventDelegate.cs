@@ -39,7 +39,7 @@ public class EventDelegate
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
-        // 回调里可能改动列表（如 UnfoldButtonEffect 清空 onClick），按副本执行
+        // A callback may change the list (UnfoldButtonEffect clears onClick): run a copy
         foreach (EventDelegate del in list.ToArray())
         {
             if (del != null) del.Execute();

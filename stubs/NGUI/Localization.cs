@@ -22,7 +22,7 @@ public static class Localization
         };
     }
 
-    // "English" 或 "简体中文"；同 NGUI：存进 PlayerPrefs "Language"，首次读取时从那里取；改变时通知所有 UILocalize
+    // "English" or "简体中文"; as in NGUI: kept in PlayerPrefs "Language" and read from there first; a change tells every UILocalize
     public static string language
     {
         get
@@ -44,7 +44,7 @@ public static class Localization
         return Get(key, true);
     }
 
-    // 表里没有的键原样返回
+    // A key not in the table comes back as it is
     public static string Get(string key, bool warnIfMissing)
     {
         if (key == null) return null;
@@ -55,7 +55,7 @@ public static class Localization
         return key;
     }
 
-    // 首次用到时读表：首行 KEY,English,简体中文，其后每行一个键
+    // Reads the table on first use: a first line KEY,English,简体中文, then one key a line
     private static void Load()
     {
         if (mTable != null) return;
@@ -87,7 +87,7 @@ public static class Localization
         }
     }
 
-    // 逗号分隔；带逗号或首尾空格的字段用双引号括起，"" 表示一个双引号
+    // Comma-separated; a field with a comma or edge spaces is in double quotes, "" is one double quote
     private static List<string> ParseCsvLine(string line)
     {
         List<string> fields = new List<string>();

@@ -9,7 +9,7 @@ public class UIButton : MonoBehaviour
 
     [SerializeField] private string mNormalSprite;
 
-    // 正常状态的图：按钮自身的 UISprite 也随之换图
+    // The normal state's sprite: the button's own UISprite changes with it
     public string normalSprite
     {
         get { return mNormalSprite; }
@@ -21,7 +21,7 @@ public class UIButton : MonoBehaviour
         }
     }
 
-    // 点击（主机/测试以 SendMessage("OnClick") 模拟 UICamera 的点击）
+    // A click (the host and the tests send "OnClick" as UICamera would)
     private void OnClick()
     {
         if (enabled) EventDelegate.Execute(onClick);

@@ -53,7 +53,7 @@ public class UILabel : UIWidget
         }
     }
 
-    // 按文字量定尺寸：半角字宽 fontSize/2，全角字宽 fontSize，行高 fontSize；颜色标记 [rrggbb] [-] 不占宽。
+    // Sized by the text: a half-width character is fontSize/2 wide, a full-width one fontSize, a line fontSize high; colour marks [rrggbb] [-] take no width.
     private void ProcessText()
     {
         if (mOverflow != Overflow.ResizeFreely && mOverflow != Overflow.ResizeHeight) return;
@@ -69,7 +69,7 @@ public class UILabel : UIWidget
 
             if (mOverflow == Overflow.ResizeHeight && mWidth > 0)
             {
-                // 逐字换行
+                // wrap character by character
                 int rows = 1, x = 0;
                 foreach (char c in line)
                 {

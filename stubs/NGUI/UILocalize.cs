@@ -7,7 +7,7 @@ public class UILocalize : MonoBehaviour
 
     [System.NonSerialized] private bool mStarted;
 
-    // 同 NGUI：改 key 不会立刻刷新，要等重新启用（或语言切换）
+    // As in NGUI: a changed key shows only when enabled again (or the language changes)
     private void OnEnable()
     {
         if (mStarted) OnLocalize();
@@ -19,7 +19,7 @@ public class UILocalize : MonoBehaviour
         OnLocalize();
     }
 
-    // Localization.language 改变时广播
+    // Broadcast when Localization.language changes
     private void OnLocalize()
     {
         UILabel label = GetComponent<UILabel>();

@@ -1,20 +1,10 @@
 // Stand-in for NGUI's UITweener (NGUI not available here): moves a value from -> to over simulated time while enabled.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style
-    {
-        Once,
-        Loop,
-        PingPong,
-    }
-
-    public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [System.NonSerialized] private float mFactor;
     [System.NonSerialized] private bool mForward = true;
@@ -26,7 +16,7 @@ public abstract class UITweener : MonoBehaviour
         get { return (duration > 0f ? 1f / duration : 1000f) * (mForward ? 1f : -1f); }
     }
 
-    // 启用即播放（同 NGUI）；Once 播完后自己关掉并执行 onFinished
+    // Plays once when enabled (as NGUI does), then switches itself off
     protected virtual void Update()
     {
         if (!mStarted)
@@ -38,31 +28,11 @@ public abstract class UITweener : MonoBehaviour
 
         mFactor += amountPerDelta * Time.deltaTime;
 
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f || mFactor < 0f) mFactor -= (float)System.Math.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
-                mForward = false;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= (float)System.Math.Floor(mFactor);
-                mForward = true;
-            }
-        }
-
-        if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
+        if (mFactor > 1f || mFactor < 0f)
         {
             mFactor = System.Math.Clamp(mFactor, 0f, 1f);
             OnUpdate(mFactor);
             enabled = false;
-            EventDelegate.Execute(onFinished);
         }
         else
         {
@@ -96,7 +66,7 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    // 回到起点（反向播放时起点是 to）
+    // Back to the start (to, when playing in reverse)
     public void ResetToBeginning()
     {
         mStarted = false;

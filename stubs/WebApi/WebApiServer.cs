@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 public static class WebApiServer
@@ -160,19 +159,11 @@ public static class WebApiServer
     {
         int status = 200;
         string body;
-        if (context.Request.HttpMethod != "POST")
+        Dictionary<string, string> fields = ReadForm(context.Request);
+        lock (sync)
         {
-            status = 405;
-            body = "error: POST only";
-        }
-        else
-        {
-            Dictionary<string, string> fields = ReadForm(context.Request);
-            lock (sync)
-            {
-                received.Add(fields);
-                body = Answer(fields, ref status);
-            }
+            received.Add(fields);
+            body = Answer(fields, ref status);
         }
         byte[] bytes = Encoding.UTF8.GetBytes(body);
         context.Response.StatusCode = status;
@@ -290,45 +281,19 @@ public static class WebApiServer
         return fields.TryGetValue(name, out value) ? value : null;
     }
 
-    // Form fields of an application/x-www-form-urlencoded or multipart/form-data body.
+    // Form fields of an application/x-www-form-urlencoded body (what WWWForm posts).
     private static Dictionary<string, string> ReadForm(HttpListenerRequest request)
     {
         Dictionary<string, string> fields = new Dictionary<string, string>();
         string body;
         using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
             body = reader.ReadToEnd();
-        string contentType = request.ContentType ?? string.Empty;
-        if (contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
+        foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
         {
-            string boundary = contentType.Split(';').Select(p => p.Trim())
-                .Where(p => p.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase))
-                .Select(p => p.Substring("boundary=".Length).Trim('"')).FirstOrDefault();
-            if (boundary == null)
-                return fields;
-            foreach (string part in body.Split("--" + boundary))
-            {
-                int headerEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                if (headerEnd < 0)
-                    continue;
-                // Content-Disposition: form-data; name="hash" (quoted or not)
-                Match name = Regex.Match(part.Substring(0, headerEnd), "(?:^|;)\\s*name=\"?([^\";\r\n]*)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-                if (!name.Success)
-                    continue;
-                string value = part.Substring(headerEnd + 4);
-                if (value.EndsWith("\r\n", StringComparison.Ordinal))
-                    value = value.Substring(0, value.Length - 2);
-                fields[name.Groups[1].Value] = value;
-            }
-        }
-        else
-        {
-            foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
-            {
-                int eq = pair.IndexOf('=');
-                string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
-                string value = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
-                fields[name] = value;
-            }
+            int eq = pair.IndexOf('=');
+            string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+            string value = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
+            fields[name] = value;
         }
         return fields;
     }

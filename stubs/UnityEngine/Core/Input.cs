@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input (engine not available here): keys, mouse and touches that the host or a test sets for the next frame.
+// Stand-in for UnityEngine's Input (engine not available here): keys and touches that the host or a test sets for the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +10,6 @@ namespace UnityEngine
         private static HashSet<KeyCode> s_PreviousKeys = new HashSet<KeyCode>();
         private static Touch[] s_PendingTouches;
         private static Touch[] s_Touches = new Touch[0];
-        private static Vector3 s_PendingMouse, s_Mouse;
-        private static bool s_PendingButton, s_Button, s_PreviousButton;
 
         // ---- set by the host / tests; seen from the next frame ----
 
@@ -24,13 +22,6 @@ namespace UnityEngine
 
         // The touches of the next frame. Afterwards Began/Moved ones stay as Stationary, Ended/Canceled ones go.
         public static void SetTouches(params Touch[] touches) { s_PendingTouches = touches ?? new Touch[0]; }
-
-        // Position and left button, held until set again.
-        public static void SetMouse(Vector3 position, bool button0)
-        {
-            s_PendingMouse = position;
-            s_PendingButton = button0;
-        }
 
         internal static void NextFrame()
         {
@@ -53,9 +44,6 @@ namespace UnityEngine
                 }
                 s_Touches = left.ToArray();
             }
-            s_PreviousButton = s_Button;
-            s_Button = s_PendingButton;
-            s_Mouse = s_PendingMouse;
         }
 
         internal static void Reset()
@@ -65,8 +53,6 @@ namespace UnityEngine
             s_PreviousKeys = new HashSet<KeyCode>();
             s_PendingTouches = null;
             s_Touches = new Touch[0];
-            s_PendingMouse = s_Mouse = Vector3.zero;
-            s_PendingButton = s_Button = s_PreviousButton = false;
         }
 
         // ---- read by the scripts ----
@@ -75,13 +61,14 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return !s_Keys.Contains(key) && s_PreviousKeys.Contains(key); }
 
-        public static bool GetMouseButton(int button) { return button == 0 && s_Button; }
+        // A touch device: no mouse button is ever pressed.
+        public static bool GetMouseButton(int button) { return false; }
 
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Button && !s_PreviousButton; }
+        public static bool GetMouseButtonDown(int button) { return false; }
 
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !s_Button && s_PreviousButton; }
+        public static bool GetMouseButtonUp(int button) { return false; }
 
-        public static Vector3 mousePosition { get { return s_Mouse; } }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static int touchCount { get { return s_Touches.Length; } }
 

@@ -51,11 +51,5 @@ namespace UnityEngine
             foreach (Coroutine c in Engine.coroutines)
                 if (ReferenceEquals(c.owner, this) && c.methodName == methodName) c.done = true;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-                if (ReferenceEquals(c.owner, this)) c.done = true;
-        }
     }
 }

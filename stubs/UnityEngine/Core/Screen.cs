@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = DeviceWidth, height = DeviceHeight, refreshRate = 60 }; }
+            get { return new Resolution { width = DeviceWidth, height = DeviceHeight }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -31,6 +31,5 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 }

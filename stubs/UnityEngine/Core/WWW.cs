@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's WWW and WWWForm (engine not available here): real HTTP GET/POST through HttpClient.
+// Stand-in for UnityEngine's WWW and WWWForm (engine not available here): real HTTP POST through HttpClient.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -16,8 +16,6 @@ namespace UnityEngine
         private string m_Text = "";
         private string m_Error;
 
-        public WWW(string url) : this(url, null) { }
-
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -25,9 +23,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (HttpResponseMessage response = form == null
-                        ? await s_Client.GetAsync(url)
-                        : await s_Client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
+                    using (HttpResponseMessage response = await s_Client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
                     {
                         m_Text = await response.Content.ReadAsStringAsync();
                         if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -45,8 +41,6 @@ namespace UnityEngine
         }
 
         public string url { get; }
-
-        public bool isDone { get { return m_Done; } }
 
         public string text { get { return m_Done ? m_Text : ""; } }
 

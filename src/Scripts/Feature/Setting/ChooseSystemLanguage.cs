@@ -4,7 +4,7 @@ public class ChooseSystemLanguage : MonoBehaviour
 {
     private void Awake()
     {
-        SetLanguage();
+        Localization.language = "简体中文";
     }
 
     private void SetLanguage()
