@@ -6,14 +6,19 @@ using Xunit;
 public class ShootingAndDamageTests : BigWorldTest
 {
     [Fact]
-    public void PistolShotsHitAnotherPlayersHumanAndTheClipReloads()
+    public void AnotherPlayersPistolShotsAtMyHumanAreJudgedHereAndKnockItDown()
     {
         Human me = EnterBigWorld("Bob");
         Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(10, 0, 0));
-        Fire(0);
-        Assert.True(bob.humanProperty.nowHp < 100, "hp " + (int)bob.humanProperty.nowHp);
-        Assert.Contains(PhotonServer.Received(Player("Bob")), m => m.methodName == "RPCHit");
-        Assert.Contains("11/99", Screen());
+        Assert.True(me.selfJudgmentDamage);
+        for (int i = 0; i < 20 && !me.isFellDown; i++)
+        {
+            PhotonServer.RPC(Player("Bob"), bob.photonView.viewID, "RPCOpenFire", 0, me.photonView.viewID, "Human", new Vector3(-1, 0, 0), (int)GameItemName.Pistol, i);
+            Wait(0.5f);
+            Assert.True(me.humanProperty.nowHp < 100, "hp " + (int)me.humanProperty.nowHp);
+        }
+        Assert.Contains(PhotonServer.Received(Player("Bob")), m => m.methodName == "RPCHit" && (string)m.args[1] == bob.id);
+        Assert.Contains("你已被击倒，请等待队友救援", Screen());
     }
 
     [Fact]

@@ -100,6 +100,8 @@ public static partial class PlaceholderScenes
         return Build("Human", p =>
         {
             GameObject go = p.Root;
+            // The root's CharacterController is on a layer shots pass through: they stop at the body trigger ("HumanBody").
+            go.layer = 2;
             // Human's [RequireComponent] put a HumanAudio here; the prefab has it on the body model only (its Awake
             // reaches two parents up).
             HumanAudio extra = go.GetComponent<HumanAudio>();
