@@ -52,25 +52,29 @@ static class Program
             case "find": Console.WriteLine("  " + w[1] + (UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == w[1]) ? ": active" : ": not active")); break;
             case "player": Player(w, line); break;
             case "web": Web(w); break;
-            default: Console.WriteLine("? wait S | tap Type.Method [text] | key K [up] | touch X Y Phase | show | find NAME | player ... | web ..."); break;
+            default: Console.WriteLine("? wait S | tap [NAME/]Type.Method [text] | key K [up] | touch X Y Phase | show | find NAME | player ... | web ..."); break;
         }
     }
 
-    // Calls a public method on the scene's object of that type, as its button (no argument) or input field (the text) would.
+    // Calls a public method on the scene's object of that type (with "NAME/": the one of that name or showing that text), as
+    // its button (no argument) or input field (the text) would.
     static void Tap(string target, string text)
     {
-        int dot = target.LastIndexOf('.');
-        Type type = game.GetType(target.Substring(0, dot), true);
-        UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type) ?? UnityEngine.Object.FindObjectOfType(type, true); // the shown one first
-        if (obj == null) { Console.WriteLine("! no " + type.Name); return; }
+        int slash = target.LastIndexOf('/'), dot = target.LastIndexOf('.');
+        Type type = game.GetType(target.Substring(slash + 1, dot - slash - 1), true);
+        string name = slash < 0 ? null : target.Substring(0, slash); // the object's name, or a text it shows (a row of a list)
+        UnityEngine.Object obj = UnityEngine.Object.FindObjectsOfType(type, true)
+            .Where(o => name == null || o.name == name || ((Component)o).GetComponentsInChildren<UILabel>().Any(l => l.text == name))
+            .OrderBy(o => !((Component)o).gameObject.activeInHierarchy).FirstOrDefault(); // a shown one first
+        if (obj == null) { Console.WriteLine("! no " + target.Substring(0, dot)); return; }
         MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
-        if (text != null)
+        if (text != null && ps.Length == 0)
         {
-            // The input field holds the text typed, whether the method reads it or is handed it.
+            // The method reads the text from its input field.
             FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == typeof(UIInput));
-            if (input != null) ((UIInput)input.GetValue(obj)).value = text;
-            else if (ps.Length == 0) throw new ArgumentException(type.Name + " has no input field");
+            if (input == null) throw new ArgumentException(type.Name + " has no input field");
+            ((UIInput)input.GetValue(obj)).value = text;
         }
         m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text, ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);

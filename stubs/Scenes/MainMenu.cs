@@ -102,7 +102,7 @@ public static partial class PlaceholderScenes
     {
         CarsStoreMenu store = b.Make<CarsStoreMenu>();
         Menu(store, b, "carName_UILabel:UILocalize", "carStunt_UILabel:UILocalize", "playerMoney_UILabel:TweenScale",
-            "moneyPrice/carNeedMoney_Money_UILabel", "cashPrice/carNeedMoney_Cash_UILabel", "-hps[6]", "carInfos[3]", "buyCarButton:UILabel", "chooseCarButton:UILabel");
+            "moneyPrice/carNeedMoney_Money_UILabel", "cashPrice/carNeedMoney_Cash_UILabel", "-hps[6]", "hps5/hp_UILabel", "carInfos[3]", "buyCarButton:UILabel", "chooseCarButton:UILabel");
         ((GameObject)Blanks.Get(store, "buyCarButton")).GetComponent<UILabel>().text = "Buy";
         ((GameObject)Blanks.Get(store, "chooseCarButton")).GetComponent<UILabel>().text = "Choose";
         int[] nums = { 2, 18, 24 }, money = { 0, 500, 1000 }, hp = { 3, 4, 6 };

@@ -247,5 +247,7 @@ namespace UnityEngine
         }
 
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return Engine.FindAll(type, false, includeInactive).ToArray(); }
     }
 }
