@@ -69,12 +69,14 @@ static class Program
         if (obj == null) { Console.WriteLine("! no " + target.Substring(0, dot)); return; }
         MethodInfo m = type.GetMethods().First(x => x.Name == target.Substring(dot + 1) && (x.GetParameters().Length > 0) == (text != null && x.GetParameters().Length > 0));
         ParameterInfo[] ps = m.GetParameters();
-        if (text != null && ps.Length == 0)
+        if (text != null)
         {
-            // The method reads the text from its input field.
-            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == typeof(UIInput));
-            if (input == null) throw new ArgumentException(type.Name + " has no input field");
-            ((UIInput)input.GetValue(obj)).value = text;
+            // The text is typed into the input field the method reads (its body loads the field: ldfld and the field's token).
+            byte[] il = m.GetMethodBody().GetILAsByteArray();
+            FieldInfo input = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == typeof(UIInput)
+                && Enumerable.Range(0, il.Length - 4).Any(i => il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken));
+            if (input != null) ((UIInput)input.GetValue(obj)).value = text;
+            else if (ps.Length == 0) throw new ArgumentException(type.Name + " has no input field");
         }
         m.Invoke(obj, ps.Length == 0 ? null : new object[] { Convert.ChangeType(text, ps[0].ParameterType, CultureInfo.InvariantCulture) });
         Engine.RunFrames(1);
