@@ -100,6 +100,23 @@ public class ItemsAndBackpackTests : BigWorldTest
         Assert.Equal(12, (int)thrown.gameBackpackItemInfo.itemCountOrAmmo);
     }
 
+    [Fact]
+    public void ATouchTheSystemCancelsOnAWeaponButtonLeavesTheButtonsToTheNextTouch()
+    {
+        Human me = EnterBigWorld("Bob");
+        Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(30, 0, 0));
+        Pick(bob, GameItemName.AK47, 30);
+        Touch(new Vector2(820, 72), TouchPhase.Began);
+        Touch(new Vector2(820, 72), TouchPhase.Canceled);
+        Wait(1);
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(820, 72), phase = TouchPhase.Began });
+        Engine.RunFrames(1);
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(928, 540), phase = TouchPhase.Ended });
+        Wait(0.2f);
+        Assert.False(Find<GameItemButtonCenter>().isTouching);
+        Assert.Equal(GameItemName.AK47, NearestItem().gameItemName);
+    }
+
     // Another player throws the item at my feet and I pick it up.
     static void Pick(Human other, GameItemName item, int count)
     {

@@ -366,7 +366,7 @@ public class GameItemButtonCenter : MonoBehaviour {
 
 
                 }
-            } else if (Input.touches[i].phase == TouchPhase.Ended) {
+            } else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled) {
                 if (Input.touches[i].fingerId == touchingButtonID) {
                     isTouching = false;
                     touchingButtonID = -1;
