@@ -55,6 +55,22 @@ public class LeaderboardTests : MenuTest
     }
 
     [Fact]
+    public void ReopenedAfterTheCooldownTheBoardListsEachRankOnce()
+    {
+        StartMenu();
+        PlayerInformation.AddTotalKillsQuantity(7);
+        OtherPlayerSends("method", "UpdateKilledEnemyRank", "id", "20000", "killedEnemy", "12");
+        Leaderboard board = Board(2);
+        board.Open();
+        Wait(1);
+        board.Close();
+        Wait(10);
+        board.Open();
+        Wait(1);
+        Assert.Equal(new[] { "12", "7" }, Rows(board).Select(r => Text(r, "count_UILabel")));
+    }
+
+    [Fact]
     public void SurvivalsAreSentToTheAllTimeAndTheWeekBoards()
     {
         StartMenu();

@@ -122,6 +122,7 @@ public class Leaderboard : MonoBehaviour
 
     public void InstantiatePlayerInfos(string[] playerInfos)
     {
+        ClearPlayerInfos();
         playerNum = "--";
         for(int i=0; i<playerInfos.Length-1; i++)
         {
