@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // J9 Free gift: FreeGiftTimer (network time from the web API), GameGiftMenu, GameOverMenu's countdown, TimeTools,
@@ -44,6 +45,19 @@ public class FreeGiftTests : MenuTest
         FreeGiftTimer timer = Find<FreeGiftTimer>();
         Assert.InRange(timer.leftSecond, 7180, 7200);
         Assert.False(timer.canGetGift);
+    }
+
+    [Fact]
+    public void BackFromAPauseTheCountdownTakesTheNewNetworkTime()
+    {
+        PlayerInformation.SetFreeGiftTime(now.ToString());
+        StartMenu();
+        FreeGiftTimer timer = Find<FreeGiftTimer>();
+        Assert.False(timer.canGetGift);
+        now = now.AddHours(3);
+        Engine.Broadcast("OnApplicationPause");
+        Wait(2);
+        Assert.True(timer.canGetGift);
     }
 
     [Fact]

@@ -122,6 +122,7 @@ public class FreeGiftTimer : MonoBehaviour
         if (needGetNewTime)
         {
             needGetNewTime = false;
+            getNetworkTimeCompleted = false;
             GetNetworkTime();
         }
 
