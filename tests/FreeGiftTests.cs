@@ -74,6 +74,6 @@ public class FreeGiftTests : MenuTest
         now = now.AddDays(2);
         Restart();
         Assert.Equal(3, PlayerInformation.TotalLoginDays);
-        Assert.Equal(0, PlayerInformation.ContinuousLoginDays);
+        Assert.Equal(1, PlayerInformation.ContinuousLoginDays);
     }
 }

@@ -374,7 +374,7 @@ public class PlayerInformation : MonoBehaviour
             if (instance == 1)
                 ContinuousLoginDays++;
             else
-                ContinuousLoginDays = 0;
+                ContinuousLoginDays = 1;
             TotalLoginDays++;
         }
         PlayerPrefs.Save();
