@@ -151,6 +151,26 @@ public class VehiclesTests : BigWorldTest
         Assert.True(me.dead);
     }
 
+    [Fact]
+    public void TheCameraKeepsToThePlayerGettingOnAfterAWalkAndGettingOffAtSpeed()
+    {
+        Human me = EnterBigWorld();
+        Car car = NearestCar(me.transform.position);
+        Walk(car.transform.position + new Vector3(3.5f, 0, 0));
+        Transform camera = Find<GameCamera>().transform;
+        Find<GameItemButtonCenter>().GetOnCar();
+        Wait(0.5f);
+        Assert.InRange((camera.position - me.transform.position).magnitude, 0f, 20f);
+
+        MobileController pedals = Find<MobileController>();
+        pedals.ButtonDown_Up();
+        Wait(2);
+        Find<GameItemButtonCenter>().GetOffCar();
+        pedals.ButtonUp_Up();
+        Wait(5);
+        Assert.InRange((camera.position - me.transform.position).magnitude, 0f, 1f);
+    }
+
     static Car NearestCar(Vector3 position)
     {
         return UnityEngine.Object.FindObjectsOfType<Car>().OrderBy(c => (c.transform.position - position).sqrMagnitude).First();

@@ -97,6 +97,8 @@ public class GameCamera : MonoBehaviour
                     }
                     else
                     {
+                        kmh = 0;
+                        oldPosition = player.position;
                         float extraSize = minSize * (int)humanProperty.viewPercent * 0.01f;
                         size = extraSize < minSize ? minSize : extraSize > maxSize ? maxSize : extraSize;
                         myCamera.orthographicSize = size;
@@ -111,6 +113,8 @@ public class GameCamera : MonoBehaviour
                     }
                     else
                     {
+                        kmh = 0;
+                        oldPosition = player.position;
                         float extraSize = minSize * (int)humanProperty.viewPercent * 0.01f + snipeSize;
                         size = extraSize < minSize ? minSize : extraSize > maxSize ? maxSize : extraSize;
                         myCamera.orthographicSize = size;
