@@ -16,6 +16,26 @@ public class CarStoreTests : MenuTest
         Wait(2);
     }
 
+    static Touch Finger(int id, float x, TouchPhase phase) { return new Touch { fingerId = id, position = new Vector2(x, 300), phase = phase }; }
+
+    [Fact]
+    public void ASecondFingerLiftedMidSwipeLeavesTheCarsFollowingTheFirst()
+    {
+        StartMenu();
+        Any<CarsStoreMenu>().OpenMenu();
+        Transform cars = (Transform)Blanks.Get(Find<LDrag>(), "movementTarget");
+        foreach (Touch[] touches in new[] {
+            new[] { Finger(0, 600, TouchPhase.Began) }, new[] { Finger(0, 500, TouchPhase.Moved) },
+            new[] { Finger(0, 500, TouchPhase.Stationary), Finger(1, 100, TouchPhase.Began) },
+            new[] { Finger(0, 500, TouchPhase.Stationary), Finger(1, 100, TouchPhase.Ended) }, new[] { Finger(0, 200, TouchPhase.Moved) } })
+        {
+            Input.SetTouches(touches);
+            Engine.RunFrames(1);
+        }
+        Wait(1);
+        Assert.InRange(cars.localPosition.x, -4.5f, -3.5f);   // held where the first finger took them
+    }
+
     [Fact]
     public void SwipeBuyRecolourAndChooseAreSaved()
     {

@@ -175,7 +175,7 @@ public class LDrag : MonoBehaviour
                     }
                 }
             }
-            else if (Input.touches[a].phase == TouchPhase.Ended)
+            else if (Input.touches[a].phase == TouchPhase.Ended || Input.touches[a].phase == TouchPhase.Canceled)
             {
                 if (Input.touches[a].fingerId == slideTouchIDMark)
                 {
@@ -198,12 +198,12 @@ public class LDrag : MonoBehaviour
                     {
                         FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
                     }
-                }
-                fingerExit = true;
-                touchMoving = false;
+                    fingerExit = true;
+                    touchMoving = false;
 
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
+                    oldPosition = Vector3.zero;
+                    ooldPosition = Vector3.zero;
+                }
             }
         }
     }
@@ -388,7 +388,7 @@ public class LDrag : MonoBehaviour
 
                 }
             }
-            else if (Input.touches[a].phase == TouchPhase.Ended)
+            else if (Input.touches[a].phase == TouchPhase.Ended || Input.touches[a].phase == TouchPhase.Canceled)
             {
                 if (Input.touches[a].fingerId == slideTouchIDMark)
                 {
@@ -411,12 +411,12 @@ public class LDrag : MonoBehaviour
                     {
                         FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
                     }
-                }
-                fingerExit = true;
-                touchMoving = false;
+                    fingerExit = true;
+                    touchMoving = false;
 
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
+                    oldPosition = Vector3.zero;
+                    ooldPosition = Vector3.zero;
+                }
             }
         }
     }
@@ -621,8 +621,8 @@ public class LDrag : MonoBehaviour
     }
     public void CalculateNowIndex()
     {
-        int slideTriggerIndex = Mathf.RoundToInt((movementTarget.localPosition.x) / -separationDistance);
-        slideTriggerIndex = slideTriggerIndex < indexMin ? 0 : (slideTriggerIndex > indexMax ? indexMax : slideTriggerIndex);
+        int slideTriggerIndex = Mathf.RoundToInt((dragDirection == DragDirection.Vertical ? movementTarget.localPosition.y : movementTarget.localPosition.x) / -separationDistance);
+        slideTriggerIndex = slideTriggerIndex < indexMin ? indexMin : (slideTriggerIndex > indexMax ? indexMax : slideTriggerIndex);
         if (slideTriggerIndex != oldIndex)
         {
             nowIndex = slideTriggerIndex;
@@ -636,7 +636,9 @@ public class LDrag : MonoBehaviour
     }
     public void LerpToCenter()
     {
-        Vector3 pos = new Vector3(nowIndex * -separationDistance, movementTarget.localPosition.y, movementTarget.localPosition.z);
+        Vector3 pos = dragDirection == DragDirection.Vertical
+            ? new Vector3(movementTarget.localPosition.x, nowIndex * -separationDistance, movementTarget.localPosition.z)
+            : new Vector3(nowIndex * -separationDistance, movementTarget.localPosition.y, movementTarget.localPosition.z);
         movementTarget.localPosition = Vector3.Lerp(movementTarget.localPosition, pos, Time.deltaTime * 5);
     }
     private void MouseDraw_Horizontal()
