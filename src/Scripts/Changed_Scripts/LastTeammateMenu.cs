@@ -55,7 +55,7 @@ public class LastTeammateMenu : MonoBehaviour {
     {
         for (int a = lastTeammateListRoot.childCount - 1; a >= 0; a--)
         {
-            Destroy(lastTeammateListRoot.GetChild(a).gameObject);
+            DestroyImmediate(lastTeammateListRoot.GetChild(a).gameObject);
         }
     }
 
