@@ -228,7 +228,7 @@ public class MobileController : MonoBehaviour
 					moveDirection = joystick.UpdateJoystick_Moved(nguiCamera.ScreenToWorldPoint(Input.touches[i].position));
 				}
 			}
-			else if (Input.touches[i].phase == TouchPhase.Ended)
+			else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				if (Input.touches[i].fingerId == touchingJoystickID)
 				{
