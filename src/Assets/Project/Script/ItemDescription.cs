@@ -149,7 +149,7 @@ public class ItemDescription : MonoBehaviour
             switch(Localization.language)
             {
                 case "English":
-                    str += "武器对人伤害+" + equipment.base_weaponAtkPercent + "%，对载具伤害+" + equipment.base_weaponAtkPercent * 2 + "%";
+                    str += "Weapon Damage to People+" + equipment.base_weaponAtkPercent + "%, to Vehicles+" + equipment.base_weaponAtkPercent * 2 + "%";
                     str += "  ";
                     break;
                 default:
@@ -585,7 +585,7 @@ public class ItemDescription : MonoBehaviour
                 switch(Localization.language)
                 {
                     case "English":
-                        str += "小型四驱车[/b][i]\n生命值100，最大时速46km/h，核载2人";
+                        str += "Small 4x4[/b][i]\nHP 100, Max Speed 46km/h, Seats 2";
                         break;
                     default:
                         str += "小型四驱车[/b][i]\n生命值100，最大时速46km/h，核载2人";
@@ -596,7 +596,7 @@ public class ItemDescription : MonoBehaviour
                 switch(Localization.language)
                 {
                     case "English":
-                        str += "军用悍马[/b][i]\n生命值150，最大时速60km/h，核载4人";
+                        str += "Military Humvee[/b][i]\nHP 150, Max Speed 60km/h, Seats 4";
                         break;
                     default:
                         str += "军用悍马[/b][i]\n生命值150，最大时速60km/h，核载4人";
@@ -607,7 +607,7 @@ public class ItemDescription : MonoBehaviour
                 switch(Localization.language)
                 {
                     case "English":
-                        str += "气垫船[/b][i]\n生命值150，最大时速46km/h，核载4人";
+                        str += "Hovercraft[/b][i]\nHP 150, Max Speed 46km/h, Seats 4";
                         break;
                     default:
                         str += "气垫船[/b][i]\n生命值150，最大时速46km/h，核载4人";
