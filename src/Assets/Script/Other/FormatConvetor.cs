@@ -113,12 +113,12 @@ public class FormatConvetor : MonoBehaviour
     {
         figureInsertCommaIndex = 0;
 
-        str = num.ToString();
+        str = num.ToString().TrimStart('-');
 
         int count = Mathf.FloorToInt(str.Length / 3);
         if (str.Length <= 3)
         {
-            return str;
+            return num < 0 ? "-" + str : str;
         }
         else
         {
@@ -133,7 +133,7 @@ public class FormatConvetor : MonoBehaviour
 
         RecheckStringLength();
 
-        return str;
+        return num < 0 ? "-" + str : str;
     }
 
     //每逢三位数，插入一个逗号
