@@ -27,6 +27,7 @@ public class GameItemButton : MonoBehaviour {
         reloadingUI.SetPercent_Auto(time);
         boxCollider.enabled = false;
 
+        CancelInvoke("Reloaded");
         Invoke("Reloaded", time);
     }
 
@@ -71,6 +72,7 @@ public class GameItemButton : MonoBehaviour {
             case GameItemName.None:
                 item_UISprite.spriteName = "Question_circle_blue";
                 itemCount_UILabel.gameObject.SetActive(false);
+                CancelInvoke("Reloaded");
                 boxCollider.enabled = false;
                 item_UISprite.gameObject.SetActive(false);
                 break;
