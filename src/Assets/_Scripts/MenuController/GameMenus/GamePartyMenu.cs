@@ -51,6 +51,7 @@ public class GamePartyMenu : MonoBehaviour
 		roomButtons_Button.SetActive (true);
 
 		CancelInvoke ("CheckIsAllReady");
+		CancelInvoke ("FindLeader");
 	}
 
 	public void OpenButtons ()
