@@ -66,6 +66,20 @@ public class ShootingAndDamageTests : BigWorldTest
     }
 
     [Fact]
+    public void AnAK47BurstWithTwoRoundsLeftFiresTwoShotsAndEmptiesItsSlot()
+    {
+        Human me = EnterBigWorld("Bob");
+        Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(10, 0, 0));
+        Drop(bob, GameItemName.AK47, 2, me.transform.position + new Vector3(-1, 0, 0));
+        Find<GameItemButtonCenter>().PickItem();
+        Wait(0.2f);
+        Fire(1);
+        Assert.Equal(2, PhotonServer.Received(Player("Bob")).Count(m => m.methodName == "RPCHit"));
+        Assert.Equal(GameItemName.None, me.backpack.gameBackpackItemInfos_Weapon[1].gameItemName);
+        Assert.Equal(0, (int)me.backpack.gameBackpackItemInfos_Weapon[1].itemCountOrAmmo);
+    }
+
+    [Fact]
     public void WithOnlyATeammateAndItemsInRangeTheShotGoesStraightAndHurtsNoOne()
     {
         Human me = EnterBigWorld("Carl");

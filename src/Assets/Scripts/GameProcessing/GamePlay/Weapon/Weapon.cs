@@ -304,7 +304,7 @@ public class Weapon : Photon.PunBehaviour
 			CheckAmmunitionQuantity();
 		}
 		ak47ShotCount -= 1;
-		if (ak47ShotCount > 0)
+		if (ak47ShotCount > 0 && (int)bandolierAmmunitionQuantity > 0)
 		{
 			Invoke("AK47Shot", 0.1f);
 		}
