@@ -53,8 +53,8 @@ public class HumanControl : MonoBehaviour {
 							realMoveDirection.y += -40 * Time.fixedDeltaTime;
 						}
 					} else {//降落伞模式
-						realMoveDirection.x = (moveDirection.x * 50 > 30) ? 30 : moveDirection.x * 50;
-						realMoveDirection.z = (moveDirection.z * 50 > 30) ? 30 : moveDirection.z * 50;
+						realMoveDirection.x = Mathf.Clamp(moveDirection.x * 50, -30, 30);
+						realMoveDirection.z = Mathf.Clamp(moveDirection.z * 50, -30, 30);
 						if (characterController.isGrounded) {
 							GroundMode();
 						} else {

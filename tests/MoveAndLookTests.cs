@@ -76,6 +76,19 @@ public class MoveAndLookTests : LandedInBigWorldTest
     }
 
     [Fact]
+    public void TheParachuteSteeredWestDriftsAtMost30MetresASecondAsEastward()
+    {
+        EnterBigWorld();
+        Jump();
+        Stick(-Vector3.right);
+        Wait(5);
+        Assert.True(me.isParachuting);
+        float x = me.transform.position.x;
+        Wait(1);
+        Assert.InRange(x - me.transform.position.x, 25f, 30.5f);
+    }
+
+    [Fact]
     public void WalkingIntoTheLakeDrowns()
     {
         EnterBigWorld();
