@@ -118,6 +118,7 @@ public class CarFireControlSystem : MonoBehaviour
 		discoverEnemy = false;
 		wasReaction = false;
 		
+		InstantiateWeapon (id, GameItemName);
 		SetFireControlSystem ();
 		
 		carAudio.PlayGetWeapon ();
@@ -226,7 +227,7 @@ public class CarFireControlSystem : MonoBehaviour
 
 				}
 
-				if(isPreciseShot){
+				if(isPreciseShot && targetSimpleCarController.CurrentSpeed != 0){
 
 					weapon.LookAtPosition (TrajectoryComputation (target, weapon.firePoint, targetSimpleCarController.CurrentSpeed, weapon.bulletSpeed));
 
