@@ -66,6 +66,7 @@ public class HumanRoofTrigger : MonoBehaviour
                         }
                         if (!have)
                         {
+                            list.Add(rayHits[i].collider.gameObject);
                             floorNum++;
                         }
                     }
