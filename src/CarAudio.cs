@@ -18,6 +18,10 @@ public class CarAudio : MonoBehaviour
 			this.brake_AudioSource.volume = 0.2f;
 			this.brake_AudioSource.Play();
 		}
+		else if (!this.brake_AudioSource.isPlaying)
+		{
+			this.brake_AudioSource.Play();
+		}
 	}
 
 	public void PlayEngineSound()
