@@ -56,6 +56,7 @@ public class Equipment : MonoBehaviour {
 		base_hitRatePercent						=	_base_hitRatePercent;
 		// 技能屬性
 		skillProprety							=	new SkillProprety();
+		skillProprety.isActiveSkill				=	_isActiveSkill;
 		skillProprety.skillType					=	(SkillType)_skillType;
 		skillProprety.damage					=	_damage;
 		skillProprety.slowDonwPercent			=	_slowDonwPercent;
