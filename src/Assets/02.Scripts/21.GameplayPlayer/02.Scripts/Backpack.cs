@@ -542,7 +542,7 @@ public class Backpack : Photon.PunBehaviour
             StartCoroutine(Rescuing());
             CancelInvoke("Rescued");
             Invoke("Rescued", 7);
-            healing_ProgressBarUI.SetPercent_Auto(7);
+            rescuing_ProgressBarUI.SetPercent_Auto(7);
 
             if (!human.isFellDown && !human.dead && human.humanActionTrigger.nearestTeammate != null)
             {
@@ -1010,7 +1010,7 @@ public class Backpack : Photon.PunBehaviour
         isRescuing = false;
         CancelInvoke("Rescued");
 
-        healing_ProgressBarUI.Close();
+        rescuing_ProgressBarUI.Close();
 
         if (!human.isFellDown && !human.dead && human.humanActionTrigger.nearestTeammate != null)
         {
