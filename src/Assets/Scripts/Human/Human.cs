@@ -544,7 +544,7 @@ public class Human : Photon.PunBehaviour
             InvokeRepeating("FellDownContinuousInjury", 1, 1);
             if (Localization.language == "English")
             {
-                broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]你已被击倒，请等待队友救援");
+                broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]You have been knocked down, please wait for your teammates to rescue you");
             }
             else
             {
@@ -558,7 +558,7 @@ public class Human : Photon.PunBehaviour
             {
                 if (Localization.language == "English")
                 {
-                    broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]你的队友 " + humanIdNameColor.color + humanIdNameColor.name + " [FFAE00FF]被击倒了，快去救他");
+                    broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]Your teammate " + humanIdNameColor.color + humanIdNameColor.name + " [FFAE00FF]has been knocked down, go and rescue him");
                 }
                 else
                 {
