@@ -1478,6 +1478,7 @@ public class Human : Photon.PunBehaviour
                 item.CloseGameObject();
             }else
             {
+                item.bePick = false;
                 if (isMine)
                     GameObject.FindWithTag("GamePlayingMenu").GetComponent<GamePlayingMenu>().ShowTipsBackpackWasFull();
             }
@@ -1487,14 +1488,14 @@ public class Human : Photon.PunBehaviour
             if (backpack.GetItem(item.gameBackpackItemInfo))
             {
                 item.BePick();
+                createManager.RemoveGameItem(gameItemID);
             }
             else
             {
+                item.bePick = false;
                 if (isMine)
                     GameObject.FindWithTag("GamePlayingMenu").GetComponent<GamePlayingMenu>().ShowTipsWeaponWasFull();
             }
-
-            createManager.RemoveGameItem(gameItemID);
         }
     }
     public void PickItem_Request(int gameItemID)
