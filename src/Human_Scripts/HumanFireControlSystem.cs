@@ -585,7 +585,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// 在List里检测敌人，没有必要每一帧对所有敌人都标记，只在最近的出入才校准一次。
+    /// 在List里检测敌人，删除超出范围、已销毁或已隐藏的敌人。
     /// </summary>
     private void CheckOutRangeEnemy()
     {
@@ -593,13 +593,11 @@ public class HumanFireControlSystem : Photon.PunBehaviour
         for (int i = 0; i < enemyList.Count; i++)
         {
             Transform enemyTransform = enemyList[i];
-            //小于射程，持续执行，没有被销毁就不会再计算
             if (enemyTransform == null || !enemyTransform.gameObject.activeSelf || (myTransform.position - enemyTransform.position).sqrMagnitude > outRange * outRange)
             {
                 enemyList.RemoveAt(i);
                 i--;
             }
-            else return;
         }
     }
 
