@@ -10,6 +10,7 @@ public class Wheel : MonoBehaviour
 		this.simpleCarController = this.myTransform.root.GetComponent<SimpleCarController>();
 		this.myRigidbody = this.simpleCarController.GetComponent<Rigidbody>();
 		this.originCenterY = this.wheelCollider.center.y;
+		this.center = this.wheelCollider.center;
 	}
 
 	public void UpdateWheelEffect(bool isBrake, float currentVelocity, float currentSteerAngle)
