@@ -90,6 +90,7 @@ public class HumanActionTrigger : MonoBehaviour {
 					if (nearestCar.HasEnptySeat() != -1) {
 						if (!isShowingGetOnCarButton && Time.time - lastGetOffCarTime >= 2) {
 							isShowingGetOnCarButton = true;
+							isShowingCarWasFullButton = false;
 							human.humanPlayerControl.gameItemButtonCenter.ShowGetOnCarButton();
 						}
 					} else {
