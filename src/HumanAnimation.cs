@@ -25,6 +25,7 @@ public class HumanAnimation : MonoBehaviour {
 		if (visible && !isIdle) {
 			isIdle = true;
 			isRun = false;
+			isWeapon = false;
 			animator.SetInteger("Animation_int", 0);
 			animator.SetInteger("WeaponType_int", 1);
 			animator.SetFloat("Speed_f", 0);
@@ -58,6 +59,7 @@ public class HumanAnimation : MonoBehaviour {
 		if (visible && !isRun) {
 			isRun = true;
 			isIdle = false;
+			isWeapon = false;
 			animator.SetInteger("WeaponType_int", 1);
 			animator.SetFloat("Speed_f", 1);
 		}
