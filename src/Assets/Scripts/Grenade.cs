@@ -102,6 +102,13 @@ public class Grenade : MonoBehaviour
         }
     }
 
+    //销毁时释放材质
+    void OnDestroy()
+    {
+        Destroy(originMaterial);
+        Destroy(self_Illumin_Diffus_Material);
+    }
+
     //激活声音触发 器
     void ActiveCrashAudioTrigger()
     {
