@@ -544,7 +544,7 @@ public class Human : Photon.PunBehaviour
             InvokeRepeating("FellDownContinuousInjury", 1, 1);
             if (Localization.language == "English")
             {
-                broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]你已被击倒，请等待队友救援");
+                broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]You have been knocked down, please wait for your teammates to rescue you");
             }
             else
             {
@@ -558,7 +558,7 @@ public class Human : Photon.PunBehaviour
             {
                 if (Localization.language == "English")
                 {
-                    broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]你的队友 " + humanIdNameColor.color + humanIdNameColor.name + " [FFAE00FF]被击倒了，快去救他");
+                    broadcastSystem.AddNewBroadcastMessage("[FFAE00FF]Your teammate " + humanIdNameColor.color + humanIdNameColor.name + " [FFAE00FF]has been knocked down, go and rescue him");
                 }
                 else
                 {
@@ -1478,6 +1478,7 @@ public class Human : Photon.PunBehaviour
                 item.CloseGameObject();
             }else
             {
+                item.bePick = false;
                 if (isMine)
                     GameObject.FindWithTag("GamePlayingMenu").GetComponent<GamePlayingMenu>().ShowTipsBackpackWasFull();
             }
@@ -1487,14 +1488,14 @@ public class Human : Photon.PunBehaviour
             if (backpack.GetItem(item.gameBackpackItemInfo))
             {
                 item.BePick();
+                createManager.RemoveGameItem(gameItemID);
             }
             else
             {
+                item.bePick = false;
                 if (isMine)
                     GameObject.FindWithTag("GamePlayingMenu").GetComponent<GamePlayingMenu>().ShowTipsWeaponWasFull();
             }
-
-            createManager.RemoveGameItem(gameItemID);
         }
     }
     public void PickItem_Request(int gameItemID)
