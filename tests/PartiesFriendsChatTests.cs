@@ -160,6 +160,19 @@ public class PartiesFriendsChatTests : GameTest
     }
 
     [Fact]
+    public void ABatchOfChannelMessagesIsReadToItsEndPastACommand()
+    {
+        Start();
+        User bob = new User("20001");
+        JoinPartyOf(bob, "Bob", "20001T");
+        // The chat service hands over what came on a channel together, as one batch.
+        ChatHandler.Instance.OnGetMessages("20001T", new[] { "20001", "20001" },
+            new object[] { "#Party_PlayerReady/20001/Bob", "#Message|Bob|20001|20001T|ready" });
+        Assert.True(Slots[1].isReady);
+        Assert.EndsWith("Bob：[ffffff]ready", ChatText);
+    }
+
+    [Fact]
     public void LeaversSlotsHideAndTheSecondTakesOverFromALeavingLeader()
     {
         Start();

@@ -350,7 +350,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                 if (GameManager.gameState == GameState.OnMainMenu)//如果是在主菜单，对频道消息进行处理
                 {
                     //处理队伍准备信息
-                    if (messages[i].ToString().Contains("#Party_PlayerReady"))
+                    if (messages[i].ToString().StartsWith("#Party_PlayerReady"))
                     {
                         if (gamePartyMenu)
                         {
@@ -359,9 +359,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             TeamInfosManager.TeammateIsReady(info[1], true);
                             gamePartyMenu.PlayerReady(info[1], true);
                         }
-                        return;
+                        continue;
                     }
-                    else if (messages[i].ToString().Contains("#Party_PlayerCancelReady"))
+                    else if (messages[i].ToString().StartsWith("#Party_PlayerCancelReady"))
                     {
                         if (gamePartyMenu)
                         {
@@ -370,10 +370,10 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             TeamInfosManager.TeammateIsReady(info[1], false);
                             gamePartyMenu.PlayerReady(info[1], false);
                         }
-                        return;
+                        continue;
                     }
                     //处理队伍离开信息
-                    else if (messages[i].ToString().Contains("#LeaveParty"))
+                    else if (messages[i].ToString().StartsWith("#LeaveParty"))
                     {
                         if (gamePartyMenu)
                         {
@@ -381,9 +381,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             string[] info = messages[i].ToString().Split('/');//获取人物信息
                             gamePartyMenu.PlayerLeaveParty(info[1]);
                         }
-                        return;
+                        continue;
                     }
-                    else if (messages[i].ToString().Contains("#SyncTeamPlayerList"))
+                    else if (messages[i].ToString().StartsWith("#SyncTeamPlayerList"))
                     {
                         if (PlayerInformation.MyTeamID != string.Empty)
                         {
@@ -393,9 +393,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             gamePartyMenu.UpdatePlayersStatus();
                             friendsListMenu.UpdateLocalPlayerName(info[1]);
                         }
-                        return;
+                        continue;
                     }
-                    else if (messages[i].ToString().Contains("#Party_JoinRoom"))
+                    else if (messages[i].ToString().StartsWith("#Party_JoinRoom"))
                     {
                         if (gameMainMenu && PlayerInformation.MyTeamID != string.Empty)
                         {
@@ -403,9 +403,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             string[] info = messages[i].ToString().Split('/');//获取人物信息
                             gameMainMenu.JoinRoom(info[1] + "/" + info[2] + "/" + info[3]);
                         }
-                        return;
+                        continue;
                     }
-                    else if (messages[i].ToString().Contains("#Party_PlayerChangeCharacter"))
+                    else if (messages[i].ToString().StartsWith("#Party_PlayerChangeCharacter"))
                     {
                         if (PlayerInformation.MyTeamID != string.Empty)
                         {
@@ -414,12 +414,12 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             TeamInfosManager.TeammateIsChangeCharacter(info[1], int.Parse(info[2]));
                             gamePartyMenu.PlayerChangeCharacter(info[1], int.Parse(info[2]));
                         }
-                        return;
+                        continue;
                     }
                 }
                 else if (GameManager.gameState == GameState.OnWaittingRoom)//如果是在等待房间，对频道消息进行处理
                 {
-                    if (messages[i].ToString().Contains("#Party_NeedPlayer"))
+                    if (messages[i].ToString().StartsWith("#Party_NeedPlayer"))
                     {
                         if (gameTeamMatchSystem && PlayerInformation.MyTeamID == string.Empty)
                         {
@@ -427,9 +427,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             string[] info = messages[i].ToString().Split('/');//获取人物信息
                             gameTeamMatchSystem.GetPartyNeedPlayerMessage(info[1]);
                         }
-                        return;
+                        continue;
                     }
-                    else if (messages[i].ToString().Contains("#SyncTeamPlayerList"))
+                    else if (messages[i].ToString().StartsWith("#SyncTeamPlayerList"))
                     {
                         if (gameTeamMatchSystem && PlayerInformation.MyTeamID != string.Empty)
                         {
@@ -437,7 +437,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                             string[] info = messages[i].ToString().Split('/');//获取人物信息
                             TeamInfosManager.MyTeamInfo_SyncTeamPlayerList(info[1]);
                         }
-                        return;
+                        continue;
                     }
                 }
             }
@@ -447,7 +447,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
             {
                 if (chatSystem != null)
                 {
-                    string[] info = messages[i].ToString().Split('|');
+                    string[] info = messages[i].ToString().Split(new char[] { '|' }, 5);
 
                     chatSystem.AddMessage_Public(info[1], info[2], info[3], info[4]);
                 }
@@ -461,7 +461,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
         {
             if (GameManager.gameState == GameState.OnMainMenu)//如果是在主菜单，对私信进行处理
             {
-                if (message.ToString().Contains("#FriendRequests"))//处理好友申请信息
+                if (message.ToString().StartsWith("#FriendRequests"))//处理好友申请信息
                 {
                     if (requestsWindowsManager)
                     {
@@ -471,7 +471,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#FriendReply"))//处理好友申请回复信息
+                else if (message.ToString().StartsWith("#FriendReply"))//处理好友申请回复信息
                 {
                     if (messageWindow)
                     {
@@ -492,7 +492,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#InviteParty_Request"))//处理队伍邀请信息
+                else if (message.ToString().StartsWith("#InviteParty_Request"))//处理队伍邀请信息
                 {
                     if (requestsWindowsManager)
                     {
@@ -502,7 +502,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#InviteParty_Reply"))//处理队伍邀请同意回复信息
+                else if (message.ToString().StartsWith("#InviteParty_Reply"))//处理队伍邀请同意回复信息
                 {
                     if (gamePartyMenu)
                     {
@@ -529,7 +529,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#InviteParty_TeamReply"))//处理队伍邀请发送者获取到新队伍信息
+                else if (message.ToString().StartsWith("#InviteParty_TeamReply"))//处理队伍邀请发送者获取到新队伍信息
                 {
                     if (gamePartyMenu)
                     {
@@ -558,7 +558,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
             }
             else if (GameManager.gameState == GameState.OnWaittingRoom)//如果是在等待房间，对私信进行处理
             {
-                if (message.ToString().Contains("#JoinParty_Request"))//处理队伍加入请求信息
+                if (message.ToString().StartsWith("#JoinParty_Request"))//处理队伍加入请求信息
                 {
                     if (gameTeamMatchSystem)
                     {
@@ -568,7 +568,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#JoinParty_Reply"))//处理队伍允许加入队伍信息
+                else if (message.ToString().StartsWith("#JoinParty_Reply"))//处理队伍允许加入队伍信息
                 {
                     if (gameTeamMatchSystem)
                     {
@@ -585,7 +585,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
                     }
                     return;
                 }
-                else if (message.ToString().Contains("#JoinParty_Reject"))//处理队伍拒绝加入队伍信息
+                else if (message.ToString().StartsWith("#JoinParty_Reject"))//处理队伍拒绝加入队伍信息
                 {
                     if (gameTeamMatchSystem)
                     {
@@ -601,7 +601,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
         {
             if (chatSystem != null)
             {
-                string[] info = message.ToString().Split('|');
+                string[] info = message.ToString().Split(new char[] { '|' }, 5);
                 if (info[2] == PlayerInformation.GetPlayerNetworkID())//如果是我发的消息
                 {
                     chatSystem.AddMessage_ISay(info[1], info[4]);
