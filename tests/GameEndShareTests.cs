@@ -43,6 +43,7 @@ public class GameEndShareTests : GameTest
         Assert.Contains("301", Screen());
         Assert.Equal(kills + 1, PlayerPrefs.GetInt("TotalKillsQuantity"));
         Assert.Equal(1, PlayerInformation.TodayBestChiJiScore);
+        Assert.Equal(1, PlayerPrefs.GetInt("SurviveQuantity"));              // first place: a survival
 
         Find<GameManager>().Win2();
         Wait(5);

@@ -313,7 +313,7 @@ public class GameManager : Photon.PunBehaviour {
 
         for (int i = humanList.Count - 1; i >= 0; i--)
         {
-            if (!humanList[i].isMine)
+            if (humanList[i] != null && !humanList[i].isMine)
             {
                 if(humanList[i].photonView.isMine)
                 {
@@ -371,7 +371,7 @@ public class GameManager : Photon.PunBehaviour {
             }
 
             //判断如果有人队伍标识不相同则游戏继续
-            if (humanList.Count <= 10) {
+            if (humanList.Count > 0 && humanList.Count <= 10) {
                 bool _isStillPKing = false;
                 string _leftTeamID = humanList[0].teamID;
                 for (int i = 0; i < humanList.Count;i++)
@@ -493,8 +493,8 @@ public class GameManager : Photon.PunBehaviour {
     //计算得分和时间
     private void CalculateScoreAndTime()
     {
-        //游戏分数：计算存活人数，加我自己
-        gameScore = humanList.Count + 1;
+        //游戏分数：计算存活人数，我不在其中时加我自己
+        gameScore = humanList.Count + (humanList.Exists(h => h != null && h.isMine) ? 0 : 1);
         //游戏通过时间：获取当前时间，然后减去游戏开始的时间，等于该局通过的时间
         gamePassTime = FormatConvetor.TimeFormatTo_mm_ss(Time.time - gameStartTime);
         //设置最好生存分数
