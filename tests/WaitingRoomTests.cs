@@ -72,4 +72,25 @@ public class WaitingRoomTests : GameTest
         Wait(2);
         Assert.Equal("BigWorld", Scene());
     }
+
+    // A client's game time starts from the master's, near zero: its own clock a little behind the master's (the time
+    // reaching it after its clock is fixed, or before, for its delayed sync), or the master's just before it wraps round.
+    [Theory]
+    [InlineData(1.0, 5f, false)]
+    [InlineData(8.0, 0f, false)]
+    [InlineData(0.0, 5f, true)]
+    public void AClientsGameTimeStartsFromTheMastersClock(double masterAhead, float wait, bool wrap)
+    {
+        PhotonPlayer ann = PhotonServer.AddPlayer("20001");
+        PhotonServer.CreateRoom(ann, "20001/1/1", new RoomOptions { maxPlayers = 40, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable {
+            { "IsSingle", true }, { "IsCustomRoom", false } }, CustomRoomPropertiesForLobby = new[] { "IsSingle", "IsCustomRoom" } });
+        Find<GameMainMenu>().FastMatch_OnePlayerPerTeamMode_Single();
+        Wait(1);
+        Assert.Equal("WaittingRoom", Scene());
+        Wait(wait);
+        GameSyncTimer timer = Find<GameSyncTimer>();
+        PhotonServer.RPC(ann, timer.photonView.viewID, "RPCSyncNetworkTime", wrap ? 4294967.0 : PhotonNetwork.time + masterAhead);
+        Wait(5);
+        Assert.InRange(timer.totalPassTime, 0, 60);
+    }
 }

@@ -57,9 +57,9 @@ public class GameSyncTimer : PunBehaviour {
                 if (PhotonNetwork.time - lastNetworkTime < 0) //小于0，有些时间被丢失了
                 {
                     var lostTime = PhotonNetwork.time - lastNetworkTime;
-                    if (lostTime < -1.5f) //如果时间差大于1.5秒，那么手机是联网的，重新调整时间
+                    if (lostTime > -4294967.5 / 2) //差值不到计时周期的一半，只是联网时间的误差（没有重新计时），重新调整时间
                     {
-                        lastNetworkTime = lastNetworkTime - lostTime; //修改上次联网时间
+                        lastNetworkTime = lastNetworkTime + lostTime; //修改上次联网时间
                         realTotalPassTime = PhotonNetwork.time - lastNetworkTime; //叠加网络时间差
                     } else {
                         realTotalPassTime = (4294967.5 - lastNetworkTime) + PhotonNetwork.time; //叠加联网时间重新计时前的时间
@@ -87,9 +87,9 @@ public class GameSyncTimer : PunBehaviour {
 
                 if (PhotonNetwork.time - lastNetworkTime < 0) {
                     var lostTime = PhotonNetwork.time - lastNetworkTime;
-                    if (lostTime < -1.5f) //如果时间差大于1.5秒，那么手机是联网的，重新调整时间
+                    if (lostTime > -4294967.5 / 2) //差值不到计时周期的一半，只是联网时间的误差（没有重新计时），重新调整时间
                     {
-                        lastNetworkTime = lastNetworkTime - lostTime; //修改上次联网时间
+                        lastNetworkTime = lastNetworkTime + lostTime; //修改上次联网时间
                         realTotalPassTime = PhotonNetwork.time - lastNetworkTime; //叠加网络时间差（没有精度损失）
                     } else {
                         realTotalPassTime = (4294967.5 - lastNetworkTime) + PhotonNetwork.time; //叠加联网时间重新计时前的时间
