@@ -82,6 +82,26 @@ public class LeaderboardTests : MenuTest
     }
 
     [Fact]
+    public void WithoutAnIDTodaysBestGetsOneAndAFailedTryLetsTheNextThrough()
+    {
+        StartMenu();
+        PlayerInformation.SetPlayerNetworkID(string.Empty);
+        GameLeaderboardMenu menu = Any<GameLeaderboardMenu>();
+        WebApiServer.Stop();
+        try
+        {
+            menu.OpenMenu();
+            Wait(1);
+        }
+        finally { WebApiServer.Start(); }
+        menu.OpenMenu();
+        Wait(1);
+        Assert.Equal("10001", PlayerInformation.GetPlayerNetworkID());
+        ChiJiPerWeekPlayerInfoUI row = menu.GetComponentsInChildren<ChiJiPerWeekPlayerInfoUI>().Single();
+        Assert.Equal("10001 10001", Text(row, "name_UILabel") + " " + Text(row, "id_UILabel"));
+    }
+
+    [Fact]
     public void FailedAnswerShowsTheFailedState()
     {
         ObscuredPrefs.SetString("NetworkID", "10000");

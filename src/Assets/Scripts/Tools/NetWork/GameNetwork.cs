@@ -79,6 +79,13 @@ public class GameNetwork : MonoBehaviour {
         }
     }
 
+    //新ID：保存，并作为名字
+    private void SetNewID(string text)
+    {
+        PlayerInformation.SetPlayerNetworkID(text.Trim());
+        PlayerInformation.MyName = text.Trim();
+    }
+
 
     public IEnumerator GetServerVersionAndLimitID(Action<string> callBack)
     {
@@ -108,7 +115,7 @@ public class GameNetwork : MonoBehaviour {
 
         if (id == string.Empty)
         {
-            yield return StartCoroutine("GetNewID");
+            yield return StartCoroutine(GetNewID(SetNewID));
             leaderboard.GetPlayerInfoFromNetworkFailed();
             yield break;
         }
@@ -144,7 +151,7 @@ public class GameNetwork : MonoBehaviour {
 
         if (id == string.Empty)
         {
-            yield return StartCoroutine("GetNewID");
+            yield return StartCoroutine(GetNewID(SetNewID));
             leaderboard.GetPlayerInfoFromNetworkFailed();
             yield break;
         }
@@ -185,7 +192,7 @@ public class GameNetwork : MonoBehaviour {
             string id = PlayerInformation.GetPlayerNetworkID();
             if (id == string.Empty)
             {
-                yield return StartCoroutine("GetNewID");
+                yield return StartCoroutine(GetNewID(SetNewID));
                 leaderboard.GetPlayerInfoFromNetworkFailed();
                 yield break;
             }
@@ -251,11 +258,12 @@ public class GameNetwork : MonoBehaviour {
                 if (id == string.Empty)
                 {
                     Debug.Log("没有ID");
-                    yield return StartCoroutine("GetNewID");
+                    yield return StartCoroutine(GetNewID(SetNewID));
                     id = PlayerInformation.GetPlayerNetworkID();
                     if (id == string.Empty)
                     {
                         succeed = false;
+                        isGettingTodayBest100 = false;
                         gameLeaderboardMenu.GetPlayerInfoFromNetworkFailed();
                         yield break;
                     }
