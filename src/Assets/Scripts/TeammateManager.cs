@@ -89,7 +89,7 @@ public class TeammateManager : MonoBehaviour
 
     public Human GetNextTeammate(int retryCount)
     {
-        if (retryCount == 0)
+        if (retryCount == 0 || humanList.Count == 0)
             return null;
 
         if (index < humanList.Count)
@@ -112,7 +112,7 @@ public class TeammateManager : MonoBehaviour
 
     public Human GetPreviousTeammate(int retryCount)
     {
-        if (retryCount == 0)
+        if (retryCount == 0 || humanList.Count == 0)
             return null;
 
         if (index >= 0 && index < humanList.Count)
