@@ -319,6 +319,8 @@ public class GameMainMenu : Photon.PunBehaviour
             else
             {
                 isJoinAssignRoom = false;
+                isJoiningRoom = false;
+                messages.SetActive(false);
                 if (PlayerInformation.MyTeamID != string.Empty)
                 {
                     if (TeamInfosManager.IsLeader(PlayerInformation.GetPlayerNetworkID()))
