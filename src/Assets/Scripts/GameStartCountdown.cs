@@ -27,7 +27,7 @@ public class GameStartCountdown : PunBehaviour {
 
     //强制开始倒计时，立即开始进入游戏场景
     public void ForceStart() {
-        photonView.RPC("ForceStart_MasterClient", PhotonTargets.MasterClient);
+        photonView.RPC("ForceStart_MasterClient", PhotonTargets.AllBuffered);
     }
     
     [PunRPC]
