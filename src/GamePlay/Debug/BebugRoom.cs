@@ -10,7 +10,7 @@ public class BebugRoom : MonoBehaviour {
 
     void RoomStatus()
     {
-        if (PhotonNetwork.connected == true)
+        if (PhotonNetwork.connected == true && PhotonNetwork.room != null)
         {
             Debug.Log("房间可视：" + PhotonNetwork.room.IsVisible + "  房间打开：" + PhotonNetwork.room.IsOpen);
         }
