@@ -45,14 +45,16 @@ public class TimeTools
         request.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
         request.ContentType = "application/x-www-form-urlencoded";
         request.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
         if (response.StatusCode == HttpStatusCode.OK)
         {
-            StreamReader stream = new StreamReader(response.GetResponseStream());
-            string html = stream.ReadToEnd();//<timestamp time="1395772696469995" delay="1395772696469995"/>
-            string time = Regex.Match(html, @"(?<=\btime="")[^""]*").Value;
-            double milliseconds = Convert.ToInt64(time) / 1000.0;
-            dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+            using (StreamReader stream = new StreamReader(response.GetResponseStream()))
+            {
+                string html = stream.ReadToEnd();//<timestamp time="1395772696469995" delay="1395772696469995"/>
+                string time = Regex.Match(html, @"(?<=\btime="")[^""]*").Value;
+                double milliseconds = Convert.ToInt64(time) / 1000.0;
+                dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+            }
         }
         return dateTime;
     }
