@@ -43,7 +43,8 @@ public class GameEndShareTests : GameTest
         Assert.Contains("301", Screen());
         Assert.Equal(kills + 1, PlayerPrefs.GetInt("TotalKillsQuantity"));
         Assert.Equal(1, PlayerInformation.TodayBestChiJiScore);
-        Assert.Equal(1, PlayerPrefs.GetInt("SurviveQuantity"));              // first place: a survival
+        Assert.Equal(1, PlayerPrefs.GetInt("SurviveQuantity"));              // first place: a survival, and the best
+        Assert.Equal(1, PlayerPrefs.GetInt("TheBestSurviveScore"));
 
         Find<GameManager>().Win2();
         Wait(5);

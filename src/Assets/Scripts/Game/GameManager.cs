@@ -711,7 +711,7 @@ public class GameManager : Photon.PunBehaviour {
     //设置最好生存数
     private void SetTheBestSurviveScore()
     {
-        if (gameScore < PlayerInformation.theBestSurviveScore)
+        if (PlayerInformation.theBestSurviveScore == 0 || gameScore < PlayerInformation.theBestSurviveScore)
         {
             PlayerInformation.SetTheBestSurviveScore(gameScore);
             gameOverMenu.NewScore();
