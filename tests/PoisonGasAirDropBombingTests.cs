@@ -9,13 +9,15 @@ public class PoisonGasAirDropBombingTests : GameTest
     GameSyncTimer timer;
     Human human;
 
-    // MainMenu → fast match → WaittingRoom → ForceStart → BigWorld; bombing off unless asked (a stray bomb would blur the hp counts).
-    void StartBigWorld(bool bombing = false)
+    // MainMenu → fast match (another player joining, if named) → WaittingRoom → ForceStart → BigWorld; bombing off unless asked
+    // (a stray bomb would blur the hp counts).
+    void StartBigWorld(bool bombing = false, PhotonPlayer other = null)
     {
         Load("MainMenu");
         Wait(5);
         Find<GameMainMenu>().FastMatch_OnePlayerPerTeamMode_Single();
         Wait(3);
+        if (other != null) PhotonServer.JoinRoom(other, PhotonNetwork.room.Name);
         Find<GameStartCountdown>().ForceStart();
         Wait(15);
         Find<BombingSystem>().enabled = bombing;
@@ -62,6 +64,38 @@ public class PoisonGasAirDropBombingTests : GameTest
 
         WaitUntil(gas.startTimeOfStep[1] - 5);
         Assert.Matches(@"^\d\.\d\d秒$", ((UILabel)Blanks.Get(Blanks.Get(gas, "poisonGasTimeRemainingMessageUI_CN"), "time_UILabel")).text);
+    }
+
+    static int Shown(string text) { return Screen().Split('\n').Count(l => l == text); }
+
+    [Fact]
+    public void EachStageWarnsAtTheMarksItsPauseLeavesAndAtNoneBeyondIt()
+    {
+        StartBigWorld();
+        PoisonGas gas = Find<PoisonGas>();
+        // Pauses of 60, 60 and 45 s: each is announced as it starts, then the 45, 30 and 15 s marks that fall inside it.
+        WaitUntil(gas.startTimeOfStep[3] - 1);
+        Assert.Equal(2, Shown("距离下一次毒雾收缩还有60秒"));
+        Assert.Equal(3, Shown("距离下一次毒雾收缩还有45秒"));
+        Assert.Equal(3, Shown("距离下一次毒雾收缩还有30秒"));
+        Assert.Equal(3, Shown("距离下一次毒雾收缩还有15秒"));
+    }
+
+    [Fact]
+    public void WinningStopsTheGasWhereItIs()
+    {
+        PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
+        StartBigWorld(false, bob);
+        int bobHuman = PhotonServer.Instantiate(bob, "Human", new Vector3(2000, 1, 2000), Quaternion.identity);
+        PhotonServer.RPC(bob, bobHuman, "SetIDAndName", "20000", "20000Team", "Bob");
+        PoisonGas gas = Find<PoisonGas>();
+        WaitUntil(gas.startTimeOfStep[0] + 30);
+        PhotonServer.RPC(bob, bobHuman, "Die", "10000", (int)DeathCauses.AK47);
+        Wait(2);
+        float size = gas.GetNowSize();
+        Wait(20);
+        Assert.Contains("幸存成功", Screen());
+        Assert.Equal(size, gas.GetNowSize());
     }
 
     [Fact]

@@ -216,7 +216,8 @@ public class PoisonGas : Photon.PunBehaviour
 
     //判断应该执行的帧数
     void Update() {
-        if (!active && gameSyncTimer.totalPassTime >= startTime) {
+        if (once && gameSyncTimer.totalPassTime >= startTime) {
+            once = false;
             Active();
         }
         if (active && step < startTimeOfStep.Length) {
@@ -246,7 +247,7 @@ public class PoisonGas : Photon.PunBehaviour
                     if (Localization.language == "简体中文") {
                         SendBroadcast("距离下一次毒雾收缩还有60秒");
                     } else {
-                        SendBroadcast("距离下一次毒雾收缩还有60秒");
+                        SendBroadcast("Next Gas shrink in 60 seconds");
                     }
                 }
                 if (!wasShow45 && startTimeOfStep[step] - gameSyncTimer.totalPassTime <= 45) {
@@ -254,7 +255,7 @@ public class PoisonGas : Photon.PunBehaviour
                     if (Localization.language == "简体中文") {
                         SendBroadcast("距离下一次毒雾收缩还有45秒");
                     } else {
-                        SendBroadcast("距离下一次毒雾收缩还有45秒");
+                        SendBroadcast("Next Gas shrink in 45 seconds");
                     }
                 }
                 if (!wasShow30 && startTimeOfStep[step] - gameSyncTimer.totalPassTime <= 30) {
@@ -262,7 +263,7 @@ public class PoisonGas : Photon.PunBehaviour
                     if (Localization.language == "简体中文") {
                         SendBroadcast("距离下一次毒雾收缩还有30秒");
                     } else {
-                        SendBroadcast("距离下一次毒雾收缩还有30秒");
+                        SendBroadcast("Next Gas shrink in 30 seconds");
                     }
                 }
                 if (!wasShow15 && startTimeOfStep[step] - gameSyncTimer.totalPassTime <= 15) {
@@ -270,7 +271,7 @@ public class PoisonGas : Photon.PunBehaviour
                     if (Localization.language == "简体中文") {
                         SendBroadcast("距离下一次毒雾收缩还有15秒");
                     } else {
-                        SendBroadcast("距离下一次毒雾收缩还有15秒");
+                        SendBroadcast("Next Gas shrink in 15 seconds");
                     }
                 }
             }
@@ -292,7 +293,7 @@ public class PoisonGas : Photon.PunBehaviour
             if (Localization.language == "简体中文") {
                 SendBroadcast("[FF00C3FF]毒雾开始转移，请移动到地图白圈安全区域内");
             } else {
-                SendBroadcast("[FF00C3FF]毒雾开始转移，请移动到地图白圈安全区域内");
+                SendBroadcast("[FF00C3FF]The Gas starts moving, please move into the white safe circle on the map");
             }
         }
     }
@@ -309,19 +310,24 @@ public class PoisonGas : Photon.PunBehaviour
             //广播，根据停留时间跳过不需要的倒计时提示
             if (safeAreaStep != 1) {
                 Debug.Log("safeAreaStep2 : " + safeAreaStep);
-                if (pauseTimeOfStep[safeAreaStep - 2] < 60) {
+                if (pauseTimeOfStep[safeAreaStep - 2] > 60) {
                     Debug.Log("wasShow60 = false");
                     wasShow60 = false;
                 } else {
                     Debug.Log("wasShow60 = true");
                     wasShow60 = true;
                 }
-                if (pauseTimeOfStep[safeAreaStep - 2] < 30) {
+                if (pauseTimeOfStep[safeAreaStep - 2] > 45) {
+                    wasShow45 = false;
+                } else {
+                    wasShow45 = true;
+                }
+                if (pauseTimeOfStep[safeAreaStep - 2] > 30) {
                     wasShow30 = false;
                 } else {
                     wasShow30 = true;
                 }
-                if (pauseTimeOfStep[safeAreaStep - 2] < 15) {
+                if (pauseTimeOfStep[safeAreaStep - 2] > 15) {
                     wasShow15 = false;
                 } else {
                     wasShow15 = true;
