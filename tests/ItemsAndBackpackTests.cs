@@ -100,6 +100,22 @@ public class ItemsAndBackpackTests : BigWorldTest
         Assert.Equal(12, (int)thrown.gameBackpackItemInfo.itemCountOrAmmo);
     }
 
+    [Fact]
+    public void AnItemMadeWithTheMastersIdDoesNotShareItsIdWithTheNextOne()
+    {
+        Human me = EnterBigWorld("Bob");
+        Human bob = Other("Bob", "BobTeam", me.transform.position + new Vector3(30, 0, 0));
+        // An item the master client made, with the id it gave it, lies by Bob; then Bob throws a medkit at my feet.
+        PhotonServer.RPC(Player("Bob"), bob.photonView.viewID, "InstantiateItem_Clinet", 500, (int)GameItemName.Lv2_Clothing, 1, bob.transform.position);
+        Wait(0.2f);
+        GameItem medkit = Drop(bob, GameItemName.Medkit, 1, me.transform.position + new Vector3(1, 0, 0));
+        Assert.Equal(GameItemName.Medkit, medkit.gameItemName);
+        Find<GameItemButtonCenter>().PickItem();
+        Wait(0.2f);
+        Assert.True(Holds(me, GameItemName.Medkit));
+        Assert.False(Holds(me, GameItemName.Lv2_Clothing));
+    }
+
     // Another player throws the item at my feet and I pick it up.
     static void Pick(Human other, GameItemName item, int count)
     {

@@ -60,7 +60,7 @@ public class CreateManager : MonoBehaviour {
 	public GameItem InstantiateItem(int gameItemId, GameItemName gameItemName, Vector3 position) {
         itemsID                     =   gameItemId;
         gameItemList.Add(GameObject.FindWithTag("WeaponsAndItemsDepot").GetComponent<WeaponsAndItemsDepot>().GetVirtualItems(gameItemName, position, Quaternion.identity).GetComponent<GameItem>());
-        gameItemList[gameItemList.Count - 1].id     =   itemsID;
+        gameItemList[gameItemList.Count - 1].id     =   itemsID++;
         return gameItemList[gameItemList.Count - 1];
     }
 
@@ -91,7 +91,7 @@ public class CreateManager : MonoBehaviour {
     }
 
     public void RemoveGameItem(int id) {
-        for (int i = 0; i < gameItemList.Count; i++) {
+        for (int i = gameItemList.Count - 1; i >= 0; i--) {
             if (gameItemList[i].id == id) {
                 gameItemList.RemoveAt(i);
             }
