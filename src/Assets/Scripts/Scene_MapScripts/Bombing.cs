@@ -56,7 +56,7 @@ public class Bombing : MonoBehaviour
             if (broadcastSystem)
             {
                 if (Localization.language == "English")
-                    broadcastSystem.AddNewBroadcastMessage("[FF0000FF]红色区域正遭到轰炸，请留意小地图避开该区域");
+                    broadcastSystem.AddNewBroadcastMessage("[FF0000FF]The red zone is being bombed, watch the mini map and keep out of it");
                 else
                     broadcastSystem.AddNewBroadcastMessage("[FF0000FF]红色区域正遭到轰炸，请留意小地图避开该区域");
             }

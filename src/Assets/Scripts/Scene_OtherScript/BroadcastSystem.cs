@@ -106,29 +106,29 @@ public class BroadcastSystem : MonoBehaviour
         switch (deathCauses)
         {
             case DeathCauses.Disconnect:
-                return (Localization.language == "简体中文") ? "一名幸存者被神秘力量带走了" : "一名幸存者被神秘力量带走了";
+                return (Localization.language == "简体中文") ? "一名幸存者被神秘力量带走了" : "A survivor was taken away by a mysterious force";
             case DeathCauses.Drowned:
-                return (Localization.language == "简体中文") ? deadID + " 溺水了" : deadID + " 溺水了";
+                return (Localization.language == "简体中文") ? deadID + " 溺水了" : deadID + " drowned";
             case DeathCauses.FellDown:
-                return (Localization.language == "简体中文") ? deadID + " 被击败了" : deadID + " 被击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被击败了" : deadID + " was defeated";
             case DeathCauses.Pistol:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用手枪击败了" : deadID + " 被 " + attackerID + " 用手枪击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用手枪击败了" : deadID + " was defeated by " + attackerID + " with a Pistol";
             case DeathCauses.AK47:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用AK47击败了" : deadID + " 被 " + attackerID + " 用AK47击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用AK47击败了" : deadID + " was defeated by " + attackerID + " with an AK47";
             case DeathCauses.GatlingGun:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用加特林击败了" : deadID + " 被 " + attackerID + " 用加特林击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用加特林击败了" : deadID + " was defeated by " + attackerID + " with a Gatling Gun";
             case DeathCauses.Shotgun:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用霰弹枪击败了" : deadID + " 被 " + attackerID + " 用霰弹枪击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用霰弹枪击败了" : deadID + " was defeated by " + attackerID + " with a Shotgun";
             case DeathCauses.RPG:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用火箭弹炸飞了" : deadID + " 被 " + attackerID + " 用火箭弹炸飞了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用火箭弹炸飞了" : deadID + " was blown away by " + attackerID + " with a rocket";
             case DeathCauses.SniperRifle:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用狙击步枪击败了" : deadID + " 被 " + attackerID + " 用狙击步枪击败了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用狙击步枪击败了" : deadID + " was defeated by " + attackerID + " with a Sniper Rifle";
             case DeathCauses.Grenade:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用手榴弹炸死了" : deadID + " 被 " + attackerID + " 用手榴弹炸死了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用手榴弹炸死了" : deadID + " was killed by " + attackerID + " with a Grenade";
             case DeathCauses.Poison:
-                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用水银子弹毒倒了" : deadID + " 被 " + attackerID + " 用水银子弹毒倒了";
+                return (Localization.language == "简体中文") ? deadID + " 被 " + attackerID + " 用水银子弹毒倒了" : deadID + " was poisoned by " + attackerID + " with mercury bullets";
             case DeathCauses.PoisonGas:
-                return (Localization.language == "简体中文") ? deadID + " 被毒雾毒倒了" : deadID + " 被毒雾毒倒了";
+                return (Localization.language == "简体中文") ? deadID + " 被毒雾毒倒了" : deadID + " was poisoned by the Gas";
             default:
                 return string.Empty;
         }

@@ -56,7 +56,7 @@ public class AirDrop : MonoBehaviour
 		{
 			if (Localization.language == "English")
 			{
-				broadcastSystem.AddNewBroadcastMessage("[FFCE00FF]空投飞机正在接近，请留意小地图");
+				broadcastSystem.AddNewBroadcastMessage("[FFCE00FF]The air drop plane is approaching, watch the mini map");
 			}
 			else
 			{
@@ -115,7 +115,7 @@ public class AirDrop : MonoBehaviour
 			{
 				if (Localization.language == "English")
 				{
-					broadcastSystem.AddNewBroadcastMessage("[FFCE00FF]飞机已投下物资");
+					broadcastSystem.AddNewBroadcastMessage("[FFCE00FF]The plane has dropped supplies");
 				}
 				else
 				{

@@ -49,7 +49,7 @@ public class Airplane : PunBehaviour
 		RandomPosition();
 		if (Localization.language == "English")
 		{
-			GameObject.FindWithTag("BroadcastSystem").GetComponent<BroadcastSystem>().AddNewBroadcastMessage("飞机正在前进，稍等数秒方可跳伞");
+			GameObject.FindWithTag("BroadcastSystem").GetComponent<BroadcastSystem>().AddNewBroadcastMessage("The plane is moving, wait a few seconds before parachuting");
 		}
 		else
 		{
