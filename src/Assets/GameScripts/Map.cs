@@ -181,7 +181,7 @@ public class Map : MonoBehaviour
         }
         else
         {
-            callBack();
+            StartCoroutine(CallBackWhenInstantiated(callBack));
         }
     }
 
@@ -370,6 +370,15 @@ public class Map : MonoBehaviour
         callBack();
 
         yield return 0;
+    }
+
+    //正在逐个生成时，等生成完再回调
+    private IEnumerator CallBackWhenInstantiated(System.Action callBack)
+    {
+        while(isInstantiating)
+            yield return 0;
+
+        callBack();
     }
 
     private void ResetGOCList()

@@ -20,7 +20,7 @@ public class AudioManager : MonoBehaviour
 		newAudio.Play();
 		
 		// Kill it after playin
-		Destroy(newAudio_go, clip.length);
+		Destroy(newAudio_go, clip.length / Mathf.Abs(pitch));
 		return newAudio;
 	}
 
@@ -44,7 +44,7 @@ public class AudioManager : MonoBehaviour
 			newAudio.Play ();
 		
 			// Kill it after playin
-			Destroy (newAudio_go, clip.length);
+			Destroy (newAudio_go, clip.length / Mathf.Abs(pitch));
 			return newAudio;
 		}
 		return null;

@@ -42,7 +42,7 @@ public class CloudSystem : MonoBehaviour {
 
 		for (int i = 0; i < clouds.Count; i++) {
 			// 判定距離
-			if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance) {
+			if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance * intervalDistance) {
 				// 直接回傳不生成雲了
 				return;
 			}
@@ -66,7 +66,7 @@ public class CloudSystem : MonoBehaviour {
 
 		for (int i = 0; i < clouds.Count; i++) {
 			// 判定距離
-			if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance) {
+			if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance * intervalDistance) {
 				// 直接回傳不生成雲了
 				return;
 			}
@@ -93,7 +93,7 @@ public class CloudSystem : MonoBehaviour {
 
 			for (int i = 0; i < clouds.Count; i++) {
 				// 判定距離
-				if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance) {
+				if ((clouds[i].position - vec3Rand).sqrMagnitude < intervalDistance * intervalDistance) {
 					// 直接回傳不生成雲了
 					return;
 				}

@@ -173,5 +173,6 @@ public class GameCommonlyMethod : MonoBehaviour
         {
             str = "截屏出错！";
         }
+        Debug.Log(str);
     }
 }

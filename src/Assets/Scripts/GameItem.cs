@@ -87,6 +87,7 @@ public class GameItem : MonoBehaviour {
                             }
                         }
                         if (!isSameObj) {
+                            hitSaveObj.Add(rayHits[i].collider.gameObject);
                             nowFloorNum += 1;
                         }
                     } else {

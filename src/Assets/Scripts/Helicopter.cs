@@ -55,7 +55,7 @@ public class Helicopter : MonoBehaviour
         float a = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
         if (reverse)
         {
-            a = 1f - a;
+            a = heightScale - a;
         }
         Vector3 b = transform.position;
         b.y = flyHeight + a;
@@ -110,8 +110,8 @@ public class Helicopter : MonoBehaviour
         //前后左右旋转角度
         Vector3 CrossValue = Vector3.Cross(model.forward, target.position - model.position).normalized;
         Vector3 vector3 = Vector3.zero;
-        vector3.x = Mathf.LerpAngle(vector3.x, Mathf.Clamp(currentSpeed, -30f, 30f), Time.deltaTime * 25f);
-        vector3.z = Mathf.LerpAngle(vector3.z, CrossValue.y * Mathf.Clamp(-currentSpeed, -30f, 30f), Time.deltaTime * 25f);
+        vector3.x = Mathf.LerpAngle(model.localEulerAngles.x, Mathf.Clamp(currentSpeed, -30f, 30f), Time.deltaTime * 25f);
+        vector3.z = Mathf.LerpAngle(model.localEulerAngles.z, CrossValue.y * Mathf.Clamp(-currentSpeed, -30f, 30f), Time.deltaTime * 25f);
 
         model.localEulerAngles = vector3;
     }

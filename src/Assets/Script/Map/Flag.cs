@@ -91,7 +91,7 @@ public class Flag : MonoBehaviour
     {
         Vector3 point = mainCam.WorldToScreenPoint(myTransform.position);
 
-        if (!screenRect.Contains(point))
+        if (point.z < 0 || !screenRect.Contains(point))
         {
             visible = false;
         }

@@ -95,7 +95,7 @@ public class InstantiateScene_WaittingRoom : Photon.PunBehaviour
         Debug.Log("生成玩家   " + _randomPosition);
         GameObject go = PhotonNetwork.Instantiate("Human", _randomPosition, Quaternion.identity, 0);
         go.GetComponent<Human>().Initialized(true, false);
-        gameCamera.SetPosition(randomPosition);
+        gameCamera.SetPosition(_randomPosition);
 
         gameTutorial.CheckTutorialWasFinished();
     }
