@@ -9,7 +9,7 @@ public class PoisonGasAirDropBombingTests : GameTest
     GameSyncTimer timer;
     Human human;
 
-    // MainMenu → fast match (another player joining, if named) → WaittingRoom → ForceStart → BigWorld; bombing off unless asked
+    // MainMenu → fast match (another player joining, if given) → WaittingRoom → ForceStart → BigWorld; bombing off unless asked
     // (a stray bomb would blur the hp counts).
     void StartBigWorld(bool bombing = false, PhotonPlayer other = null)
     {
