@@ -2,6 +2,4 @@ using UnityEngine;
 
 public class Test : MonoBehaviour 
 {
-
-	public Test () {}
 }
