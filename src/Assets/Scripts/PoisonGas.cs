@@ -147,12 +147,12 @@ public class PoisonGas : Photon.PunBehaviour
             //判断是要减去第一个的大小还是第二个的大小
             //减去第一个的大小
             if (i == 1) {
-                startTimeOfStep[i] = (maxSize - sizeOfStep[0]) / (float)reduceSpeedPerSecond + startTimeOfStep[i-1] + pauseTimeOfStep[i-1];
+                startTimeOfStep[i] = (maxSize - sizeOfStep[0]) / reduceSpeedPerSecond + startTimeOfStep[i-1] + pauseTimeOfStep[i-1];
                 safeAreaStartTimeOfStep[i] = startTimeOfStep[i] - pauseTimeOfStep[i-1];
                 continue;
             }
             //减去第二个的大小
-            startTimeOfStep[i] = (sizeOfStep[i - 2] - sizeOfStep[i - 1]) / (float)reduceSpeedPerSecond + startTimeOfStep[i-1] + pauseTimeOfStep[i-1];
+            startTimeOfStep[i] = (sizeOfStep[i - 2] - sizeOfStep[i - 1]) / reduceSpeedPerSecond + startTimeOfStep[i-1] + pauseTimeOfStep[i-1];
             safeAreaStartTimeOfStep[i] = startTimeOfStep[i] - pauseTimeOfStep[i-1];
         }
     }
