@@ -156,11 +156,7 @@ public class GameCommonlyMethod : MonoBehaviour
 
     public static IEnumerator CaptureScreenshot(string name)
     {
-        string newPath = name;
-
-        newPath = name;
-
-        Application.CaptureScreenshot(newPath);
+        Application.CaptureScreenshot(name);
         float time = Time.time;
         bool succeeded = false;
         yield return new WaitUntil(() => 
