@@ -12,13 +12,13 @@ public class GameCommonlyMethod : MonoBehaviour
 
         rt_str = rt_str.Remove(rt_str.Length - 3);
 
-        int i = int.Parse(rt_str);
+        int seconds = int.Parse(rt_str);
 
-        int m_int = i / 60;
+        int m_int = seconds / 60;
 
-        i = i % 60;
+        seconds = seconds % 60;
 
-        rt_str = i.ToString();
+        rt_str = seconds.ToString();
 
         if (rt_str.Length == 1)
             rt_str = "0" + rt_str;
@@ -44,13 +44,13 @@ public class GameCommonlyMethod : MonoBehaviour
 
         rt_str = rt_str.Remove(rt_str.Length - 3);
 
-        int i = int.Parse(rt_str);
+        int seconds = int.Parse(rt_str);
 
-        int m_int = i / 60;
+        int m_int = seconds / 60;
 
-        i = i % 60;
+        seconds = seconds % 60;
 
-        rt_str = i.ToString();
+        rt_str = seconds.ToString();
 
         if (rt_str.Length == 1)
             rt_str = "0" + rt_str;
