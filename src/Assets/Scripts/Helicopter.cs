@@ -52,14 +52,14 @@ public class Helicopter : MonoBehaviour
     //上下浮动
     void UpDown()
     {
-        float a = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
+        float heightOffset = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
         if (reverse)
         {
-            a = heightScale - a;
+            heightOffset = heightScale - heightOffset;
         }
-        Vector3 b = transform.position;
-        b.y = flyHeight + a;
-        transform.position = b;
+        Vector3 position = transform.position;
+        position.y = flyHeight + heightOffset;
+        transform.position = position;
     }
 
     //朝向目标物体
@@ -109,11 +109,11 @@ public class Helicopter : MonoBehaviour
     {
         //前后左右旋转角度
         Vector3 CrossValue = Vector3.Cross(model.forward, target.position - model.position).normalized;
-        Vector3 vector3 = Vector3.zero;
-        vector3.x = Mathf.LerpAngle(model.localEulerAngles.x, Mathf.Clamp(currentSpeed, -30f, 30f), Time.deltaTime * 25f);
-        vector3.z = Mathf.LerpAngle(model.localEulerAngles.z, CrossValue.y * Mathf.Clamp(-currentSpeed, -30f, 30f), Time.deltaTime * 25f);
+        Vector3 modelAngles = Vector3.zero;
+        modelAngles.x = Mathf.LerpAngle(model.localEulerAngles.x, Mathf.Clamp(currentSpeed, -30f, 30f), Time.deltaTime * 25f);
+        modelAngles.z = Mathf.LerpAngle(model.localEulerAngles.z, CrossValue.y * Mathf.Clamp(-currentSpeed, -30f, 30f), Time.deltaTime * 25f);
 
-        model.localEulerAngles = vector3;
+        model.localEulerAngles = modelAngles;
     }
 
     void FixedUpdate()
