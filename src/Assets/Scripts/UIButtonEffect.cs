@@ -40,7 +40,7 @@ public class UIButtonEffect : MonoBehaviour
     [SerializeField]
     private string uiLabel_Off_String;
 
-    private Vector3 uiSprite_OnTheButton_originLocalPositionPosition;
+    private Vector3 uiSprite_OnTheButton_originLocalPosition;
 
     private bool wasInitialize;
 
@@ -63,7 +63,7 @@ public class UIButtonEffect : MonoBehaviour
 
             if (uiSprite_OnTheButton)
             {
-                uiSprite_OnTheButton_originLocalPositionPosition = uiSprite_OnTheButton.localPosition;
+                uiSprite_OnTheButton_originLocalPosition = uiSprite_OnTheButton.localPosition;
             }
         }
 
@@ -83,7 +83,7 @@ public class UIButtonEffect : MonoBehaviour
         gameObject.GetComponent<UIButton>().normalSprite = spriteName_normal;
         if (uiSprite_OnTheButton)
         {
-            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPositionPosition.x, uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY, uiSprite_OnTheButton_originLocalPositionPosition.z);
+            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPosition.x, uiSprite_OnTheButton_originLocalPosition.y + releaseY, uiSprite_OnTheButton_originLocalPosition.z);
 
             if (uiSprite_OnTheButton.GetComponent<UISprite>() != null)
             {
@@ -108,7 +108,7 @@ public class UIButtonEffect : MonoBehaviour
 
         if (uiSprite_OnTheButton)
         {
-            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPositionPosition.x, uiSprite_OnTheButton_originLocalPositionPosition.y, uiSprite_OnTheButton_originLocalPositionPosition.z);
+            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPosition.x, uiSprite_OnTheButton_originLocalPosition.y, uiSprite_OnTheButton_originLocalPosition.z);
 
             if (uiSprite_OnTheButton.GetComponent<UISprite>() != null)
             {
@@ -189,7 +189,7 @@ public class UIButtonEffect : MonoBehaviour
         StopEffect();
         if (uiSprite_OnTheButton)
         {
-            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPositionPosition.x, uiSprite_OnTheButton_originLocalPositionPosition.y + pressY, uiSprite_OnTheButton_originLocalPositionPosition.z);
+            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPosition.x, uiSprite_OnTheButton_originLocalPosition.y + pressY, uiSprite_OnTheButton_originLocalPosition.z);
         }
         uiSprite.spriteName = spriteName_press;
     }
@@ -199,7 +199,7 @@ public class UIButtonEffect : MonoBehaviour
         PlayEffect();
         if (uiSprite_OnTheButton)
         {
-            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPositionPosition.x, uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY, uiSprite_OnTheButton_originLocalPositionPosition.z);
+            uiSprite_OnTheButton.localPosition = new Vector3(uiSprite_OnTheButton_originLocalPosition.x, uiSprite_OnTheButton_originLocalPosition.y + releaseY, uiSprite_OnTheButton_originLocalPosition.z);
         }
     }
 
