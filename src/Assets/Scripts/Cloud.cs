@@ -9,7 +9,7 @@ public class Cloud : MonoBehaviour {
 	private bool		isFillOut		=	false;
 	[SerializeField]
 	private SpriteRenderer	spriteRenderer;
-	private float		a				=	0;
+	private float		alpha			=	0;
 	private float		fadeInDuration	=	0;
 	private float		fadeOutDuration	=	0;
 	private float		fromSize;
@@ -31,7 +31,7 @@ public class Cloud : MonoBehaviour {
 			spriteRenderer		=	GetComponent<SpriteRenderer>();
 		}
 		gameObject.SetActive(true);
-		a						=	0;
+		alpha					=	0;
 		fadeInDuration			=	1f / _fadeInDuration;
 		isFadeIn				=	true;
 		isFadeOut				=	false;
@@ -41,7 +41,7 @@ public class Cloud : MonoBehaviour {
 		if (!spriteRenderer) {
 			spriteRenderer		=	GetComponent<SpriteRenderer>();
 		}
-		a						=	1f;
+		alpha					=	1f;
 		fadeOutDuration			=	1f / _fadeOutDuration;
 		isFadeIn				=	false;
 		isFadeOut				=	true;
@@ -60,23 +60,23 @@ public class Cloud : MonoBehaviour {
 		transform.Translate(moveDirection * speed * Time.deltaTime);
 
 		if (isFadeIn) {
-			a							+=	Time.deltaTime * fadeInDuration;
-			if (a >= 1f) {
-				a						=	1f;
+			alpha						+=	Time.deltaTime * fadeInDuration;
+			if (alpha >= 1f) {
+				alpha					=	1f;
 				isFadeIn				=	false;
 			}
-			spriteRenderer.color		=	new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, a);
+			spriteRenderer.color		=	new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, alpha);
 		}
 
 		if (isFadeOut) {
-			a							-=	Time.deltaTime * fadeOutDuration;
-			if (a <= 0f) {
-				a						=	0f;
+			alpha						-=	Time.deltaTime * fadeOutDuration;
+			if (alpha <= 0f) {
+				alpha					=	0f;
 				isFadeOut				=	false;
 				gameObject.SetActive(false);
 			}
 
-			spriteRenderer.color		=	new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, a);
+			spriteRenderer.color		=	new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, alpha);
 		}
 
 		if (isFillOut) {
