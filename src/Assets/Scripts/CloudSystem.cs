@@ -30,8 +30,8 @@ public class CloudSystem : MonoBehaviour {
 	}
 
 	public void		PersetCloud() {
-		int			rangeInt			=	Random.Range(1, 4);
-		for (int i = 0; i < rangeInt; i++) {
+		int			cloudCount			=	Random.Range(1, 4);
+		for (int i = 0; i < cloudCount; i++) {
 			PersetInstantiateCloud();
 		}
 	}
@@ -114,8 +114,8 @@ public class CloudSystem : MonoBehaviour {
 
 	private void	CheckDistance() {
 		for (int i = clouds.Count - 1; i >= 0; i--) {
-			float							distance		=	(clouds[i].position - gameCamera.position).sqrMagnitude;
-			if (distance > destroyDistance * destroyDistance) {
+			float							sqrDistance		=	(clouds[i].position - gameCamera.position).sqrMagnitude;
+			if (sqrDistance > destroyDistance * destroyDistance) {
 				Destroy(clouds[i].gameObject);
 
 				clouds.RemoveAt(i);
