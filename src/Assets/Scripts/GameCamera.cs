@@ -197,8 +197,8 @@ public class GameCamera : MonoBehaviour
         float extraSize = minSize * (int)humanProperty.viewPercent * 0.01f;
         size = extraSize < minSize ? minSize : extraSize > maxSize ? maxSize : extraSize;
 
-        float timer = 1 / Time.fixedDeltaTime;
-        float newSpeed = ((oldPosition - player.position).magnitude) * timer;
+        float fixedStepsPerSecond = 1 / Time.fixedDeltaTime;
+        float newSpeed = ((oldPosition - player.position).magnitude) * fixedStepsPerSecond;
         kmh = (int)(newSpeed * 3.6f);
 
         oldPosition = player.position;
