@@ -57,7 +57,7 @@ public class Rocket : MonoBehaviour
 
             AudioManager.PlayAudioClip_OneShot(explosionSound, transform.position, 2f, 500f, 1f, 1f);
 
-            GameObject newAreaDamage = Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
+            GameObject newAreaDamage = Instantiate(areaDamage, transform.position, areaDamage.transform.rotation);
             newAreaDamage.GetComponent<AreaDamage>().Active(attacker_ID, attacker_TeamID, attacker_CarID, DeathCauses.RPG, damage, weaponAtkPercent, crit, critDamage, poison, slowDownPercent);
 
             particleControl.transform.parent = null;
