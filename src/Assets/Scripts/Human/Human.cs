@@ -611,7 +611,7 @@ public class Human : Photon.PunBehaviour
             float t = 0;
             if (PhotonNetwork.time - networkTime < 0)
             {
-                t = rescueTime - (4294967.295f - (float)networkTime + (float)PhotonNetwork.time);
+                t = rescueTime - (4294967.295f - networkTime + (float)PhotonNetwork.time);
             }
             else
             {
@@ -1084,7 +1084,7 @@ public class Human : Photon.PunBehaviour
 
             humanUIs.RecycleHpUI();
 
-            if ((int)deathCauses != 0)
+            if (deathCauses != 0)
             {
                 if (attackerID == PlayerInformation.GetPlayerNetworkID())
                 {
