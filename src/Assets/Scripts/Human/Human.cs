@@ -608,17 +608,17 @@ public class Human : Photon.PunBehaviour
     {
         if (isMine)
         {
-            float t = 0;
+            float leftTime = 0;
             if (PhotonNetwork.time - networkTime < 0)
             {
-                t = rescueTime - (4294967.295f - networkTime + (float)PhotonNetwork.time);
+                leftTime = rescueTime - (4294967.295f - networkTime + (float)PhotonNetwork.time);
             }
             else
             {
-                t = rescueTime - ((float)(PhotonNetwork.time) - networkTime);
+                leftTime = rescueTime - ((float)(PhotonNetwork.time) - networkTime);
             }
-            t = t < 0 ? 0 : t;
-            backpack.healing_ProgressBarUI.SetPercent_Auto(t);
+            leftTime = leftTime < 0 ? 0 : leftTime;
+            backpack.healing_ProgressBarUI.SetPercent_Auto(leftTime);
             broadcastSystem.AddNewBroadcastMessage("正在被治疗，请不要远离...");
         }
     }
@@ -1059,12 +1059,12 @@ public class Human : Photon.PunBehaviour
     #endregion 
     public bool selfJudgmentDamage;
     [PunRPC]
-    public void SetSelfJudgmentDamage(bool b)
+    public void SetSelfJudgmentDamage(bool _selfJudgmentDamage)
     {
-        selfJudgmentDamage = b;
+        selfJudgmentDamage = _selfJudgmentDamage;
         if (photonView.isMine)
         {
-            photonView.RPC("SetSelfJudgmentDamage", PhotonTargets.Others, b);
+            photonView.RPC("SetSelfJudgmentDamage", PhotonTargets.Others, _selfJudgmentDamage);
         }
     }
 
@@ -1635,10 +1635,10 @@ public class Human : Photon.PunBehaviour
         {
             isShowBody = false;
 
-            Renderer[] r = bodys.GetComponentsInChildren<Renderer>();
-            for (int i = 0; i < r.Length; i++)
+            Renderer[] renderers = bodys.GetComponentsInChildren<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
-                r[i].enabled = false;
+                renderers[i].enabled = false;
             }
         }
     }
@@ -1654,10 +1654,10 @@ public class Human : Photon.PunBehaviour
         if (!isShowBody)
         {
             isShowBody = true;
-            Renderer[] r = bodys.GetComponentsInChildren<Renderer>();
-            for (int i = 0; i < r.Length; i++)
+            Renderer[] renderers = bodys.GetComponentsInChildren<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
-                r[i].enabled = true;
+                renderers[i].enabled = true;
             }
         }
     }
@@ -1690,24 +1690,24 @@ public class Human : Photon.PunBehaviour
     }
 
     #region FixedUpdate
-    float time;
+    float lastAnimationTime;
     public void UnityFixedUpdate()
     {
         humanControl.UnityFixedUpdate();
 
-        tempPosition1 = transform.position;
-        tempposition2 = lastPosition;
+        flatPosition = transform.position;
+        flatLastPosition = lastPosition;
 
-        tempPosition1.y = 0;
-        tempposition2.y = 0;
+        flatPosition.y = 0;
+        flatLastPosition.y = 0;
 
-        if (nowCar == null && (tempPosition1 - tempposition2).sqrMagnitude >= 0.0001f)
+        if (nowCar == null && (flatPosition - flatLastPosition).sqrMagnitude >= 0.0001f)
         {
             if (!isMine)
             {
-                if (Time.time - time > 0.1f)
+                if (Time.time - lastAnimationTime > 0.1f)
                 {
-                    time = Time.time;
+                    lastAnimationTime = Time.time;
                     if (humanAnimation != null)
                         humanAnimation.Run();
                 }
@@ -1723,9 +1723,9 @@ public class Human : Photon.PunBehaviour
         {
             if (!isMine)
             {
-                if (Time.time - time > 0.1f)
+                if (Time.time - lastAnimationTime > 0.1f)
                 {
-                    time = Time.time;
+                    lastAnimationTime = Time.time;
                     if (humanAnimation != null)
                         humanAnimation.Idle();
                 }
@@ -1793,7 +1793,7 @@ public class Human : Photon.PunBehaviour
         }
     }
 
-    Vector3 tempPosition1, tempposition2;
+    Vector3 flatPosition, flatLastPosition;
     Vector3 lastPosition;
 
     public bool onPlane;
@@ -1804,9 +1804,9 @@ public class Human : Photon.PunBehaviour
         GameObject airplane = GameObject.FindWithTag("Airplane");
         if (airplane)
         {
-            Transform ap = airplane.transform;
-            transform.parent = ap;
-            transform.position = ap.position;
+            Transform airplaneTransform = airplane.transform;
+            transform.parent = airplaneTransform;
+            transform.position = airplaneTransform.position;
         }
     }
     public bool isParachuting;
