@@ -88,12 +88,12 @@ public class BroadcastSystem : MonoBehaviour
     {
         if (messageList.Count > 0)
         {
-            int temp = 0;
+            int row = 0;
             for (int i = messageList.Count - 1; i >= 0; i--)
             {
-                Transform temp1 = messageList[i] as Transform;
-                temp1.localPosition = new Vector3(0, temp * 40, 0);
-                temp++;
+                Transform message = messageList[i] as Transform;
+                message.localPosition = new Vector3(0, row * 40, 0);
+                row++;
             }
         }
     }
