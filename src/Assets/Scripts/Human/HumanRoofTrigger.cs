@@ -47,32 +47,32 @@ public class HumanRoofTrigger : MonoBehaviour
             isIndoor = false;
             isOpenAir = false;
             rayHits = Physics.RaycastAll(transform.position + Vector3.up * 0.5f, Vector3.down, 50.0f, 1 << 26);
-            List<GameObject> list = new List<GameObject>();
+            List<GameObject> floorObjects = new List<GameObject>();
             int floorNum = 1;
             if (rayHits.Length > 0)
             {
                 for (int i = 0; i < rayHits.Length; i++)
                 {
-                    if (list.Count > 0)
+                    if (floorObjects.Count > 0)
                     {
-                        bool have = false;
-                        for (int j = 0; j < list.Count; j++)
+                        bool found = false;
+                        for (int j = 0; j < floorObjects.Count; j++)
                         {
-                            if (rayHits[i].collider.gameObject == list[j])
+                            if (rayHits[i].collider.gameObject == floorObjects[j])
                             {
-                                have = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (!have)
+                        if (!found)
                         {
-                            list.Add(rayHits[i].collider.gameObject);
+                            floorObjects.Add(rayHits[i].collider.gameObject);
                             floorNum++;
                         }
                     }
                     else
                     {
-                        list.Add(rayHits[i].collider.gameObject);
+                        floorObjects.Add(rayHits[i].collider.gameObject);
                         floorNum++;
                     }
                 }
@@ -113,9 +113,9 @@ public class HumanRoofTrigger : MonoBehaviour
                 {
                     for (int i = 0; i < PlayerFloorManager.goCollider.Count; i++)
                     {
-                        for (int j = 0; j < list.Count; j++)
+                        for (int j = 0; j < floorObjects.Count; j++)
                         {
-                            if (PlayerFloorManager.goCollider[i] != null && PlayerFloorManager.goCollider[i].gameObject == list[j])
+                            if (PlayerFloorManager.goCollider[i] != null && PlayerFloorManager.goCollider[i].gameObject == floorObjects[j])
                             {
                                 inSameBuilding = true;
                                 break;
