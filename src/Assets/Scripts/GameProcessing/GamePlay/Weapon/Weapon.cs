@@ -330,8 +330,8 @@ public class Weapon : Photon.PunBehaviour
 	}
 	public void ThrowGrenade(Vector3 position, Vector3 eulerAngles, int _damage, int weaponAtkPercent, int crit, int critDamage, int poison, int slowDownPercent)
 	{
-		GameObject obj = Instantiate(grenadePrefab, position, Quaternion.Euler(eulerAngles));
-        Grenade grenade = obj.GetComponent<Grenade>();
+		GameObject grenadeObject = Instantiate(grenadePrefab, position, Quaternion.Euler(eulerAngles));
+        Grenade grenade = grenadeObject.GetComponent<Grenade>();
         grenade.Active(human.id, human.teamID, human.GetCarID(), _damage, weaponAtkPercent, crit, critDamage, poison, slowDownPercent);
 	}
 	public void Reloaded()
