@@ -213,8 +213,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
         }
 
         //如果该ID已经是好友则不发送
-        ChatFriend temp = m_FriendList.Find(item => item.Id == friendId);
-        if (temp != null)
+        ChatFriend friend = m_FriendList.Find(item => item.Id == friendId);
+        if (friend != null)
         {
             return 1;
         }
@@ -234,8 +234,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
         }
 
         //排除该ID已经是好友了
-        ChatFriend temp = m_FriendList.Find(item => item.Id == friendId);
-        if (temp != null)
+        ChatFriend friend = m_FriendList.Find(item => item.Id == friendId);
+        if (friend != null)
         {
             Debug.Log("排除该ID已经是好友了");
             return;
