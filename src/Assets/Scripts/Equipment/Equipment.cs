@@ -39,14 +39,14 @@ public class Equipment : MonoBehaviour {
 	}
 
 	// 當拿起來的時候才初始化屬性
-	public void SetEquipmentProperty(int _gameItemName, int _base_hp, int _base_weaponAtkPercent, int _base_weaponReloadSpeedPercentPercent, int _base_weaponAccuracyPercent, int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _base_hitRatePercent, int _skillType,
+	public void SetEquipmentProperty(int _gameItemName, int _base_hp, int _base_weaponAtkPercent, int _base_weaponReloadSpeedPercent, int _base_weaponAccuracyPercent, int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _base_hitRatePercent, int _skillType,
 		bool _isActiveSkill, int _damage, int _slowDonwPercent) {
 		// 裝備物件類型
 		gameItemName							=	(GameItemName)_gameItemName;
 		// 一般屬性
 		base_hp									=	_base_hp;
 		base_weaponAtkPercent					=	_base_weaponAtkPercent;
-		base_weaponReloadSpeedPercent			=	_base_weaponReloadSpeedPercentPercent;
+		base_weaponReloadSpeedPercent			=	_base_weaponReloadSpeedPercent;
 		base_weaponAccuracyPercent				=	_base_weaponAccuracyPercent;
 		base_crit								=	_base_crit;
 		base_critDamage							=	_base_critDamage;
