@@ -209,7 +209,7 @@ public class GameManager : Photon.PunBehaviour {
             string s = string.Empty;
             for (int i = 0; i < PhotonNetwork.room.ExpectedUsers.Length; i++)
             {
-                s += System.Convert.ToString(PhotonNetwork.room.ExpectedUsers[i]) + "|";
+                s += PhotonNetwork.room.ExpectedUsers[i] + "|";
             }
             s += "总预留人数：" + PhotonNetwork.room.ExpectedUsers.Length + "|现在房间人数：" + PhotonNetwork.room.PlayerCount;
             Debug.Log(s);
