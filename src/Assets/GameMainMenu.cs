@@ -105,17 +105,17 @@ public class GameMainMenu : Photon.PunBehaviour
             string roomName = string.Empty;
             bool find = false;
 
-            RoomInfo[] rf = PhotonNetwork.GetRoomList();
-            Debug.Log("总房间数量:" + rf.Length);
+            RoomInfo[] rooms = PhotonNetwork.GetRoomList();
+            Debug.Log("总房间数量:" + rooms.Length);
             List<RoomInfo> roomFilter = new List<RoomInfo>();
-            for (int i = 0; i < rf.Length; i++)
+            for (int i = 0; i < rooms.Length; i++)
             {
-				string[] roomInfos = rf[i].Name.Split('/');
-                if (rf[i].PlayerCount < rf[i].MaxPlayers)
+				string[] roomInfos = rooms[i].Name.Split('/');
+                if (rooms[i].PlayerCount < rooms[i].MaxPlayers)
                 {
-                    if (rf[i].CustomProperties.ContainsKey("IsCustomRoom") && (bool)rf[i].CustomProperties["IsCustomRoom"] == false)
+                    if (rooms[i].CustomProperties.ContainsKey("IsCustomRoom") && (bool)rooms[i].CustomProperties["IsCustomRoom"] == false)
                     {
-                        if(roomInfos[2] == PlayerInformation.RoomVersion)roomFilter.Add(rf[i]);
+                        if(roomInfos[2] == PlayerInformation.RoomVersion)roomFilter.Add(rooms[i]);
                     }
                 }
             }
@@ -179,31 +179,31 @@ public class GameMainMenu : Photon.PunBehaviour
             else
             {
                 Debug.Log("找不到合适房间");
-                Hashtable _PlayerProperties = new Hashtable();
+                Hashtable roomProperties = new Hashtable();
                 if (matchMode == MatchMode.OnePlayerPerTeam)
                 {
-                    _PlayerProperties.Add("IsSingle", true);
+                    roomProperties.Add("IsSingle", true);
                 }
                 else if (matchMode == MatchMode.FourPlayerPerTeam)
                 {
-                    _PlayerProperties.Add("IsSingle", false);
+                    roomProperties.Add("IsSingle", false);
                 }
-                _PlayerProperties.Add("IsCustomRoom", false);
+                roomProperties.Add("IsCustomRoom", false);
 
                 if (PlayerInformation.MyTeamID == null || PlayerInformation.MyTeamID == string.Empty)
                 {
-                    PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = _PlayerProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null);
+                    PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = roomProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null);
                 }
                 else
                 {
                     string[] names = TeamInfosManager.myTeamInfo.PlayerIDListToString_RemoveLeader();
                     if (names == null)
                     {
-                        PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = _PlayerProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null);
+                        PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = roomProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null);
                     }
                     else
                     {
-                        PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = _PlayerProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null, names);
+                        PhotonNetwork.CreateRoom(PlayerInformation.GetPlayerNetworkID() + "/" + System.DateTime.Now.Millisecond + Random.Range(0, 10000) + "/" + PlayerInformation.RoomVersion, new RoomOptions() { maxPlayers = (byte)GameCommonProperties.MaxPlayersPerRoom, CustomRoomProperties = roomProperties, CustomRoomPropertiesForLobby = new string[] { "IsCustomRoom",  "IsSingle" } }, null, names);
                     }
 
 
