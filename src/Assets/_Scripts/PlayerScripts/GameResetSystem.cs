@@ -54,15 +54,15 @@ public class GameResetSystem : MonoBehaviour
 	public static void ClearAllObj ()
 	{
 		if (cars.Count > 0) {
-			foreach (Car obj in cars) {
-				if (obj)
-					obj.ForceDestroyObj ();
+			foreach (Car car in cars) {
+				if (car)
+					car.ForceDestroyObj ();
 			}
 		}
 		if (gameItems.Count > 0) {
-			foreach (GameItem obj in gameItems) {
-				if (obj)
-					obj.DestroyObj ();
+			foreach (GameItem gameItem in gameItems) {
+				if (gameItem)
+					gameItem.DestroyObj ();
 			}
 		}
 	}
