@@ -34,10 +34,10 @@ public class ItemCreater : MonoBehaviour
     //寻找玩家
     private void FindPlayer()
     {
-        GameObject GameCamera = GameObject.FindWithTag("GameCamera");
-        if (GameCamera != null)
+        GameObject gameCamera = GameObject.FindWithTag("GameCamera");
+        if (gameCamera != null)
         {
-            player = GameCamera.transform;
+            player = gameCamera.transform;
             CancelInvoke("FindPlayer");
         }
     }
