@@ -112,13 +112,13 @@ public class CarFireControlSystem : MonoBehaviour
 		carAudio.PlayGetWeapon ();
 	}
 	//取得道具武器
-	public void GetWeapon(GameItemName GameItemName)
+	public void GetWeapon(GameItemName gameItemName)
 	{
 		lastReactionTime = Time.time;
 		discoverEnemy = false;
 		wasReaction = false;
 		
-		InstantiateWeapon (id, GameItemName);
+		InstantiateWeapon (id, gameItemName);
 		SetFireControlSystem ();
 		
 		carAudio.PlayGetWeapon ();
