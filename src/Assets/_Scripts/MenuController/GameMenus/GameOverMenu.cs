@@ -122,15 +122,15 @@ public class GameOverMenu : MonoBehaviour
 		}
 		if (isNewScore) {
 			newScore.SetActive (true);
-			TweenScale a = newScore.GetComponent<TweenScale> ();
-			a.ResetToBeginning ();
-			TweenAlpha b = newScore.GetComponent<TweenAlpha> ();
-			b.ResetToBeginning ();
-			TweenRotation c = newScore.GetComponent<TweenRotation> ();
-			c.ResetToBeginning ();							//new動畫
-			a.Play ();
-			b.Play ();
-			c.Play ();
+			TweenScale newScore_TweenScale = newScore.GetComponent<TweenScale> ();
+			newScore_TweenScale.ResetToBeginning ();
+			TweenAlpha newScore_TweenAlpha = newScore.GetComponent<TweenAlpha> ();
+			newScore_TweenAlpha.ResetToBeginning ();
+			TweenRotation newScore_TweenRotation = newScore.GetComponent<TweenRotation> ();
+			newScore_TweenRotation.ResetToBeginning ();							//new動畫
+			newScore_TweenScale.Play ();
+			newScore_TweenAlpha.Play ();
+			newScore_TweenRotation.Play ();
 			AudioSource.PlayClipAtPoint (newBest_AudioClip, Vector3.zero);
 		}
 	}
