@@ -35,7 +35,7 @@ public class CarPlayerController : MonoBehaviour
     private Vector3 DirectionRotate(Vector3 inputDirection, float rotateAngle)
     {
         Vector3 rotatorDirection = Vector3.zero;
-        float Angle = 0.017453292f * rotateAngle;         //单位弧度
+        float Angle = Mathf.Deg2Rad * rotateAngle;         //单位弧度
 
         rotatorDirection.x = inputDirection.x * Mathf.Cos(Angle) - inputDirection.z * Mathf.Sin(Angle);
         rotatorDirection.z = inputDirection.x * Mathf.Sin(Angle) + inputDirection.z * Mathf.Cos(Angle);
