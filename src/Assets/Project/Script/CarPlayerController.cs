@@ -35,10 +35,10 @@ public class CarPlayerController : MonoBehaviour
     private Vector3 DirectionRotate(Vector3 inputDirection, float rotateAngle)
     {
         Vector3 rotatorDirection = Vector3.zero;
-        float Angle = Mathf.Deg2Rad * rotateAngle;         //单位弧度
+        float angle = Mathf.Deg2Rad * rotateAngle;         //单位弧度
 
-        rotatorDirection.x = inputDirection.x * Mathf.Cos(Angle) - inputDirection.z * Mathf.Sin(Angle);
-        rotatorDirection.z = inputDirection.x * Mathf.Sin(Angle) + inputDirection.z * Mathf.Cos(Angle);
+        rotatorDirection.x = inputDirection.x * Mathf.Cos(angle) - inputDirection.z * Mathf.Sin(angle);
+        rotatorDirection.z = inputDirection.x * Mathf.Sin(angle) + inputDirection.z * Mathf.Cos(angle);
 
         return rotatorDirection;
     }
