@@ -38,8 +38,7 @@ public class CarsManager : MonoBehaviour {
 	//產生車子
 	public GameObject InstantiateCar(int carNum,Vector3 position,Quaternion rotation)
 	{
-		GameObject car = Instantiate(SelectCar(carNum).gameObject,position,rotation)as GameObject;
-		return car;
+		return Instantiate(SelectCar(carNum).gameObject,position,rotation)as GameObject;
 	}
 	//選擇要產生的車子
 	private CarInfo SelectCar(int carNum)
