@@ -136,10 +136,10 @@ public class SimpleCarController : MonoBehaviour
 		this.currentSteerSpeed = Mathf.Lerp(this.steeringResponseSpeed, this.steeringResponseSpeed * this.maxSpeedSteerResponse, this.curvedSpeedFactor);
 		this.minSteerAngleDifference = 28f - this.maxSteerAngle;
 		this.steerAngleRadio = this.minSteerAngleDifference / 11.11f;
-		float num = this.steerAngleRadio * this.CurrentSpeed;
-		num = ((num <= this.minSteerAngleDifference) ? ((num >= 0f) ? num : 0f) : this.minSteerAngleDifference);
-		num = 28f - num;
-		this.currentMaxAngle = Mathf.Lerp(num, num * this.maxSpeedSteerAngle, this.curvedSpeedFactor);
+		float maxAngle = this.steerAngleRadio * this.CurrentSpeed;
+		maxAngle = ((maxAngle <= this.minSteerAngleDifference) ? ((maxAngle >= 0f) ? maxAngle : 0f) : this.minSteerAngleDifference);
+		maxAngle = 28f - maxAngle;
+		this.currentMaxAngle = Mathf.Lerp(maxAngle, maxAngle * this.maxSpeedSteerAngle, this.curvedSpeedFactor);
 		if (this.steerInput == 0f)
 		{
 			this.currentSteerSpeed *= 2f;
@@ -198,26 +198,26 @@ public class SimpleCarController : MonoBehaviour
 	private void AntiRollBar(AxleInfo axleInfo)
 	{
 		WheelHit wheelHit;
-		float num = 1f;
-		float num2 = 1f;
-		bool groundHit = axleInfo.leftWheel.wheelCollider.GetGroundHit(out wheelHit);
-		if (groundHit)
+		float leftTravel = 1f;
+		float rightTravel = 1f;
+		bool leftGrounded = axleInfo.leftWheel.wheelCollider.GetGroundHit(out wheelHit);
+		if (leftGrounded)
 		{
-			num = (-axleInfo.leftWheel.transform.InverseTransformPoint(wheelHit.point).y - axleInfo.leftWheel.wheelCollider.radius) / axleInfo.leftWheel.wheelCollider.suspensionDistance;
+			leftTravel = (-axleInfo.leftWheel.transform.InverseTransformPoint(wheelHit.point).y - axleInfo.leftWheel.wheelCollider.radius) / axleInfo.leftWheel.wheelCollider.suspensionDistance;
 		}
-		bool groundHit2 = axleInfo.rightWheel.wheelCollider.GetGroundHit(out wheelHit);
-		if (groundHit2)
+		bool rightGrounded = axleInfo.rightWheel.wheelCollider.GetGroundHit(out wheelHit);
+		if (rightGrounded)
 		{
-			num2 = (-axleInfo.rightWheel.transform.InverseTransformPoint(wheelHit.point).y - axleInfo.rightWheel.wheelCollider.radius) / axleInfo.rightWheel.wheelCollider.suspensionDistance;
+			rightTravel = (-axleInfo.rightWheel.transform.InverseTransformPoint(wheelHit.point).y - axleInfo.rightWheel.wheelCollider.radius) / axleInfo.rightWheel.wheelCollider.suspensionDistance;
 		}
-		float d = (num - num2) * this.antiRoll;
-		if (groundHit)
+		float antiRollForce = (leftTravel - rightTravel) * this.antiRoll;
+		if (leftGrounded)
 		{
-			this.myRigidbody.AddForceAtPosition(axleInfo.leftWheel.transform.up * -d, axleInfo.leftWheel.transform.position);
+			this.myRigidbody.AddForceAtPosition(axleInfo.leftWheel.transform.up * -antiRollForce, axleInfo.leftWheel.transform.position);
 		}
-		if (groundHit2)
+		if (rightGrounded)
 		{
-			this.myRigidbody.AddForceAtPosition(axleInfo.rightWheel.transform.up * d, axleInfo.rightWheel.transform.position);
+			this.myRigidbody.AddForceAtPosition(axleInfo.rightWheel.transform.up * antiRollForce, axleInfo.rightWheel.transform.position);
 		}
 	}
 
@@ -284,13 +284,13 @@ public class SimpleCarController : MonoBehaviour
 		}
 		else
 		{
-			Vector3 vector = this.myTransform.InverseTransformDirection(Vector3.down);
+			Vector3 localDown = this.myTransform.InverseTransformDirection(Vector3.down);
 			this.rolloverForce += Time.deltaTime * (float)this.downForce * 4f;
-			if (vector.x >= 0f)
+			if (localDown.x >= 0f)
 			{
 				this.myRigidbody.AddRelativeTorque(0f, 0f, this.rolloverForce);
 			}
-			else if (vector.x < 0f)
+			else if (localDown.x < 0f)
 			{
 				this.myRigidbody.AddRelativeTorque(0f, 0f, -this.rolloverForce);
 			}
