@@ -148,11 +148,11 @@ public class Wheel : MonoBehaviour
 
 	private void WheelSkid(float currentVelocity, float currentSteerAngle)
 	{
-		bool flag = currentSteerAngle != 0f;
-		bool flag2 = Mathf.Abs(currentVelocity) > 25f;
-		if (flag2)
+		bool isSteering = currentSteerAngle != 0f;
+		bool isFast = Mathf.Abs(currentVelocity) > 25f;
+		if (isFast)
 		{
-			if (flag)
+			if (isSteering)
 			{
 				if (this.isGrounded && !this.isSkid && Time.time - this.skidActiveTime > 0.25f)
 				{
@@ -171,7 +171,7 @@ public class Wheel : MonoBehaviour
 			{
 				this.isSkid = false;
 			}
-			if (!flag)
+			if (!isSteering)
 			{
 				this.isSkid = false;
 			}
