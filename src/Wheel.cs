@@ -46,7 +46,7 @@ public class Wheel : MonoBehaviour
 			this.suspensionDistance = this.hit.distance;
 			if (this.hit.collider.CompareTag("Road"))
 			{
-				this.OnWhat = 0;
+				this.OnWhat = OnRoad;
 				if (this.isHovercraft)
 				{
 					this.center.y = this.originCenterY;
@@ -55,7 +55,7 @@ public class Wheel : MonoBehaviour
 			}
 			else if (this.hit.collider.CompareTag("Lawn") || this.hit.collider.CompareTag("Mountain"))
 			{
-				this.OnWhat = 1;
+				this.OnWhat = OnLawn;
 				if (this.isHovercraft)
 				{
 					this.center.y = this.originCenterY;
@@ -64,7 +64,7 @@ public class Wheel : MonoBehaviour
 			}
 			else if (this.hit.collider.CompareTag("Desert") || this.hit.collider.CompareTag("Sandbeach"))
 			{
-				this.OnWhat = 2;
+				this.OnWhat = OnDesert;
 				if (this.isHovercraft)
 				{
 					this.center.y = this.originCenterY;
@@ -73,7 +73,7 @@ public class Wheel : MonoBehaviour
 			}
 			else if (this.hit.collider.CompareTag("River"))
 			{
-				this.OnWhat = 3;
+				this.OnWhat = OnWater;
 				if (this.isHovercraft)
 				{
 					this.center.y = this.inWaterCenterY;
@@ -84,7 +84,7 @@ public class Wheel : MonoBehaviour
 		else
 		{
 			this.isGrounded = false;
-			this.OnWhat = -1;
+			this.OnWhat = OnSky;
 			if (this.isHovercraft)
 			{
 				this.center.y = this.originCenterY;
@@ -107,17 +107,17 @@ public class Wheel : MonoBehaviour
 				}
 				switch (this.OnWhat)
 				{
-				case 0:
-				case -1:
+				case OnRoad:
+				case OnSky:
 					break;
-				case 1:
+				case OnLawn:
 					if (this.lawnTrail_Prefab)
 					{
 						this.nowTrail = (UnityEngine.Object.Instantiate(this.lawnTrail_Prefab, this.myTransform.position, Quaternion.Euler(this.lawnTrail_Prefab.transform.eulerAngles)) as GameObject);
 						this.nowTrail.transform.parent = this.myTransform;
 					}
 					break;
-				case 2:
+				case OnDesert:
 					if (this.desertTrail_Prefab)
 					{
 						this.nowTrail = (UnityEngine.Object.Instantiate(this.desertTrail_Prefab, this.myTransform.position, Quaternion.Euler(this.desertTrail_Prefab.transform.eulerAngles)) as GameObject);
@@ -303,9 +303,9 @@ public class Wheel : MonoBehaviour
 
 	private bool visible = true;
 
-	private int OnWhat = -1;
+	private int OnWhat = OnSky;
 
-	private int OnWhat_Old = -1;
+	private int OnWhat_Old = OnSky;
 
 	private Vector3 center;
 }
