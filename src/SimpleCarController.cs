@@ -63,7 +63,7 @@ public class SimpleCarController : MonoBehaviour
 
 	private void AddDownForce()
 	{
-		this.myRigidbody.AddForce(new Vector3(0f, (float)(-(float)this.downForce) * (0.033333335f * Mathf.Clamp(Mathf.Abs(this.CurrentSpeed), -30f, 30f)), 0f));
+		this.myRigidbody.AddForce(new Vector3(0f, -(float)this.downForce * (0.033333335f * Mathf.Clamp(Mathf.Abs(this.CurrentSpeed), -30f, 30f)), 0f));
 	}
 
 	public void Drive(bool forward, float steerInput)
@@ -102,7 +102,7 @@ public class SimpleCarController : MonoBehaviour
 		{
 			this.motorInput = 0f;
 		}
-		this.steerInput = ((!this.isReverseSteer) ? _steerInput : (-(float)_steerInput));
+		this.steerInput = ((!this.isReverseSteer) ? _steerInput : (-_steerInput));
 		if (_motorInput > 0f)
 		{
 			if (this.CurrentSpeed < -1f)
@@ -234,7 +234,7 @@ public class SimpleCarController : MonoBehaviour
 			this.myRigidbody.velocity = this.myRigidbody.velocity.normalized * this.maxSpeed;
 			this.CurrentSpeed = this.maxSpeed;
 		}
-		this.SpeedFactor = Mathf.InverseLerp(0f, (!this.reversing) ? this.maxSpeed : this.maxReversingSpeed, (this.CurrentSpeed >= 0f) ? this.CurrentSpeed : (-(float)this.CurrentSpeed));
+		this.SpeedFactor = Mathf.InverseLerp(0f, (!this.reversing) ? this.maxSpeed : this.maxReversingSpeed, (this.CurrentSpeed >= 0f) ? this.CurrentSpeed : (-this.CurrentSpeed));
 		this.curvedSpeedFactor = ((!this.reversing) ? this.CurveFactor(this.SpeedFactor) : 0f);
 	}
 
