@@ -52,7 +52,7 @@ public class AirDrop : MonoBehaviour
 	{
 		broadcastSystem = GameObject.FindWithTag("BroadcastSystem").GetComponent<BroadcastSystem>();
 		gameSyncTimer = GameObject.FindWithTag("GameSyncTimer").GetComponent<GameSyncTimer>();
-		if ((bool)broadcastSystem)
+		if (broadcastSystem)
 		{
 			if (Localization.language == "English")
 			{
@@ -111,7 +111,7 @@ public class AirDrop : MonoBehaviour
 			airDropObj.gameObject.SetActive(true);
 			airDropSign.position = airDropInfo.itemsCreateStartPoint;
 			airDropSign.gameObject.SetActive(true);
-			if ((bool)broadcastSystem)
+			if (broadcastSystem)
 			{
 				if (Localization.language == "English")
 				{

@@ -69,19 +69,19 @@ public class AmbientSystem : MonoBehaviour
 				hdMiniMap[j].color = new Color(1f, 1f, 1f);
 			}
 		}
-		if ((bool)cloudSystem_Aireplane)
+		if (cloudSystem_Aireplane)
 		{
 			cloudSystem_Aireplane.cloudColor = new Color(1f, 1f, 1f);
 		}
-		if ((bool)cloud_Aireplane)
+		if (cloud_Aireplane)
 		{
 			cloud_Aireplane.color = new Color(1f, 1f, 1f);
 		}
-		if ((bool)miniMap1_Camera)
+		if (miniMap1_Camera)
 		{
 			miniMap1_Camera.backgroundColor = new Color(0.03137255f, 0.4745098f, 0.8666667f);
 		}
-		if ((bool)miniMap2_Camera)
+		if (miniMap2_Camera)
 		{
 			miniMap2_Camera.backgroundColor = new Color(0.03137255f, 0.4745098f, 0.8666667f);
 		}
@@ -106,19 +106,19 @@ public class AmbientSystem : MonoBehaviour
 				hdMiniMap[j].color = new Color(1f, 1f, 1f);
 			}
 		}
-		if ((bool)cloudSystem_Aireplane)
+		if (cloudSystem_Aireplane)
 		{
 			cloudSystem_Aireplane.cloudColor = new Color(1f, 1f, 1f);
 		}
-		if ((bool)cloud_Aireplane)
+		if (cloud_Aireplane)
 		{
 			cloud_Aireplane.color = new Color(1f, 1f, 1f);
 		}
-		if ((bool)miniMap1_Camera)
+		if (miniMap1_Camera)
 		{
 			miniMap1_Camera.backgroundColor = new Color(0.03137255f, 0.4745098f, 0.8666667f);
 		}
-		if ((bool)miniMap2_Camera)
+		if (miniMap2_Camera)
 		{
 			miniMap2_Camera.backgroundColor = new Color(0.03137255f, 0.4745098f, 0.8666667f);
 		}
@@ -143,19 +143,19 @@ public class AmbientSystem : MonoBehaviour
 				hdMiniMap[j].color = new Color(0.83137256f, 0.61960787f, 0.29411766f);
 			}
 		}
-		if ((bool)cloudSystem_Aireplane)
+		if (cloudSystem_Aireplane)
 		{
 			cloudSystem_Aireplane.cloudColor = new Color(1f, 0.83137256f, 0.57254905f);
 		}
-		if ((bool)cloud_Aireplane)
+		if (cloud_Aireplane)
 		{
 			cloud_Aireplane.color = new Color(1f, 0.83137256f, 0.57254905f);
 		}
-		if ((bool)miniMap1_Camera)
+		if (miniMap1_Camera)
 		{
 			miniMap1_Camera.backgroundColor = new Color(0.019607844f, 0.29411766f, 0.25490198f);
 		}
-		if ((bool)miniMap2_Camera)
+		if (miniMap2_Camera)
 		{
 			miniMap2_Camera.backgroundColor = new Color(0.019607844f, 0.29411766f, 0.25490198f);
 		}
@@ -180,19 +180,19 @@ public class AmbientSystem : MonoBehaviour
 				hdMiniMap[j].color = new Color(0.59607846f, 0.68235296f, 1f);
 			}
 		}
-		if ((bool)cloudSystem_Aireplane)
+		if (cloudSystem_Aireplane)
 		{
 			cloudSystem_Aireplane.cloudColor = new Color(0.59607846f, 0.68235296f, 1f);
 		}
-		if ((bool)cloud_Aireplane)
+		if (cloud_Aireplane)
 		{
 			cloud_Aireplane.color = new Color(0.59607846f, 0.68235296f, 1f);
 		}
-		if ((bool)miniMap1_Camera)
+		if (miniMap1_Camera)
 		{
 			miniMap1_Camera.backgroundColor = new Color(0.015686275f, 0.3254902f, 0.8627451f);
 		}
-		if ((bool)miniMap2_Camera)
+		if (miniMap2_Camera)
 		{
 			miniMap2_Camera.backgroundColor = new Color(0.015686275f, 0.3254902f, 0.8627451f);
 		}
