@@ -11,7 +11,7 @@ public class CarAudio : MonoBehaviour
 	{
 		if (!this.brake_AudioSource)
 		{
-			this.brake_AudioSource = base.gameObject.AddComponent<AudioSource>();
+			this.brake_AudioSource = gameObject.AddComponent<AudioSource>();
 			this.brake_AudioSource.clip = this.carBrake;
 			this.brake_AudioSource.loop = true;
 			this.brake_AudioSource.minDistance = 1f;
@@ -26,7 +26,7 @@ public class CarAudio : MonoBehaviour
 
 	public void PlayEngineSound()
 	{
-		this.engine_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.carEngine, base.transform, 1f, 10f, 0.5f, 1f);
+		this.engine_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.carEngine, transform, 1f, 10f, 0.5f, 1f);
 	}
 
 	public void StopEngineSound()
@@ -41,34 +41,34 @@ public class CarAudio : MonoBehaviour
 
 	public void PlayEngineStart()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.carEngineStart, base.transform, 1f, 10f, 0.2f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.carEngineStart, transform, 1f, 10f, 0.2f, 1f);
 	}
 
 	public void PlayCrash()
 	{
-		AudioManager.PlayAudioClip_OneShot(this.carCrash, base.transform.position, 1f, 100f, 0.2f, 1f);
+		AudioManager.PlayAudioClip_OneShot(this.carCrash, transform.position, 1f, 100f, 0.2f, 1f);
 	}
 
 	public void PlayExplosion()
 	{
-		AudioManager.PlayAudioClip_OneShot(this.carExplosion, base.transform.position, 1f, 500f, 1f, 1f);
+		AudioManager.PlayAudioClip_OneShot(this.carExplosion, transform.position, 1f, 500f, 1f, 1f);
 	}
 
 	public void PlayGetItem()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.getItem, base.transform, 1f, 5f, 0.5f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.getItem, transform, 1f, 5f, 0.5f, 1f);
 	}
 
 	public void PlayGetWeapon()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.getWeapon, base.transform, 1f, 5f, 0.5f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.getWeapon, transform, 1f, 5f, 0.5f, 1f);
 	}
 
 	public void PlayBreathe()
 	{
 		if (!this.breathe_AudioSource)
 		{
-			this.breathe_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.breathe, base.transform, 1f, 5f, 1f, 1f);
+			this.breathe_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.breathe, transform, 1f, 5f, 1f, 1f);
 		}
 	}
 
@@ -82,17 +82,17 @@ public class CarAudio : MonoBehaviour
 
 	public void PlayBeenPoison()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.beenPoison, base.transform, 1f, 30f, 0.5f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.beenPoison, transform, 1f, 30f, 0.5f, 1f);
 	}
 
 	public void PlayFellIntoWater()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.fellIntoWater, base.transform, 1f, 30f, 1f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.fellIntoWater, transform, 1f, 30f, 1f, 1f);
 	}
 
 	public void PlayBubbling()
 	{
-		AudioManager.PlayAudioClip_OneShotAsChild(this.bubbling, base.transform, 1f, 5f, 1f, 1f);
+		AudioManager.PlayAudioClip_OneShotAsChild(this.bubbling, transform, 1f, 5f, 1f, 1f);
 	}
 
 	[SerializeField]

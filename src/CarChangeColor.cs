@@ -16,7 +16,7 @@ public class CarChangeColor : MonoBehaviour
 		this.usingColor = this.carColorInfos[this.colorIndex].carColor;
 		this.colorIndex++;
 		this.colorIndex = ((this.colorIndex < this.carColorInfos.Length) ? this.colorIndex : 0);
-		MeshRenderer[] componentsInChildren = base.GetComponentsInChildren<MeshRenderer>();
+		MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
 		foreach (MeshRenderer meshRenderer in componentsInChildren)
 		{
 			meshRenderer.material = material;
@@ -35,7 +35,7 @@ public class CarChangeColor : MonoBehaviour
 				break;
 			}
 		}
-		MeshRenderer[] componentsInChildren = base.GetComponentsInChildren<MeshRenderer>();
+		MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
 		foreach (MeshRenderer meshRenderer in componentsInChildren)
 		{
 			meshRenderer.material = material;

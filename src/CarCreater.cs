@@ -5,12 +5,12 @@ public class CarCreater : MonoBehaviour
 {
 	public void Active()
 	{
-		base.InvokeRepeating("FindPlayer", 1f, 1f);
+		InvokeRepeating("FindPlayer", 1f, 1f);
 	}
 
 	public void Reset()
 	{
-		base.CancelInvoke("InstantiateCar");
+		CancelInvoke("InstantiateCar");
 		this.isFrist = true;
 	}
 
@@ -20,7 +20,7 @@ public class CarCreater : MonoBehaviour
 		if (gameObject != null)
 		{
 			this.player = gameObject.transform;
-			base.CancelInvoke("FindPlayer");
+			CancelInvoke("FindPlayer");
 		}
 	}
 

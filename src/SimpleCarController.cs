@@ -31,12 +31,12 @@ public class SimpleCarController : MonoBehaviour
 	{
 		this.CurrentMotorTorque = this.maxMotorTorque;
 		this.beDestroy = false;
-		this.myTransform = base.transform;
-		this.myRigidbody = base.GetComponent<Rigidbody>();
+		this.myTransform = transform;
+		this.myRigidbody = GetComponent<Rigidbody>();
 		this.myRigidbody.centerOfMass = this.centerOfMass;
 		if (this.isHovercraft)
 		{
-			this.hovercraftSpoilers = base.GetComponent<HovercraftSpoilers>();
+			this.hovercraftSpoilers = GetComponent<HovercraftSpoilers>();
 		}
 	}
 
@@ -256,9 +256,9 @@ public class SimpleCarController : MonoBehaviour
 		{
 			this.cantForwardTime = 0f;
 			this.autoBackUp = true;
-			if (!base.IsInvoking("StopAutoBackUp"))
+			if (!IsInvoking("StopAutoBackUp"))
 			{
-				base.Invoke("StopAutoBackUp", 2f);
+				Invoke("StopAutoBackUp", 2f);
 			}
 		}
 	}

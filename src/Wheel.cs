@@ -6,7 +6,7 @@ public class Wheel : MonoBehaviour
 {
 	private void Awake()
 	{
-		this.myTransform = base.transform;
+		this.myTransform = transform;
 		this.simpleCarController = this.myTransform.root.GetComponent<SimpleCarController>();
 		this.myRigidbody = this.simpleCarController.GetComponent<Rigidbody>();
 		this.originCenterY = this.wheelCollider.center.y;
@@ -200,8 +200,8 @@ public class Wheel : MonoBehaviour
 	{
 		if (this.wheelTrail_Prefab != null && this.wheelTrail == null)
 		{
-			this.wheelTrail = (UnityEngine.Object.Instantiate(this.wheelTrail_Prefab, base.transform.position, base.transform.rotation) as GameObject);
-			this.wheelTrail.transform.parent = base.transform;
+			this.wheelTrail = (UnityEngine.Object.Instantiate(this.wheelTrail_Prefab, transform.position, transform.rotation) as GameObject);
+			this.wheelTrail.transform.parent = transform;
 		}
 	}
 
@@ -219,7 +219,7 @@ public class Wheel : MonoBehaviour
 	{
 		if (this.brakeSound && !this.brake_AudioSource)
 		{
-			this.brake_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.brakeSound, base.transform, 1f, 100f, 0.025f, 1f);
+			this.brake_AudioSource = AudioManager.PlayAudioClip_LoopAsChild(this.brakeSound, transform, 1f, 100f, 0.025f, 1f);
 		}
 	}
 

@@ -45,8 +45,8 @@ public class AreaDamage : MonoBehaviour
 
 	private void DestroyObj()
 	{
-		GamePool.explosionPool.Spawn(base.transform.position, new Vector3(270f, 0f, 0f)).GetComponent<ParticleControl>().Active();
-		Object.Destroy(base.gameObject);
+		GamePool.explosionPool.Spawn(transform.position, new Vector3(270f, 0f, 0f)).GetComponent<ParticleControl>().Active();
+		Object.Destroy(gameObject);
 	}
 
 	private bool WasMarkCar(Car car)

@@ -78,7 +78,7 @@ public class AudioController : MonoBehaviour
 		isVolumeDowning = false;
 		if (finishedToDestroy)
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 }

@@ -50,7 +50,7 @@ public class AirDropSystem : MonoBehaviour
 			nowIndex++;
 			if (nowIndex >= airDropInfos.Count)
 			{
-				base.enabled = false;
+				enabled = false;
 			}
 		}
 	}

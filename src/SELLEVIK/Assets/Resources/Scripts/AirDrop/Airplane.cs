@@ -71,8 +71,8 @@ public class Airplane : PunBehaviour
 			}
 		}
 		endPosition = endJumpPosition + (endJumpPosition - startJumpPosition).normalized * 1500f;
-		base.transform.position = startPosition;
-		base.transform.rotation = Quaternion.FromToRotation(Vector3.forward, endJumpPosition - startJumpPosition);
+		transform.position = startPosition;
+		transform.rotation = Quaternion.FromToRotation(Vector3.forward, endJumpPosition - startJumpPosition);
 		cloudSystem.PersetInstantiateCloud(startPosition);
 	}
 
@@ -81,7 +81,7 @@ public class Airplane : PunBehaviour
 		Vector3 direction = (endPosition - startPosition).normalized;
 		direction.y = 0f;
 		float distance = (float)gameSyncTimer.totalPassTime * moveSpeed;
-		base.transform.position = startPosition + (float)gameSyncTimer.totalPassTime * moveSpeed * direction;
+		transform.position = startPosition + (float)gameSyncTimer.totalPassTime * moveSpeed * direction;
 		if (!isJump && distance > (startPosition - endJumpPosition).magnitude - 250f)
 		{
 			Jump();
@@ -95,7 +95,7 @@ public class Airplane : PunBehaviour
 	{
 		if (!isJump)
 		{
-			if (base.transform.position.x <= 0f || base.transform.position.x >= 4000f || base.transform.position.z <= 0f || base.transform.position.z >= 4000f)
+			if (transform.position.x <= 0f || transform.position.x >= 4000f || transform.position.z <= 0f || transform.position.z >= 4000f)
 			{
 				if (parachutingButton.activeSelf)
 				{
@@ -137,8 +137,8 @@ public class Airplane : PunBehaviour
 		{
 			Vector3 offset = MyRandom.BetweenTwoSpheresRandomPoint2D(0f, 150f);
 			offset.y = 172f;
-			Object.Instantiate(position: base.transform.position + offset, original: chatBubble_Prefab, rotation: Quaternion.Euler(new Vector3(90f, 45f, 0f)), parent: chatBubbleRoot).GetComponent<ChatBubble>()
-				.SetMessage(message, base.transform, offset, 150f);
+			Object.Instantiate(position: transform.position + offset, original: chatBubble_Prefab, rotation: Quaternion.Euler(new Vector3(90f, 45f, 0f)), parent: chatBubbleRoot).GetComponent<ChatBubble>()
+				.SetMessage(message, transform, offset, 150f);
 		}
 	}
 }
