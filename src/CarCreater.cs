@@ -16,10 +16,10 @@ public class CarCreater : MonoBehaviour
 
 	private void FindPlayer()
 	{
-		GameObject gameObject = GameObject.FindWithTag("GameCamera");
-		if (gameObject != null)
+		GameObject gameCamera = GameObject.FindWithTag("GameCamera");
+		if (gameCamera != null)
 		{
-			this.player = gameObject.transform;
+			this.player = gameCamera.transform;
 			CancelInvoke("FindPlayer");
 		}
 	}
