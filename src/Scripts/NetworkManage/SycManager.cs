@@ -204,7 +204,7 @@ public class SycManager : Photon.PunBehaviour
                         content1["lookDirection"] = myHumanSycObj.networkHuman.lastSycLookDirection;
                         content1["moveDirection"] = myHumanSycObj.networkHuman.lastSycMoveDirection;
                         lastUpdateTime01s_Human = Time.time;
-                        PhotonNetwork.RaiseEvent(0, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });    //Human
+                        PhotonNetwork.RaiseEvent(Human, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });
                     }
                     if (playerIDGroup2.Count > 0)
                     {
@@ -214,7 +214,7 @@ public class SycManager : Photon.PunBehaviour
                         content2["lookDirection"] = myHumanSycObj.networkHuman.lastSycLookDirection;
                         content2["moveDirection"] = myHumanSycObj.networkHuman.lastSycMoveDirection;
                         lastUpdateTime1s_Human = Time.time;
-                        PhotonNetwork.RaiseEvent(0, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });    //Human
+                        PhotonNetwork.RaiseEvent(Human, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });
                     }
 
                     if (playerIDGroup3.Count > 0)
@@ -223,7 +223,7 @@ public class SycManager : Photon.PunBehaviour
                         content3["viewID"] = myHumanSycObj.viewID;
                         content3["position"] = myHumanSycObj.networkHuman.lastSycPosition;
                         lastUpdateTime3s_Human = Time.time;
-                        PhotonNetwork.RaiseEvent(0, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });    //Human
+                        PhotonNetwork.RaiseEvent(Human, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });
                     }
 
                     if (playerIDGroup4.Count > 0)
@@ -232,7 +232,7 @@ public class SycManager : Photon.PunBehaviour
                         content4["viewID"] = myHumanSycObj.viewID;
                         content4["position"] = myHumanSycObj.networkHuman.lastSycPosition;
                         lastUpdateTime5s_Human = Time.time;
-                        PhotonNetwork.RaiseEvent(0, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });    //Human
+                        PhotonNetwork.RaiseEvent(Human, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });
                     }
 
                     if (Time.time - lastUpdateTime10s_Human > 14f)
@@ -289,7 +289,7 @@ public class SycManager : Photon.PunBehaviour
                     content1["viewID"] = myHumanSycObj.viewID;
                     content1["position"] = myHumanSycObj.transform.position;
                     lastUpdateTime01s_Human = Time.time;
-                    PhotonNetwork.RaiseEvent(0, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });    //Human
+                    PhotonNetwork.RaiseEvent(Human, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });
                 }
                 if (playerIDGroup2.Count > 0)
                 {
@@ -297,7 +297,7 @@ public class SycManager : Photon.PunBehaviour
                     content2["viewID"] = myHumanSycObj.viewID;
                     content2["position"] = myHumanSycObj.transform.position;
                     lastUpdateTime1s_Human = Time.time;
-                    PhotonNetwork.RaiseEvent(0, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });    //Human
+                    PhotonNetwork.RaiseEvent(Human, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });
                 }
 
                 if (playerIDGroup3.Count > 0)
@@ -306,7 +306,7 @@ public class SycManager : Photon.PunBehaviour
                     content3["viewID"] = myHumanSycObj.viewID;
                     content3["position"] = myHumanSycObj.transform.position;
                     lastUpdateTime3s_Human = Time.time;
-                    PhotonNetwork.RaiseEvent(0, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });    //Human
+                    PhotonNetwork.RaiseEvent(Human, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });
                 }
 
                 if (playerIDGroup4.Count > 0)
@@ -315,7 +315,7 @@ public class SycManager : Photon.PunBehaviour
                     content4["viewID"] = myHumanSycObj.viewID;
                     content4["position"] = myHumanSycObj.transform.position;
                     lastUpdateTime5s_Human = Time.time;
-                    PhotonNetwork.RaiseEvent(0, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });    //Human
+                    PhotonNetwork.RaiseEvent(Human, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });
                 }
 
                 if (Time.time - lastUpdateTime10s_Human > 14f)
@@ -383,7 +383,7 @@ public class SycManager : Photon.PunBehaviour
                         content1["position"] = sycObjList_Car[i].networkCar.lastSycPosition;
                         content1["rotation"] = sycObjList_Car[i].networkCar.lastSycRotation;
                         content1["velocity"] = sycObjList_Car[i].networkCar.lastSycVelocity;
-                        PhotonNetwork.RaiseEvent(1, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });    //Car
+                        PhotonNetwork.RaiseEvent(Car, content1, false, new RaiseEventOptions() { TargetActors = playerIDGroup1.ToArray() });
                     }
                     if (playerIDGroup2.Count > 0)
                     {
@@ -392,7 +392,7 @@ public class SycManager : Photon.PunBehaviour
                         content2["position"] = sycObjList_Car[i].networkCar.lastSycPosition;
                         content2["rotation"] = sycObjList_Car[i].networkCar.lastSycRotation;
                         content2["velocity"] = sycObjList_Car[i].networkCar.lastSycVelocity;
-                        PhotonNetwork.RaiseEvent(1, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });    //Car
+                        PhotonNetwork.RaiseEvent(Car, content2, false, new RaiseEventOptions() { TargetActors = playerIDGroup2.ToArray() });
                     }
 
                     if (playerIDGroup3.Count > 0)
@@ -400,7 +400,7 @@ public class SycManager : Photon.PunBehaviour
                         Hashtable content3 = new Hashtable();
                         content3["viewID"] = sycObjList_Car[i].viewID;
                         content3["position"] = sycObjList_Car[i].networkCar.lastSycPosition;
-                        PhotonNetwork.RaiseEvent(1, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });    //Car
+                        PhotonNetwork.RaiseEvent(Car, content3, false, new RaiseEventOptions() { TargetActors = playerIDGroup3.ToArray() });
                     }
 
                     if (playerIDGroup4.Count > 0)
@@ -408,7 +408,7 @@ public class SycManager : Photon.PunBehaviour
                         Hashtable content4 = new Hashtable();
                         content4["viewID"] = sycObjList_Car[i].viewID;
                         content4["position"] = sycObjList_Car[i].networkCar.lastSycPosition;
-                        PhotonNetwork.RaiseEvent(1, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });    //Car
+                        PhotonNetwork.RaiseEvent(Car, content4, false, new RaiseEventOptions() { TargetActors = playerIDGroup4.ToArray() });
                     }
                 }
             }
