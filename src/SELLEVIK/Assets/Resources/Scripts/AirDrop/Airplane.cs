@@ -137,7 +137,7 @@ public class Airplane : PunBehaviour
 		{
 			Vector3 offset = MyRandom.BetweenTwoSpheresRandomPoint2D(0f, 150f);
 			offset.y = 172f;
-			Object.Instantiate(position: transform.position + offset, original: chatBubble_Prefab, rotation: Quaternion.Euler(new Vector3(90f, 45f, 0f)), parent: chatBubbleRoot).GetComponent<ChatBubble>()
+			Object.Instantiate(chatBubble_Prefab, transform.position + offset, Quaternion.Euler(new Vector3(90f, 45f, 0f)), chatBubbleRoot).GetComponent<ChatBubble>()
 				.SetMessage(message, transform, offset, 150f);
 		}
 	}
