@@ -56,7 +56,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
     /// <summary>
     /// 现在骑着的车，子弹不能与它碰撞
     /// </summary>
-    private Transform nowGetOn_CarCode;
+    private Transform nowGetOn_CarCore;
 
 
     private void Awake()
@@ -489,7 +489,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
                         Human tempHuman= enemyList[i].GetComponentInParent<Human>();
                         if (!tempHuman.dead && tempHuman.teamID != human.teamID)
                         {
-                            if (tempHuman.humanFireControlSystem.nowGetOn_CarCode == null || (tempHuman.humanFireControlSystem.nowGetOn_CarCode != null && tempHuman.humanFireControlSystem.nowGetOn_CarCode != nowGetOn_CarCode))
+                            if (tempHuman.humanFireControlSystem.nowGetOn_CarCore == null || (tempHuman.humanFireControlSystem.nowGetOn_CarCore != null && tempHuman.humanFireControlSystem.nowGetOn_CarCore != nowGetOn_CarCore))
                             {
                                 valueTemp = (enemyList[i].position - myTransform.position).sqrMagnitude;
                                 if (nearEnemyValue == -1 || valueTemp < nearEnemyValue)
@@ -502,7 +502,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
                     }
                     else
                     {
-                        if (enemyList[i] != nowGetOn_CarCode)
+                        if (enemyList[i] != nowGetOn_CarCore)
                         {
                             valueTemp = (enemyList[i].position - myTransform.position).sqrMagnitude;
                             if (nearEnemyValue == -1 || valueTemp < nearEnemyValue)
@@ -543,7 +543,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
                 Human tempHuman = enemyList[i].GetComponentInParent<Human>();
                 if (!enemyList[i].CompareTag("Car") && !tempHuman.dead && tempHuman.teamID != human.teamID && GameCommonlyMethod.CheckVisible(enemyList[i]))
                 {
-                    if (tempHuman.humanFireControlSystem.nowGetOn_CarCode == null || (tempHuman.humanFireControlSystem.nowGetOn_CarCode != null && tempHuman.humanFireControlSystem.nowGetOn_CarCode != nowGetOn_CarCode))
+                    if (tempHuman.humanFireControlSystem.nowGetOn_CarCore == null || (tempHuman.humanFireControlSystem.nowGetOn_CarCore != null && tempHuman.humanFireControlSystem.nowGetOn_CarCore != nowGetOn_CarCore))
                     {
                         valueTemp = (enemyList[i].position - myTransform.position).sqrMagnitude;
                         if (nearEnemyValue == -1 || valueTemp < nearEnemyValue)
@@ -652,10 +652,10 @@ public class HumanFireControlSystem : Photon.PunBehaviour
         return fireTarget;
     }
 
-    public void GetOnCar(Transform _turret,Transform _carCode)
+    public void GetOnCar(Transform _turret,Transform _carCore)
     {
         this.isGetOnCar = true;
-        this.nowGetOn_CarCode = _carCode;
+        this.nowGetOn_CarCore = _carCore;
         this.turret = _turret;
         if (weapon)
         {
@@ -670,7 +670,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour
     {
         isGetOnCar = false;
         turret = null;
-        nowGetOn_CarCode = null;
+        nowGetOn_CarCore = null;
         if (weapon)
         {
             weapon.transform.parent = hand;
