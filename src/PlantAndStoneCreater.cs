@@ -30,12 +30,12 @@ public class PlantAndStoneCreater : MonoBehaviour
         {
             bool canInstantiate = true;
             bool succee = false;
-            Vector3 v3 = position;
-            v3.x += Random.Range(-75, 76);
-            v3.z += Random.Range(-75, 76);
+            Vector3 randomPoint = position;
+            randomPoint.x += Random.Range(-75, 76);
+            randomPoint.z += Random.Range(-75, 76);
             for (int a = 0; a < transforms.Count; a++)
             {
-                if ((transforms[a].position - v3).sqrMagnitude < 400)
+                if ((transforms[a].position - randomPoint).sqrMagnitude < 400)
                 {
                     canInstantiate = false;
                     break;
@@ -43,8 +43,8 @@ public class PlantAndStoneCreater : MonoBehaviour
             }
             if (canInstantiate)
             {
-                v3.y = 100;
-                if (Physics.Raycast(v3, -(Vector3.up), out hit, 110, layer))
+                randomPoint.y = 100;
+                if (Physics.Raycast(randomPoint, -(Vector3.up), out hit, 110, layer))
                 {
                     GameObject go;
                     int randValue = 0;
@@ -148,11 +148,11 @@ public class PlantAndStoneCreater : MonoBehaviour
         {
             if (gameCamera.player != null && transforms.Count < 100)
             {
-                Vector3 v3 = MyRandom.BetweenTwoSpheresRandomPoint2D(75, 100) + gameCamera.player.position;
+                Vector3 randomPoint = MyRandom.BetweenTwoSpheresRandomPoint2D(75, 100) + gameCamera.player.position;
                 bool canInstantiate = true;
                 for (int a = 0; a < transforms.Count; a++)
                 {
-                    if ((transforms[a].position - v3).sqrMagnitude < 400)
+                    if ((transforms[a].position - randomPoint).sqrMagnitude < 400)
                     {
                         canInstantiate = false;
                         break;
@@ -160,8 +160,8 @@ public class PlantAndStoneCreater : MonoBehaviour
                 }
                 if (canInstantiate)
                 {
-                    v3.y = 100;
-                    if (Physics.Raycast(v3, -(Vector3.up), out hit, 110, layer))
+                    randomPoint.y = 100;
+                    if (Physics.Raycast(randomPoint, -(Vector3.up), out hit, 110, layer))
                     {
                         GameObject go;
                         int randValue = 0;

@@ -37,9 +37,9 @@ public class PlayerCreater : MonoBehaviour
 
     void InstantiateCar()
     {
-        Vector3 v3 = instantiatePoint;
-        v3.y++;
-        GameObject go = GameObject.FindWithTag("CarsManager").GetComponent<CarsManager>().InstantiateCar(PlayerInformation.UsingCarNum, v3, Quaternion.identity);
+        Vector3 carPosition = instantiatePoint;
+        carPosition.y++;
+        GameObject go = GameObject.FindWithTag("CarsManager").GetComponent<CarsManager>().InstantiateCar(PlayerInformation.UsingCarNum, carPosition, Quaternion.identity);
         nowCar = go.GetComponent<Car>();
     }
 
