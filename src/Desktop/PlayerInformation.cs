@@ -366,12 +366,12 @@ public class PlayerInformation : MonoBehaviour
         }
         else
             lastDate = TimeTools.StringToDateTime(tempTodayDateTime);
-        int instance = (todayDateTime - lastDate).Days;
-        if (instance >= 1)
+        int daysPassed = (todayDateTime - lastDate).Days;
+        if (daysPassed >= 1)
         {
             ObscuredPrefs.SetString("TodayDateTime", todayDateTime.ToString());
             TodayBestChiJiScore = 0;
-            if (instance == 1)
+            if (daysPassed == 1)
                 ContinuousLoginDays++;
             else
                 ContinuousLoginDays = 1;
@@ -392,8 +392,8 @@ public class PlayerInformation : MonoBehaviour
         }
         else
             lastMonday = TimeTools.StringToDateTime(tempLastMondayDateTime);
-        int instance = (todayDateTime - lastMonday).Days;
-        if (instance >= 7)
+        int daysPassed = (todayDateTime - lastMonday).Days;
+        if (daysPassed >= 7)
         {
             lastMonday = TimeTools.GetLastDay(todayDateTime, System.DayOfWeek.Monday);
             PlayerPrefs.SetString("LastMondayDateTime", lastMonday.ToString());
