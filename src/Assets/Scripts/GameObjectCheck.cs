@@ -22,7 +22,7 @@ public class GameObjectCheck : MonoBehaviour {
 		int mult = 1;
 		float distance = 0f;
 		switch(gameCamera.CameraMode) {
-		case 1:
+		case GameCamera.airplaneMode:
 			{
 				distance = (gameCamera.transform.position - this.transform.position).magnitude;
 				if(isShow) {
@@ -30,7 +30,7 @@ public class GameObjectCheck : MonoBehaviour {
 				}
 				mult = Mathf.CeilToInt(distance / 300f);
 			} break;
-		case 2:
+		case GameCamera.parachutingMode:
 			{
 				distance = (gameCamera.transform.position - this.transform.position).magnitude;
 				if(distance < 300) {
@@ -42,7 +42,7 @@ public class GameObjectCheck : MonoBehaviour {
 				}
 				mult = Mathf.CeilToInt(distance / 300f);
 			} break;
-		case 3:
+		case GameCamera.groundMode:
 			{
 				distance = (gameCamera.transform.position - this.transform.position).magnitude;
 				if(distance < 300) {
