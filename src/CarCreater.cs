@@ -5,22 +5,22 @@ public class CarCreater : MonoBehaviour
 {
 	public void Active()
 	{
-		base.InvokeRepeating("FindPlayer", 1f, 1f);
+		InvokeRepeating("FindPlayer", 1f, 1f);
 	}
 
 	public void Reset()
 	{
-		base.CancelInvoke("InstantiateCar");
+		CancelInvoke("InstantiateCar");
 		this.isFrist = true;
 	}
 
 	private void FindPlayer()
 	{
-		GameObject gameObject = GameObject.FindWithTag("GameCamera");
-		if (gameObject != null)
+		GameObject gameCamera = GameObject.FindWithTag("GameCamera");
+		if (gameCamera != null)
 		{
-			this.player = gameObject.transform;
-			base.CancelInvoke("FindPlayer");
+			this.player = gameCamera.transform;
+			CancelInvoke("FindPlayer");
 		}
 	}
 
